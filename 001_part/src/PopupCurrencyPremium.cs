@@ -1,0 +1,46 @@
+using UnityEngine;
+
+public class PopupCurrencyPremium : PopupProducts
+{
+    #region Fields
+    [SerializeField] private GameObject         m_display_tapjoy   = null;
+    [SerializeField] private WidgetProductIAP   m_starter_pack     = null;
+    #endregion
+
+    #region Click Events
+    public override void on_tapjoy_click()
+    {
+        dismiss();
+        base.on_tapjoy_click();
+    }
+    public void on_shop_click()
+    {
+        dismiss();
+        MonoBehaviourSingleton<PopupManager>.Instance.@get<PopupShop>().show(UIShowSource.PopupCurrencyPremiumButtonShop);
+    }
+    #endregion
+
+    #region PopupProducts
+    protected override void on_show_start()
+    {
+        base.on_show_start();
+
+        // The starter pack shows only when available and the player level is at least the
+        // configured threshold.
+        bool active_starter = StarterPack.IsAvailable && MonoBehaviourSingleton<Player>.Instance.Level >= ABVariables.STARTER_POPUP_CURRENCY_PREMIUM_RPI.Value;
+        NGUITools.SetActive(m_starter_pack, active_starter);
+        if (active_starter)
+        {
+            m_starter_pack.populate(StarterPack.Product);
+        }
+
+        // The Tapjoy offer never shows together with the starter pack.
+        bool active_tapjoy = MonoBehaviourSingleton<Player>.Instance.Level >= ABVariables.TAPJOY_REQUIRED_PROGRESSION_INDEX.Value && !active_starter;
+        NGUITools.SetActive(m_display_tapjoy, active_tapjoy);
+    }
+    protected override void fetch_products()
+    {
+        m_products = MonoBehaviourSingleton<ProductManager>.Instance.ProductsIAPCurrencyPremium;
+    }
+    #endregion PopupProducts
+}

@@ -1,0 +1,5 @@
+/// <summary>
+/// Popup with no behaviour beyond PopupBase.
+/// </summary>
+public class PopupPurchaseFailed : PopupBase {
+}

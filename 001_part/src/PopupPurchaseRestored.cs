@@ -1,0 +1,4 @@
+/// <summary>
+/// Uses only the base popup behaviour.
+/// </summary>
+public class PopupPurchaseRestored : PopupBase {}
