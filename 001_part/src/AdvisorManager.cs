@@ -211,18 +211,18 @@ public class AdvisorManager : MonoBehaviourSingleton<AdvisorManager>
 	{
 		switch(festival_type)
 		{
-		case FestivalType.CapitalistHill: return is_gacha ? AdvisorUnlockType.JungleCapitalistHillGacha:AdvisorUnlockType.JungleCapitalistHill;
-		case FestivalType.Christmas:      return is_gacha ? AdvisorUnlockType.EarthChristmasGacha:      AdvisorUnlockType.EarthChristmas;
-		case FestivalType.Easter:         return is_gacha ? AdvisorUnlockType.EarthEasterGacha:         AdvisorUnlockType.EarthEaster;
-		case FestivalType.FathersDay:     return is_gacha ? AdvisorUnlockType.EarthFathersDayGacha:     AdvisorUnlockType.EarthFathersDay;
-		case FestivalType.Halloween:      return is_gacha ? AdvisorUnlockType.EarthHalloweenGacha:      AdvisorUnlockType.EarthHalloween;
-		case FestivalType.MotoCity:       return is_gacha ? AdvisorUnlockType.JungleMotoCityGacha:      AdvisorUnlockType.JungleMotoCity;
-		case FestivalType.Spring:         return is_gacha ? AdvisorUnlockType.SpaceSpringGacha:         AdvisorUnlockType.SpaceSpring;
-		case FestivalType.StPatricks:     return is_gacha ? AdvisorUnlockType.SpaceSTPatricksGacha:     AdvisorUnlockType.SpaceSTPatricks;
-		case FestivalType.Summer:         return is_gacha ? AdvisorUnlockType.JungleSummerGacha:        AdvisorUnlockType.JungleSummer;
-		case FestivalType.SuperBowl:      return is_gacha ? AdvisorUnlockType.SpaceSuperBowlGacha:      AdvisorUnlockType.SpaceSuperBowl;
-		case FestivalType.Thanksgiving:   return is_gacha ? AdvisorUnlockType.EarthThanksgivingGacha:   AdvisorUnlockType.EarthThanksgiving;
-		case FestivalType.Valentines:     return is_gacha ? AdvisorUnlockType.SpaceValentinesGacha:     AdvisorUnlockType.SpaceValentines;
+		case FestivalType.CapitalistHill: return is_gacha ? AdvisorUnlockType.FestivalCapitalistHillGacha:AdvisorUnlockType.FestivalCapitalistHill;
+		case FestivalType.Christmas:      return is_gacha ? AdvisorUnlockType.FestivalChristmasGacha:      AdvisorUnlockType.FestivalChristmas;
+		case FestivalType.Easter:         return is_gacha ? AdvisorUnlockType.FestivalEasterGacha:         AdvisorUnlockType.FestivalEaster;
+		case FestivalType.FathersDay:     return is_gacha ? AdvisorUnlockType.FestivalFathersDayGacha:     AdvisorUnlockType.FestivalFathersDay;
+		case FestivalType.Halloween:      return is_gacha ? AdvisorUnlockType.FestivalHalloweenGacha:      AdvisorUnlockType.FestivalHalloween;
+		case FestivalType.MotoCity:       return is_gacha ? AdvisorUnlockType.FestivalMotoCityGacha:      AdvisorUnlockType.FestivalMotoCity;
+		case FestivalType.Spring:         return is_gacha ? AdvisorUnlockType.FestivalSpringGacha:         AdvisorUnlockType.FestivalSpring;
+		case FestivalType.StPatricks:     return is_gacha ? AdvisorUnlockType.FestivalStPatricksGacha:     AdvisorUnlockType.FestivalStPatricks;
+		case FestivalType.Summer:         return is_gacha ? AdvisorUnlockType.FestivalSummerGacha:        AdvisorUnlockType.FestivalSummer;
+		case FestivalType.SuperBowl:      return is_gacha ? AdvisorUnlockType.FestivalSuperBowlGacha:      AdvisorUnlockType.FestivalSuperBowl;
+		case FestivalType.Thanksgiving:   return is_gacha ? AdvisorUnlockType.FestivalThanksgivingGacha:   AdvisorUnlockType.FestivalThanksgiving;
+		case FestivalType.Valentines:     return is_gacha ? AdvisorUnlockType.FestivalValentinesGacha:     AdvisorUnlockType.FestivalValentines;
 		}
 		return AdvisorUnlockType.Invalid;
 	}

@@ -665,6 +665,7 @@ public static class EnumCache
         { PlayerResourceSource.UpgradeHouse, "UpgradeHouse" },
         { PlayerResourceSource.UpgradeFranchise, "UpgradeFranchise" },
         { PlayerResourceSource.VIP, "VIP" },
+        { PlayerResourceSource.GemBoost, "GemBoost" },
     };
 
     /// <summary>

@@ -273,7 +273,7 @@ public static class FacebookRewardManager
 	{
 		// Drops requests that cannot be shown or fulfilled, then deletes them in one batch call.
 		List<GCFacebookRequest> requests = GCFacebookManager.Instance.Requests;
-		if (CollectionExtensions.is_null_or_empty(requests))
+		if (ListExtensions.is_null_or_empty(requests))
 		{
 			return;
 		}

@@ -12,6 +12,9 @@ public static class GameHelper
 
 	private	static Dictionary<string,MonoBehaviour> s_instantiated_singletons = new Dictionary<string, MonoBehaviour>();
 
+	public static readonly YieldInstruction WAIT_FOR_END_OF_FRAME = new WaitForEndOfFrame();
+	public static readonly YieldInstruction WAIT_FOR_FIXED_UPDATE = new WaitForFixedUpdate();
+
 	#endregion
 
 	#region Game Object Enhancements
@@ -549,14 +552,14 @@ public static class GameHelper
 	/// Does nothing if the object is inactive, because coroutines cannot start there; the action is
 	/// then silently dropped.
 	/// </summary>
-	public static void wait_to_call(this MonoBehaviour script, Action action, float delay = 0.0f, bool end_of_frame = false)
+	public static void wait_to_call(MonoBehaviour script, Action action, float delay = 0.0f, bool end_of_frame = false)
 	{
 		if (script.gameObject.activeInHierarchy == false) { return; }
 
 		script.StartCoroutine(wait_routine(action, delay, end_of_frame));
 	}
 
-	public static void wait_while_paused(this MonoBehaviour script, Action action, float additional_delay = 0.0f, bool end_of_frame = false)
+	public static void wait_while_paused(MonoBehaviour script, Action action, float additional_delay = 0.0f, bool end_of_frame = false)
 	{
 		if (script == null) { return; }
 
@@ -588,9 +591,9 @@ public static class GameHelper
 	{
 		float remaining_delay = additional_delay;
 
-		while (remaining_delay > 0 || Main.IsWorldPaused)
+		while (remaining_delay > 0 || Main.IsPaused)
 		{
-			if (Main.IsWorldPaused == false)
+			if (Main.IsPaused == false)
 			{
 				// Counts down by fixedDeltaTime per rendered frame, so the real wait depends on
 				// frame rate rather than additional_delay seconds.
@@ -649,7 +652,7 @@ public static class GameHelper
 		float t = 0.0f;
 		while (t < 1.0f)
 		{
-			if (move_while_world_paused || Main.IsWorldPaused == false)
+			if (move_while_world_paused || Main.IsPaused == false)
 			{
 				if (target == null || target.gameObject.activeInHierarchy == false) { yield break; }
 				target.localPosition = Vector3.Lerp(start_position, end_position, t);
@@ -661,7 +664,7 @@ public static class GameHelper
 	}
 
 
-	public static Vector2 screen_position(this Transform transform)
+	public static Vector2 screen_position(Transform transform)
 	{
 		return screen_position(transform, Vector3.zero);
 	}
@@ -670,7 +673,7 @@ public static class GameHelper
 	/// The point is projected with the camera for the object's layer, then converted to world space
 	/// of the 2D UI camera so UI can be placed over it.
 	/// </summary>
-	public static Vector2 screen_position(this Transform transform, Vector3 offset)
+	public static Vector2 screen_position(Transform transform, Vector3 offset)
 	{
 		Vector3 world_space_position = transform.position + offset;
 		Camera camera = Main.Camera;
@@ -713,7 +716,7 @@ public static class GameHelper
 				if (data[j] == null) { continue; }
 				if (data[j].PlayerResourceType == data[i].PlayerResourceType)
 				{
-					data[i] += data[j];
+					data[i] = new PlayerResourceChangeData(data[i].PlayerResourceType, data[i].ChangeAmount + data[j].ChangeAmount);
 					data[j] = null;
 				}
 			}

@@ -339,7 +339,7 @@ public static partial class GameHelperTycoon
         }
     }
 
-    public static void pad_missing_enums<T>(this Dictionary<T, string> dictionary, string pad_value = "NULL", bool warn = false) where T : struct, IConvertible
+    public static void pad_missing_enums<T>(this Dictionary<T, string> dictionary, string pad_value = "NULL", bool replace = false) where T : struct, IConvertible
     {
         if (dictionary == null)
         {
@@ -488,7 +488,7 @@ public static partial class GameHelperTycoon
         return null;
     }
 
-    public static T get_enum<T>(this object[] args, T default_value) where T : struct, IConvertible
+    public static T get_enum<T>(this object[] args, T default_value = default(T)) where T : struct, IConvertible
     {
         if (args.is_null_empty())
         {

@@ -240,6 +240,11 @@ public class GameMetrics : MonoBehaviourSingleton<GameMetrics>
 
     //-----------------------------------------------------------------------------
     // Properties
+    public static double NumBytesSent
+    {
+        get { throw new System.NotImplementedException(); }
+    }
+
     private static double AmountPendingIAP
     {
         // This is a saved running total of premium currency bought through IAP and not yet spent.
@@ -2333,7 +2338,7 @@ public class GameMetrics : MonoBehaviourSingleton<GameMetrics>
     {
         var data = new Dictionary<string, string>();
         data[DATA_KEY_NAME] = EnumCache.PUSH_NOTIFICATION_TYPE[push_notification_type];
-        if (push_notification_type == PushNotificationType.PremiumReward)
+        if (push_notification_type == PushNotificationType.CurrencyPremiumRefund)
             data[DATA_KEY_REWARD_TYPE] = EnumCache.PLAYER_RESOURCE_TYPE[PlayerResourceType.CurrencyPremium];
 
         track_event(new MetricEventData(

@@ -17,7 +17,7 @@ public class GameNotificationPlayerLapsingSecondary : GameNotificationBase
 
 	public override NotificationType NotificationType
 	{
-		get { return NotificationType.PlayerLapsingPrimary; }
+		get { return NotificationType.PlayerLapsed00; }
 	}
 
 	public override bool Schedulable { get { return true; } }

@@ -29,6 +29,13 @@ public class GameplayAutomation : MonoBehaviourSingleton<GameplayAutomation>
 		private set;
 	}
 
+	public bool Active { get { return IsActive; } }
+	public bool DismissUI { get; set; }
+	public bool BuyUpgrades { get; set; }
+	public AutomationStrategy Strategy { get; set; }
+	public double PrestigeThreshold { get; set; }
+	public float TapRate { get; set; }
+
 	/// <summary>
 	/// Both attributes together mean calls to start() are compiled in when either DEBUG or
 	/// UNITY_EDITOR is defined; in other builds every call site is removed and the automation can

@@ -108,7 +108,7 @@ public class GemBoostManager : MonoBehaviourSingleton<GemBoostManager>
 	{
 		if (!m_tiers.is_index_valid(TierNext)) { return; }
 
-		bool is_activated =	MonoBehaviourSingleton<PlayerResourceManager>.Instance.remove_amount(PlayerResourceType.CurrencyPremium, m_tiers[TierNext].Cost, PlayerResourceSource.GemBoost);
+		bool is_activated =	PlayerResourceManager.remove_amount(PlayerResourceType.CurrencyPremium, m_tiers[TierNext].Cost, PlayerResourceSource.GemBoost);
 		if (!is_activated) { return; }
 
 		m_income_multiplier_effect.Multiplier = m_tiers[TierNext].IncomeCoefficient;
@@ -127,7 +127,7 @@ public class GemBoostManager : MonoBehaviourSingleton<GemBoostManager>
 
 	public double apply_income_bonus(double value, double time)
 	{
-		return m_income_multiplier_effect.apply_bonus(value, time);
+		return m_income_multiplier_effect.get_bonus(value, time);
 	}
 
 	public double get_activation_cost(int tier)

@@ -101,7 +101,7 @@ public static class IncentivizeManager
         add_offer_wall_points(player_resource.Amount,
             player_resource.PlayerResourceType == PlayerResourceType.CrateKey
             ? PlayerResourceSource.CrateKey
-            : PlayerResourceSource.PremiumCurrency);
+            : PlayerResourceSource.Tapjoy);
     }
 
     /// <summary>
@@ -112,8 +112,8 @@ public static class IncentivizeManager
     {
         PlayerResourceType resource_type =
             source == PlayerResourceSource.IronSource
-            ? PlayerResourceType.CurrencySofter
-            : PlayerResourceType.CurrencySoft;
+            ? PlayerResourceType.CrateKey
+            : PlayerResourceType.CurrencySoftA;
 
         var list = source == PlayerResourceSource.IronSource
             ? s_points_iron_source

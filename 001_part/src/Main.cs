@@ -835,7 +835,7 @@ public class Main : MonoBehaviourSingleton<Main>
     NetworkTime.initialize();
     NetworkTime.update_network_date();
     yield return GameHelperTycoon.WAIT_FOR_DECISECOND;
-    CrossPromo.setup(new[] { "toast" }); // async network call.
+    CrossPromo.setup(); // async network call.
 
     yield return GameHelperTycoon.WAIT_FOR_DECISECOND;
     FacebookRewardManager.setup();
@@ -1127,7 +1127,6 @@ public class Main : MonoBehaviourSingleton<Main>
   }
 
   private static void on_player_level_changed_listener() {
-    CrossPromo.progression_level = PlayerManager.Level;
   }
 
   private static void on_screen_show_listener(ScreenBase screen) {

@@ -11,6 +11,8 @@ public static class MathHelper
 	private const double SECONDS_PER_MINUTE = 60.0;
 	private const double SECONDS_PER_HOUR = 3600.0;
 
+	public static readonly Quaternion QUATERNION_IDENTITY = Quaternion.identity;
+
 	// Wraps value into the inclusive range [min, max]
 	// Use for indices and such, but not angles.
 	// EX: min = 0, max = 2 returns [0 - 2]

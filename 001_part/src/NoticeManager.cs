@@ -110,7 +110,7 @@ public class NoticeManager : MonoBehaviourSingleton<NoticeManager> {
 	private static ProductCurrencyGoldEmpire ProductCurrencyGoldEmpire {
 		get {
 			if(s_product_gold_empire == null) {
-				s_product_gold_empire = ProductManager.get_product(PlayerResourceType.CurrencyGoldEmpire, ProductStandardPlayerResource.h.GoldEmpireSoft) as ProductCurrencyGoldEmpire;
+				s_product_gold_empire = ProductManager.get_product(PlayerResourceType.CurrencyGoldEmpire, ProductStandardPlayerResource.Variant.GoldEmpireSoft) as ProductCurrencyGoldEmpire;
 			}
 			return s_product_gold_empire;
 		}
@@ -134,7 +134,7 @@ public class NoticeManager : MonoBehaviourSingleton<NoticeManager> {
 		MonoBehaviourSingleton<NoticeManager>.start_coroutine(poll_notice_coroutine());
 	}
 	
-	public static bool is_any_notice_active(NoticeType[] notice_types) {
+	public static bool is_any_notice_active(params NoticeType[] notice_types) {
 		if(notice_types == null) {
 			return false;
 		}

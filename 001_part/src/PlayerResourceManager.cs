@@ -312,7 +312,7 @@ public class PlayerResourceManager : MonoBehaviourSingleton<PlayerResourceManage
 		return PlayerResourceManager.has_amount(data.PlayerResourceType, data.Amount);
 	}
 
-	public static bool has_amount(PlayerResourceType player_resource_type, double quantity) {
+	public static bool has_amount(PlayerResourceType player_resource_type, double quantity = 1d) {
 		if (is_valid(player_resource_type) == false) return false;
 		return is_amount_valid(player_resource_type) && s_resource_map[player_resource_type].has_amount(quantity);
 	}

@@ -55,4 +55,5 @@ public enum PlayerResourceSource
 	UpgradeHouse,
 	UpgradeFranchise,
 	VIP,
+	GemBoost,
 }

@@ -21,7 +21,7 @@ public class PopupAdvisorFestival : PopupScrollable {
 		if(!IsShowing) {
 			return new ISortable[0];
 		}
-		AdvisorUnlockType unlock_type = AdvisorManager.get_unlock_type(FestivalManager.ActiveFestival);
+		AdvisorUnlockType unlock_type = AdvisorManager.get_unlock_type(FestivalManager.ActiveFestival, true);
 		List<AdvisorBase> advisors = AdvisorManager.Advisors.FindAll(x => x.UnlockType == unlock_type);
 		advisors.cache_weights();
 		// The weights are cached first so that this filter sees current values, which drops

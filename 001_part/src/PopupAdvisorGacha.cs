@@ -105,7 +105,7 @@ public class PopupAdvisorGacha : PopupProducts {
 		if(!IsShowing) {
 			m_showcase_advisors = new AdvisorBase[0];
 		}
-		System.Collections.Generic.List<AdvisorBase> advisors_active_lineage = AdvisorManager.get_advisors(KingdomManager.ActiveLineage);
+		System.Collections.Generic.List<AdvisorBase> advisors_active_lineage = AdvisorManager.get_advisors(KingdomManager.ActiveLineage, true);
 		System.Collections.Generic.List<AdvisorBase> advisors_showcase = new System.Collections.Generic.List<AdvisorBase>(advisors_active_lineage.Count);
 		for(int i = 0; i < advisors_active_lineage.Count; ++i) {
 			AdvisorBase advisor = advisors_active_lineage[i];

@@ -95,7 +95,7 @@ public class PopupAdvisors : PopupScrollable
     {
         dismiss();
 
-        MonoBehaviourSingleton<PopupManager>.Instance.@get<PopupAdvisorGacha>().show(UIShowSource.PopupAdvisorsButtonGetMore);
+        PopupManager.show<PopupAdvisorGacha>(UIShowSource.ScreenAdvisorSelectionButtonGetMore);
     }
     public void on_sort_type_click()
     { 
@@ -130,7 +130,7 @@ public class PopupAdvisors : PopupScrollable
         if (!IsShowing) { return new ISortable[0]; }
 
         // Lists only unlocked advisors that are not in an active slot.
-        AdvisorBase[] advisors = MonoBehaviourSingleton<AdvisorManager>.Instance.Advisors.Where(x => !MonoBehaviourSingleton<AdvisorManager>.Instance.is_active(x) && x.IsUnlocked).ToArray();
+        AdvisorBase[] advisors = AdvisorManager.Advisors.Where(x => !AdvisorManager.is_active(x) && x.IsUnlocked).ToArray();
         SortingHelper.sort(advisors, SortType.Weight); // Sorted as Initial call, when no modifiers are selected.
 
         NGUITools.SetActive(m_display_empty, advisors.Length == 0);
@@ -163,18 +163,18 @@ public class PopupAdvisors : PopupScrollable
     {
         if (m_label_advisor_count != null)
         {
-            m_label_advisor_count.text = StringDefinitions.build_progress(MonoBehaviourSingleton<AdvisorManager>.Instance.NumAdvisorsUnlocked,
-                                                                          MonoBehaviourSingleton<AdvisorManager>.Instance.Advisors.Count);
+            m_label_advisor_count.text = StringDefinitions.build_progress(AdvisorManager.NumAdvisorsUnlocked,
+                                                                          AdvisorManager.Advisors.Count);
         }
 
         if (m_label_passive_bonus_coefficient != null)
         {
-            m_label_passive_bonus_coefficient.text = string.Format("+{0:P0} Bonus per Advisor", MonoBehaviourSingleton<AdvisorManager>.Instance.PassiveBonusCoefficient);
+            m_label_passive_bonus_coefficient.text = string.Format("+{0:P0} Bonus per Advisor", AdvisorManager.get_total_value(PerkType.AdvisorPassiveBonus, KingdomManager.ActiveLineage));
         }
 
         if (m_label_passive_bonus_total != null)
         {
-            m_label_passive_bonus_total.text = StringDefinitions.build_percent(MonoBehaviourSingleton<AdvisorManager>.Instance.PassiveBonusTotal, 0);
+            m_label_passive_bonus_total.text = StringDefinitions.build_percent(AdvisorManager.get_passive_income_bonus(KingdomManager.ActiveLineage), 0);
         }
     }
     private void populate_scroll_view()
@@ -189,7 +189,7 @@ public class PopupAdvisors : PopupScrollable
     private void populate_advisor_widget()
     {
         if (m_widget_advisor_selected == null) { return; }
-        AdvisorBase advisor = MonoBehaviourSingleton<AdvisorManager>.Instance.get_active_advisor(m_selected_slot);
+        AdvisorBase advisor = AdvisorManager.get_active_advisor(KingdomManager.ActiveLineage, m_selected_slot);
         m_widget_advisor_selected.populate(advisor);
     }
 
@@ -226,7 +226,7 @@ public class PopupAdvisors : PopupScrollable
         disable_input(this);
 
         // Slide the new advisor into place
-        AdvisorBase old_advisor = MonoBehaviourSingleton<AdvisorManager>.Instance.get_active_advisor(m_selected_slot);
+        AdvisorBase old_advisor = AdvisorManager.get_active_advisor(KingdomManager.ActiveLineage, m_selected_slot);
         AdvisorBase new_advisor = widget_advisor.Data as AdvisorBase;
 
         float delay = widget_advisor.play_hide_tweens();
@@ -238,7 +238,7 @@ public class PopupAdvisors : PopupScrollable
         int idx = System.Array.IndexOf(m_scrollable_base.Data, new_advisor);
         m_scrollable_base.Data[idx] = old_advisor;
 
-        MonoBehaviourSingleton<AdvisorManager>.Instance.activate_advisor(m_selected_slot, new_advisor);
+        AdvisorManager.activate_advisor(KingdomManager.ActiveLineage, m_selected_slot, new_advisor);
         populate_advisor_widget();
         widget_advisor.populate(old_advisor);
         refresh_text();

@@ -16,7 +16,7 @@ public class PopupCurrencyPremium : PopupProducts
     public void on_shop_click()
     {
         dismiss();
-        MonoBehaviourSingleton<PopupManager>.Instance.@get<PopupShop>().show(UIShowSource.PopupCurrencyPremiumButtonShop);
+        ScreenManager.show<ScreenShop>(UIShowSource.PopupCurrencyPremiumButtonShop);
     }
     #endregion
 
@@ -27,7 +27,7 @@ public class PopupCurrencyPremium : PopupProducts
 
         // The starter pack shows only when available and the player level is at least the
         // configured threshold.
-        bool active_starter = StarterPack.IsAvailable && MonoBehaviourSingleton<Player>.Instance.Level >= ABVariables.STARTER_POPUP_CURRENCY_PREMIUM_RPI.Value;
+        bool active_starter = StarterPack.IsAvailable && PlayerManager.Level >= ABVariables.STARTER_POPUP_CURRENCY_PREMIUM_RPI.Value;
         NGUITools.SetActive(m_starter_pack, active_starter);
         if (active_starter)
         {
@@ -35,12 +35,12 @@ public class PopupCurrencyPremium : PopupProducts
         }
 
         // The Tapjoy offer never shows together with the starter pack.
-        bool active_tapjoy = MonoBehaviourSingleton<Player>.Instance.Level >= ABVariables.TAPJOY_REQUIRED_PROGRESSION_INDEX.Value && !active_starter;
+        bool active_tapjoy = PlayerManager.Level >= ABVariables.TAPJOY_REQUIRED_PROGRESSION_INDEX.Value && !active_starter;
         NGUITools.SetActive(m_display_tapjoy, active_tapjoy);
     }
     protected override void fetch_products()
     {
-        m_products = MonoBehaviourSingleton<ProductManager>.Instance.ProductsIAPCurrencyPremium;
+        m_products = ProductManager.ProductsIAPCurrencyPremium;
     }
     #endregion PopupProducts
 }

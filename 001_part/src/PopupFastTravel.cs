@@ -9,7 +9,7 @@ public partial class PopupFastTravel : PopupBase
     public const FranchiseType REQUIRED_FRANCHISE = FranchiseType.MuseumOfRiches;
 
     /// <summary>
-    /// True once any other lineage is unlocked, the Earth lineage is past Castle02, or any of three
+    /// True once any other lineage is unlocked, the Earth lineage is past CapitalistHill, or any of three
     /// franchises has been bought.
     /// </summary>
     public static bool IsAvailable
@@ -24,7 +24,7 @@ public partial class PopupFastTravel : PopupBase
 
             // kingdoms
 
-            if (KingdomManager.get_max_kingdom_unlocked(LineageType.Earth) > KingdomType.Castle02)
+            if (KingdomManager.get_max_kingdom_unlocked(LineageType.Earth) > KingdomType.CapitalistHill)
                 return true;
 
             // franchises
@@ -119,6 +119,11 @@ public partial class PopupFastTravel : PopupBase
         });
 
         this.show_widget_unavailable_info(widget.transform, description);
+    }
+
+    private void refresh_widgets()
+    {
+        throw new NotImplementedException();
     }
 
     #region PopupBase

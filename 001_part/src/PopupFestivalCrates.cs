@@ -15,7 +15,7 @@ public class PopupFestivalCrates : PopupProducts
 
     private ProductIAPCurrencyPremium m_product_pack;
 
-    public static ProductIAPCurrencyPremium.c ProductVariant { get; private set; }
+    public static ProductIAPCurrencyPremium.Variant ProductVariant { get; private set; }
     public static bool IsPending { get; set; }
     public WidgetPlayerResource WidgetCurrencyFestival { get { return m_widget_currency_festival; } }
 
@@ -48,7 +48,7 @@ public class PopupFestivalCrates : PopupProducts
     protected override void fetch_products()
     {
         // Reset first so an early return with no pack leaves the variant Invalid.
-        ProductVariant = ProductIAPCurrencyPremium.c.Invalid;
+        ProductVariant = ProductIAPCurrencyPremium.Variant.Invalid;
 
         m_products = ProductManager.ProductsFestivalCrate;
 

@@ -35,10 +35,10 @@ public class PopupGemBoost : PopupBase {
     public void on_activate_click() {
         // Without enough premium currency the player is sent to the premium currency popup, and
         // nothing is bought.
-        if (PlayerResourceManager.Instance.has_amount(PlayerResourceType.CurrencyPremium, GemBoostManager.Instance.ActivateCost)) {
+        if (PlayerResourceManager.has_amount(PlayerResourceType.CurrencyPremium, GemBoostManager.Instance.ActivateCost)) {
             purchase();
         } else {
-            PopupManager.Instance.get<PopupCurrencyPremium>().show(UIShowSource.PopupGemBoostButtonActivate);
+            PopupManager.show<PopupCurrencyPremium>(UIShowSource.Untracked);
         }
     }
 

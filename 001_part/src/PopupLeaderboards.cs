@@ -28,13 +28,13 @@ public class PopupLeaderboards : PopupBase {
 
     public void on_facebook_click() {
         if (!NetworkStateManager.isConnected) {
-            PopupManager.Instance.get<PopupNoInternet>().show(UIShowSource.Untracked);
+            PopupManager.show<PopupNoInternet>(UIShowSource.Untracked);
             return;
         }
         if (!GCFacebookManager.Instance.IsInitialized) {
             return;
         }
-        PopupManager.Instance.get<PopupFacebookConnecting>().show(UIShowSource.Untracked);
+        PopupManager.show<PopupFacebookConnecting>(UIShowSource.Untracked);
     }
     #endregion
 
@@ -48,7 +48,7 @@ public class PopupLeaderboards : PopupBase {
             NGUITools.SetActive(m_display_facebook_login, true);
             NGUITools.SetActive(m_tween_display_facebook, true);
             UIHelper.play_tween(m_tween_display_facebook, true, true);
-        } else if (SocialManager.Instance.IsLeaderboardLoaded) {
+        } else if (LeaderboardManager.IsLeaderboardLoaded) {
             List<GCLeaderboards.LevelUserScorePair> data = fetch_user_scores(string.Empty);
             if (data.Count == 0) {
                 return;

@@ -32,7 +32,7 @@ public class PopupQuitGame : PopupBase {
     protected override void on_show_start() {
         base.on_show_start();
         // Progress is saved as soon as the popup opens, before the player chooses to quit.
-        Main.save();
+        Main.save(false);
     }
 
     //--------------------------------------------------------------------------

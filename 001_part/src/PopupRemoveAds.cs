@@ -5,14 +5,14 @@ using UnityEngine.Assertions;
 /// in the arguments.
 /// </summary>
 public class PopupRemoveAds : PopupProductPack {
-    public static ProductIAPCurrencyPremium.c ProductVariant { get; private set; }
+    public static ProductIAPCurrencyPremium.Variant ProductVariant { get; private set; }
 
     //--------------------------------------------------------------------------
 
     public override void show(params object[] args) {
         ProductIAPCurrencyPremium product = GameHelperTycoon.get<ProductIAPCurrencyPremium>(args);
 
-        ProductVariant = product != null ? product.ProductVariant : ProductIAPCurrencyPremium.c.Invalid;
+        ProductVariant = product != null ? product.ProductVariant : ProductIAPCurrencyPremium.Variant.Invalid;
 
         base.show(args);
     }

@@ -246,7 +246,7 @@ public class PopupReward : PopupBase {
         m_reward = reward;
         m_show_animation = show_animation;
 
-        var source = args.get_enum<UIShowSource>();
+        var source = args.get_enum(UIShowSource.Untracked);
 
         update_currency_pulling();
 

@@ -57,7 +57,7 @@ public class PopupRewardVault : PopupBase {
     /// </summary>
     public void on_collect_click() {
         // Any type other than Tapjoy is treated as ironSource.
-        var resource_type = (m_incent_type == IncentType.Tapjoy) ? PlayerResourceType.TokenTapjoy : PlayerResourceType.TokenIronsource;
+        var resource_type = (m_incent_type == IncentType.Tapjoy) ? PlayerResourceType.CurrencySoftA : PlayerResourceType.CrateKey;
         var delta_time = FlyoffManager.show_popup_resource_flyoffs(
             this,
             resource_type,
@@ -84,7 +84,7 @@ public class PopupRewardVault : PopupBase {
     /// </summary>
     public override void show(params object[] args) {
         if (args.Length > 0) {
-            invoke_show(args.get_enum<IncentType>(), args);
+            invoke_show(args.get_enum(IncentType.Invalid), args);
         }
         // No args, use the saved value from last
         else if (IncentivizeManager.LastIncentType != IncentType.Invalid) {

@@ -23,8 +23,7 @@ public class PopupRewards : PopupTimed {
         // Each flyoff starts when the one before it ends, so they play one after another rather
         // than together.
         for (int i = 0; i < m_rewards.Count; i++) {
-            FlyoffManager.Instance.show_popup_resource_flyoffs(this, m_rewards[i], delay);
-            delay += FlyoffManager.Instance.get_flyoff_duration(m_rewards[i].PlayerResourceType);
+            delay += FlyoffManager.show_popup_resource_flyoffs(this, m_rewards[i], delay);
         }
     }
     #endregion

@@ -30,7 +30,7 @@ public class PopupShop : PopupProducts {
     }
 
     public void on_get_currency_premium_click() {
-        PopupManager.Instance.get<PopupCurrencyPremium>().show(UIShowSource.PopupShopButtonCurrencyPremium);
+        PopupManager.show<PopupCurrencyPremium>(UIShowSource.ScreenShopButtonCurrencyPremium);
     }
     #endregion
 
@@ -46,10 +46,10 @@ public class PopupShop : PopupProducts {
     }
 
     protected override void fetch_products() {
-        m_products = Array.FindAll(ProductManager.Instance.ProductsShop, (x) => { return x.IsAvailable; });
+        m_products = Array.FindAll(ProductManager.ProductsShop, (x) => { return x.IsAvailable; });
     }
 
-    private void on_purchased_listener(ProductBase product) {
+    private void on_purchased_listener(ProductBase product, ProductSource source) {
         if (!IsShowing) {
             return;
         }
@@ -62,7 +62,7 @@ public class PopupShop : PopupProducts {
         base.Awake();
         // Subscribed on Awake with no matching unsubscribe here, so the IsShowing check keeps a
         // hidden shop from refreshing.
-        ProductBase.on_purchased_event += on_purchased_listener;
+        ProductBase.on_product_purchased_event += on_purchased_listener;
     }
     #endregion
 }

@@ -38,7 +38,7 @@ public class PopupStarterPack : PopupProductPack {
         StarterPack.refresh_product();
         base.show(
             StarterPack.Product,
-            args.get_enum<UIShowSource>());
+            args.get_enum<UIShowSource>(UIShowSource.Untracked));
     }
 
     protected override void on_show_start() {

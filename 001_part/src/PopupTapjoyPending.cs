@@ -24,22 +24,22 @@ public class PopupTapjoyPending : PopupBase {
     /// popup is suppressed, so it is handled once.
     /// </summary>
     public static bool show_if_pending() {
-        if (!Pending || PopupManager.Instance.is_any_active() || TutorialManager.Instance.is_any_active()) {
+        if (!Pending || PopupManager.is_any_active() || TutorialManager.is_any_active()) {
             return false;
         }
         Pending = false;
         if (IsSuppressed) {
             return false;
         }
-        PopupManager.Instance.get<PopupTapjoyPending>().show(UIShowSource.Untracked);
+        PopupManager.get<PopupTapjoyPending>().show(UIShowSource.Untracked);
         return true;
     }
 
     #region UI
 
-    public void on_tapjoy_click() {
+    public override void on_tapjoy_click() {
         dismiss();
-        PopupManager.Instance.web_redirect(this, WebRedirectDestination.Tapjoy, WebRedirectSource.FreeCurrencyPremium);
+        base.on_tapjoy_click();
     }
     #endregion
     #region PopupBase

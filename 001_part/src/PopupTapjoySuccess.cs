@@ -19,10 +19,10 @@ public class PopupTapjoySuccess : PopupBase {
     public static bool show_if_pending() {
         // It waits for any tutorial to finish. Unlike the pending popup, it does not wait for
         // other popups.
-        if (PendingPoints == 0 || TutorialManager.Instance.is_any_active()) {
+        if (PendingPoints == 0 || TutorialManager.is_any_active()) {
             return false;
         }
-        PopupTapjoySuccess popup = PopupManager.Instance.get<PopupTapjoySuccess>();
+        PopupTapjoySuccess popup = PopupManager.get<PopupTapjoySuccess>();
         if (popup != null) {
             popup.show(PendingPoints);
         }
@@ -34,9 +34,9 @@ public class PopupTapjoySuccess : PopupBase {
 
     #region UI
 
-    public void on_tapjoy_click() {
+    public override void on_tapjoy_click() {
         dismiss();
-        PopupManager.Instance.web_redirect(this, WebRedirectDestination.Tapjoy, WebRedirectSource.FreeCurrencyPremium);
+        base.on_tapjoy_click();
     }
     #endregion
 
@@ -53,7 +53,7 @@ public class PopupTapjoySuccess : PopupBase {
         string message = m_points > 1 ? "You earned {0}!" : "You earned a {0}!";
         m_label_earned.text = string.Format(message, StringDefinitions.build_string(PlayerResourceType.CurrencyPremium, m_points));
         disable_input(this);
-        float time_flyoff = FlyoffManager.Instance.show_popup_resource_flyoffs(this, PlayerResourceType.CurrencyPremium, m_points, 0f, m_flyoff_origin);
+        float time_flyoff = FlyoffManager.show_popup_resource_flyoffs(this, PlayerResourceType.CurrencyPremium, m_points, 0f, m_flyoff_origin);
         // Input comes back only once the flyoff has finished.
         enable_input(this, time_flyoff);
     }

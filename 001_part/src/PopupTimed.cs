@@ -15,7 +15,7 @@ public class PopupTimed : PopupBase {
     protected override void on_show_start() {
         base.on_show_start();
 
-        this.wait_to_call(dismiss, m_dismiss_delay);
+        GameHelperTycoon.wait_to_call(this, dismiss, m_dismiss_delay);
     }
 
     #endregion

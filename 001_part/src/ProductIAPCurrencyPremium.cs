@@ -7,7 +7,7 @@ public class ProductIAPCurrencyPremium : ProductIAP
 {
   private const string OFFER_KEY = "CurrencyPremium";
   [SerializeField] private LineageType m_lineage_type = LineageType.Invalid;
-  [SerializeField] private ProductIAPCurrencyPremium.Enum m_variant = ProductIAPCurrencyPremium.Enum.Invalid;
+  [SerializeField] private ProductIAPCurrencyPremium.Variant m_variant = ProductIAPCurrencyPremium.Variant.Invalid;
 
   public double PreviousDelta { get; private set; }
 
@@ -37,7 +37,7 @@ public class ProductIAPCurrencyPremium : ProductIAP
 
   public bool IsVanillaDiscount => (int) this.m_variant >= 23 && (int) this.m_variant < 50;
 
-  public ProductIAPCurrencyPremium.Enum ProductVariant => this.m_variant;
+  public ProductIAPCurrencyPremium.Variant ProductVariant => this.m_variant;
 
   protected override string OfferKey => "CurrencyPremium";
 
@@ -72,22 +72,22 @@ public class ProductIAPCurrencyPremium : ProductIAP
     return productIapCurrencyPremium;
   }
 
-  public static ProductIAPCurrencyPremium.Enum get_product_vairant(
+  public static ProductIAPCurrencyPremium.Variant get_product_vairant(
     string product_variant_string)
   {
     if (string.IsNullOrEmpty(product_variant_string))
-      return ProductIAPCurrencyPremium.Enum.Invalid;
+      return ProductIAPCurrencyPremium.Variant.Invalid;
     try
     {
       // Strips the resource prefix so offer identifiers like "CurrencyPremiumFive" parse as enum
       // names; unknown names return Invalid.
       product_variant_string = product_variant_string.Replace("CurrencyPremium", string.Empty);
-      return (ProductIAPCurrencyPremium.Enum) System.Enum.Parse(typeof (ProductIAPCurrencyPremium.Enum), product_variant_string, true);
+      return (ProductIAPCurrencyPremium.Variant) System.Enum.Parse(typeof (ProductIAPCurrencyPremium.Variant), product_variant_string, true);
     }
     catch (Exception ex)
     {
     }
-    return ProductIAPCurrencyPremium.Enum.Invalid;
+    return ProductIAPCurrencyPremium.Variant.Invalid;
   }
 
   public override void setup()
@@ -123,34 +123,34 @@ public class ProductIAPCurrencyPremium : ProductIAP
       switch (this.PriceTier)
       {
         case PriceTier.One:
-          key1 = EnumCache.PRODUCT_IAP_CURRENCY_PREMIUM_VARIANT[ProductIAPCurrencyPremium.Enum.One];
+          key1 = EnumCache.PRODUCT_IAP_CURRENCY_PREMIUM_VARIANT[ProductIAPCurrencyPremium.Variant.One];
           break;
         case PriceTier.Two:
-          key1 = EnumCache.PRODUCT_IAP_CURRENCY_PREMIUM_VARIANT[ProductIAPCurrencyPremium.Enum.Eight];
+          key1 = EnumCache.PRODUCT_IAP_CURRENCY_PREMIUM_VARIANT[ProductIAPCurrencyPremium.Variant.Eight];
           break;
         case PriceTier.Three:
-          key1 = EnumCache.PRODUCT_IAP_CURRENCY_PREMIUM_VARIANT[ProductIAPCurrencyPremium.Enum.Eight];
+          key1 = EnumCache.PRODUCT_IAP_CURRENCY_PREMIUM_VARIANT[ProductIAPCurrencyPremium.Variant.Eight];
           break;
         case PriceTier.Five:
-          key1 = EnumCache.PRODUCT_IAP_CURRENCY_PREMIUM_VARIANT[ProductIAPCurrencyPremium.Enum.Two];
+          key1 = EnumCache.PRODUCT_IAP_CURRENCY_PREMIUM_VARIANT[ProductIAPCurrencyPremium.Variant.Two];
           break;
         case PriceTier.Ten:
-          key1 = EnumCache.PRODUCT_IAP_CURRENCY_PREMIUM_VARIANT[ProductIAPCurrencyPremium.Enum.Three];
+          key1 = EnumCache.PRODUCT_IAP_CURRENCY_PREMIUM_VARIANT[ProductIAPCurrencyPremium.Variant.Three];
           break;
         case PriceTier.Fifteen:
-          key1 = EnumCache.PRODUCT_IAP_CURRENCY_PREMIUM_VARIANT[ProductIAPCurrencyPremium.Enum.Four];
+          key1 = EnumCache.PRODUCT_IAP_CURRENCY_PREMIUM_VARIANT[ProductIAPCurrencyPremium.Variant.Four];
           break;
         case PriceTier.Twenty:
-          key1 = EnumCache.PRODUCT_IAP_CURRENCY_PREMIUM_VARIANT[ProductIAPCurrencyPremium.Enum.Four];
+          key1 = EnumCache.PRODUCT_IAP_CURRENCY_PREMIUM_VARIANT[ProductIAPCurrencyPremium.Variant.Four];
           break;
         case PriceTier.TwentyFive:
-          key1 = EnumCache.PRODUCT_IAP_CURRENCY_PREMIUM_VARIANT[ProductIAPCurrencyPremium.Enum.Five];
+          key1 = EnumCache.PRODUCT_IAP_CURRENCY_PREMIUM_VARIANT[ProductIAPCurrencyPremium.Variant.Five];
           break;
         case PriceTier.Fifty:
-          key1 = EnumCache.PRODUCT_IAP_CURRENCY_PREMIUM_VARIANT[ProductIAPCurrencyPremium.Enum.Five];
+          key1 = EnumCache.PRODUCT_IAP_CURRENCY_PREMIUM_VARIANT[ProductIAPCurrencyPremium.Variant.Five];
           break;
         case PriceTier.Hundred:
-          key1 = EnumCache.PRODUCT_IAP_CURRENCY_PREMIUM_VARIANT[ProductIAPCurrencyPremium.Enum.Six];
+          key1 = EnumCache.PRODUCT_IAP_CURRENCY_PREMIUM_VARIANT[ProductIAPCurrencyPremium.Variant.Six];
           break;
       }
     }
@@ -224,7 +224,7 @@ public class ProductIAPCurrencyPremium : ProductIAP
     }
   }
 
-  public enum Enum
+  public enum Variant
   {
     Invalid = -1,
     One = 1,

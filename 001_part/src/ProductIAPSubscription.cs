@@ -4,7 +4,7 @@ using UnityEngine;
 [Serializable]
 public class ProductIAPSubscription : ProductIAP
 {
-  [SerializeField] private ProductIAPSubscription.Enum m_variant = ProductIAPSubscription.Enum.Invalid;
+  [SerializeField] private ProductIAPSubscription.Variant m_variant = ProductIAPSubscription.Variant.Invalid;
 
   public override PlayerResourceType PlayerResourceType
   {
@@ -12,7 +12,7 @@ public class ProductIAPSubscription : ProductIAP
     {
       // Only the CurrencyPremiumA variant maps to a resource, offer key and offer name; any other
       // variant yields Invalid or empty strings.
-      return this.m_variant == ProductIAPSubscription.Enum.CurrencyPremiumA ? PlayerResourceType.CurrencyPremium : PlayerResourceType.Invalid;
+      return this.m_variant == ProductIAPSubscription.Variant.CurrencyPremiumA ? PlayerResourceType.CurrencyPremium : PlayerResourceType.Invalid;
     }
   }
 
@@ -22,15 +22,15 @@ public class ProductIAPSubscription : ProductIAP
     {
       // Offered only while the A/B flag enables subscriptions and the player has reached the
       // A/B-configured level.
-      return this.m_variant == ProductIAPSubscription.Enum.CurrencyPremiumA && (bool) ABVariables.CURRENCY_PREMIUM_SUBSCRIPTION_ENABLED.Value && PlayerManager.Level >= (int) ABVariables.CURRENCY_PREMIUM_SUBSCRIPTION_REQUIRED_LEVEL.Value;
+      return this.m_variant == ProductIAPSubscription.Variant.CurrencyPremiumA && (bool) ABVariables.CURRENCY_PREMIUM_SUBSCRIPTION_ENABLED.Value && PlayerManager.Level >= (int) ABVariables.CURRENCY_PREMIUM_SUBSCRIPTION_REQUIRED_LEVEL.Value;
     }
   }
 
-  public ProductIAPSubscription.Enum ProductVariant => this.m_variant;
+  public ProductIAPSubscription.Variant ProductVariant => this.m_variant;
 
-  protected override string OfferKey => this.m_variant != ProductIAPSubscription.Enum.CurrencyPremiumA ? string.Empty : "CurrencyPremium";
+  protected override string OfferKey => this.m_variant != ProductIAPSubscription.Variant.CurrencyPremiumA ? string.Empty : "CurrencyPremium";
 
-  protected override string OfferName => this.m_variant != ProductIAPSubscription.Enum.CurrencyPremiumA ? string.Empty : this.OfferKey + "SubscriptionA";
+  protected override string OfferName => this.m_variant != ProductIAPSubscription.Variant.CurrencyPremiumA ? string.Empty : this.OfferKey + "SubscriptionA";
 
   protected override string SaleName => string.Empty;
 
@@ -45,7 +45,7 @@ public class ProductIAPSubscription : ProductIAP
   {
     // The subscription starts before base completion; failures in base completion are swallowed so
     // the start is not undone.
-    if (this.m_variant == ProductIAPSubscription.Enum.CurrencyPremiumA)
+    if (this.m_variant == ProductIAPSubscription.Variant.CurrencyPremiumA)
       CurrencyPremiumSubscription.start();
     try
     {
@@ -56,7 +56,7 @@ public class ProductIAPSubscription : ProductIAP
     }
   }
 
-  public enum Enum
+  public enum Variant
   {
     Invalid = -1,
     CurrencyPremiumA = 0,

@@ -1489,18 +1489,18 @@ public class ProfitBoostManager : MonoBehaviourSingleton<ProfitBoostManager>
 		Unit.test(ProfitBoostManager.TimeBonusAvailable == 1);
 
 		ProfitBoostManager.ProfitBoostBonus = s_bonuses.first();
-		ProductIAPCurrencyPremium premium_product = ProductManager.get_product(ProductIAPCurrencyPremium.c.One);
+		ProductIAPCurrencyPremium premium_product = ProductManager.get_product(ProductIAPCurrencyPremium.Variant.One);
 
 		ProfitBoostManager.on_product_purchased_listener(premium_product, ProductSource.UnitTest);
 		Unit.test(ProfitBoostManager.TimeBonusAvailable == 1);
 
 		ProfitBoostManager.ProfitBoostBonus = null;
-		ProductStandardPlayerResource standard_product = ProductManager.get_product(PlayerResourceType.CurrencyGoldEmpire, ProductStandardPlayerResource.h.GoldEmpireSoft);
+		ProductStandardPlayerResource standard_product = ProductManager.get_product(PlayerResourceType.CurrencyGoldEmpire, ProductStandardPlayerResource.Variant.GoldEmpireSoft);
 		ProfitBoostManager.on_product_purchased_listener(standard_product, ProductSource.UnitTest);
 		Unit.test(ProfitBoostManager.TimeBonusAvailable == 1);
 
 		ProfitBoostManager.ProfitBoostBonus = null;
-		premium_product = ProductManager.get_product(ProductIAPCurrencyPremium.c.One);
+		premium_product = ProductManager.get_product(ProductIAPCurrencyPremium.Variant.One);
 
 		ProfitBoostManager.on_product_purchased_listener(premium_product, ProductSource.UnitTest);
 		Unit.test(ProfitBoostManager.TimeBonusAvailable > (Main.CurrentTime + (24 * 3600)));

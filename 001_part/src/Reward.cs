@@ -49,25 +49,25 @@ public class Reward: IWeightedObject
 	{
 		get
 		{
-			if(m_player_resource_type == PlayerResourceType.ProfitBoostRefill && MonoBehaviourSingleton<KingdomManager>.Instance.MaxKingdomUnlocked == KingdomType.FourLeafClover)
+			if(m_player_resource_type == PlayerResourceType.TokenProfitBoost && KingdomManager.get_max_kingdom_unlocked(LineageType.Earth) == 0)
 				return 0;
 			
-			if(m_player_resource_type == PlayerResourceType.PrestigeWithoutReset && Statistics.NumPrestiges == 0)
+			if(m_player_resource_type == PlayerResourceType.TokenPrestige && Statistics.NumPrestiges == 0)
 				return 0;				
 
-			if(m_player_resource_type == PlayerResourceType.QuestCompletion && !MonoBehaviourSingleton<QuestManager>.Instance.IsAvailable)
+			if(m_player_resource_type == PlayerResourceType.TokenQuest && !QuestManager.IsAvailable)
 				return 0;
 			
-			if(m_player_resource_type == PlayerResourceType.VIPTime && (MonoBehaviourSingleton<VIPManager>.Instance.Level == 0 || MonoBehaviourSingleton<VIPManager>.Instance.SecondsRemaining > 0))
+			if(m_player_resource_type == PlayerResourceType.VIPTime && (VIPManager.Level == 0 || VIPManager.SecondsRemaining > 0))
 				return 0;
 			
-			if(MonoBehaviourSingleton<AdvisorManager>.Instance.is_every_advisor_maxed(m_player_resource_type))
+			if(AdvisorManager.is_every_advisor_maxed(m_player_resource_type))
 				return 0;
 			
-			LineageType lineage_type = MonoBehaviourSingleton<KingdomManager>.Instance.transpose_lineage_type(m_player_resource_type);
+			LineageType lineage_type = KingdomManager.get_lineage_type(m_player_resource_type);
 			// Rewards tied to a lineage may only be picked while that lineage is active; Invalid
 			// means the type has no lineage.
-			if(lineage_type != LineageType.Invalid && lineage_type != MonoBehaviourSingleton<KingdomManager>.Instance.ActiveLineage)
+			if(lineage_type != LineageType.Invalid && lineage_type != KingdomManager.ActiveLineage)
 				return 0;
 			
 			return m_weight;
@@ -89,10 +89,10 @@ public class Reward: IWeightedObject
 		double value = UnityEngine.Random.Range(m_min_value, m_max_value);
 		
 		// Soft currency is scaled by income: a roll of 2.5 with income 40 per second gives 100.
-		if(MonoBehaviourSingleton<PlayerResourceManager>.Instance.is_currency_soft(m_player_resource_type))
+		if(PlayerResourceManager.is_currency_soft(m_player_resource_type))
 		{
-			LineageType lineage_type = MonoBehaviourSingleton<KingdomManager>.Instance.transpose_lineage_type(m_player_resource_type);
-			value *= MonoBehaviourSingleton<BuildingManager>.Instance.LineageIncomeInfo[lineage_type].MaxIncomePerSecond;
+			LineageType lineage_type = KingdomManager.get_lineage_type(m_player_resource_type);
+			value *= BuildingManager.get_max_income_per_second(m_player_resource_type);
 		}
 		
 		// Rounding up makes any positive amount at least 1.
@@ -112,7 +112,7 @@ public class Reward: IWeightedObject
 		// Claimed is set before the resource is added, so a handler reacting to the grant cannot
 		// claim this reward a second time.
 		Claimed = true;
-		MonoBehaviourSingleton<PlayerResourceManager>.Instance.add_amount(PlayerResourceChangeData, Source);
+		PlayerResourceManager.add_amount(PlayerResourceChangeData, Source);
 		
 		if (on_reward_claim_event != null)
 			on_reward_claim_event(this);

@@ -9,18 +9,18 @@ public class ScreenLogin : ScreenBase {
     private UIButton m_button_restore;
 
     public void on_facebook_info_click() {
-        PopupManager.Instance.get<PopupFacebookInfo>().show(UIShowSource.Untracked);
+        PopupManager.show<PopupFacebookInfo>(UIShowSource.Untracked);
     }
 
     public void on_facebook_click() {
         if (!NetworkStateManager.isConnected) {
-            PopupManager.Instance.get<PopupNoInternet>().show(UIShowSource.Untracked);
+            PopupManager.show<PopupNoInternet>(UIShowSource.Untracked);
             return;
         }
         if (!GCFacebookManager.Instance.IsInitialized) {
             return;
         }
-        PopupManager.Instance.get<PopupFacebookConnecting>().show(UIShowSource.Untracked);
+        PopupManager.show<PopupFacebookConnecting>(UIShowSource.Untracked);
     }
 
     public void on_play_click() {
@@ -37,13 +37,13 @@ public class ScreenLogin : ScreenBase {
     }
 
     public void on_settings_click() {
-        PopupManager.Instance.get<PopupSettings>().show(UIShowSource.Untracked);
+        ScreenManager.show<ScreenSettings>(UIShowSource.Untracked);
     }
     #endregion
     #region ScreenBase
 
     public override bool navigate_backwards() {
-        PopupManager.Instance.get<PopupQuitGame>().show(UIShowSource.Untracked);
+        PopupManager.show<PopupQuitGame>(UIShowSource.Untracked);
         return true;
     }
 
@@ -88,12 +88,12 @@ public class ScreenLogin : ScreenBase {
         // one result popup.
         IAPHelper.OnRestoreTransactionsFailedEvent -= store_kit_restore_transactions_failed_event;
         IAPHelper.OnRestoreTransactionsFinishedEvent -= store_kit_restore_transactions_finished_event;
-        PopupManager.Instance.get<PopupGenericMessage>().show(string.Empty, "Failed to restore purchases.", UIShowSource.Untracked);
+        PopupManager.show<PopupGenericMessage>(string.Empty, "Failed to restore purchases.", UIShowSource.Untracked);
     }
 
     private void store_kit_restore_transactions_finished_event() {
         IAPHelper.OnRestoreTransactionsFailedEvent -= store_kit_restore_transactions_failed_event;
         IAPHelper.OnRestoreTransactionsFinishedEvent -= store_kit_restore_transactions_finished_event;
-        PopupManager.Instance.get<PopupPurchaseRestored>().show(UIShowSource.Untracked);
+        PopupManager.show<PopupPurchaseRestored>(UIShowSource.Untracked);
     }
 }

@@ -546,7 +546,7 @@ public class ScreenManager : MonoBehaviourSingleton<ScreenManager>
         // Both coupon-expiry notifications open the shop on the premium currency product.
         if (notification is GameNotificationProductCouponExpiringA || notification is GameNotificationProductCouponExpiringB)
         {
-            show<ScreenShop>(ProductIAPCurrencyPremium.c.One, UIShowSource.GameNotificaion);
+            show<ScreenShop>(ProductIAPCurrencyPremium.Variant.One, UIShowSource.GameNotificaion);
         }
     }
 

@@ -34,7 +34,7 @@ public class SocialManager: MonoBehaviourSingleton<SocialManager>
 	public bool IsSocialAvailable
 	{
 		// Logged-in players always have social features, whatever their level.
-		get { return GCFacebookManager.Instance.IsLoggedIn || MonoBehaviourSingleton<Player>.Instance.Level >= ABVariables.SOCIAL_REQUIRED_LEVEL.Value; }
+		get { return GCFacebookManager.Instance.IsLoggedIn || PlayerManager.Level >= ABVariables.SOCIAL_REQUIRED_LEVEL.Value; }
 	}
 	
 	public int NumFriendsRequired
@@ -46,7 +46,7 @@ public class SocialManager: MonoBehaviourSingleton<SocialManager>
 	
 	public Reward CurrentFriendReward
 	{
-		get{ return (GameHelper.is_index_valid(m_friend_rewards, CurrentFriendTier)) ? m_friend_rewards[CurrentFriendTier] : null; }
+		get{ return (m_friend_rewards.is_index_valid(CurrentFriendTier)) ? m_friend_rewards[CurrentFriendTier] : null; }
 	}
 	
 	public PlayerResourceChangeData FacebookLoginReward
@@ -165,7 +165,7 @@ public class SocialManager: MonoBehaviourSingleton<SocialManager>
 			GCFacebookRequest request = GCFacebookManager.Instance.Requests[i];
 			// Request types may end in "Agreement"; without that suffix they must name a resource
 			// type or the request is deleted.
-			PlayerResourceType res_type = MonoBehaviourSingleton<PlayerResourceManager>.Instance.get_player_resource_type(request.RequestType.Replace("Agreement", string.Empty));
+			PlayerResourceType res_type = PlayerResourceManager.get_player_resource_type(request.RequestType.Replace("Agreement", string.Empty));
 			
 			if (res_type == PlayerResourceType.Invalid)
 			{
@@ -256,7 +256,7 @@ public class SocialManager: MonoBehaviourSingleton<SocialManager>
 		if (!IsLeaderboardLoaded || !GCFacebookManager.Instance.IsLoggedIn)
 			return null;
 		
-		if (!GameHelper.is_index_valid(m_friends_at_progression_index, index))
+		if (!m_friends_at_progression_index.is_index_valid(index))
 			return null;
 		
 		if (m_friends_at_progression_index[index] == null || m_friends_at_progression_index[index].Count == 0)
@@ -265,7 +265,7 @@ public class SocialManager: MonoBehaviourSingleton<SocialManager>
 		return GCFacebookManager.Instance.get_friend(m_friends_at_progression_index[index][0]);
 	}
 
-	public PlayerResourceChangeData get_reward(ProductRewardCrate.Variant variant)
+	public PlayerResourceChangeData get_reward(TierType variant)
 	{
 		return null;
 	}
@@ -282,7 +282,7 @@ public class SocialManager: MonoBehaviourSingleton<SocialManager>
 		string[] string_list = ABVariables.SOCIAL_FRIEND_REWARDS.Value.Split(new char[] { '\n', '|' });
 		for (int i = 0; i < string_list.Length; i++)
 		{
-			PlayerResourceType resource_type = MonoBehaviourSingleton<PlayerResourceManager>.Instance.get_player_resource_type(string_list[i]);
+			PlayerResourceType resource_type = PlayerResourceManager.get_player_resource_type(string_list[i]);
 			if (resource_type != PlayerResourceType.Invalid)
 			{
 				// Friend rewards have an amount of 1 before any soft-currency scaling.
@@ -361,7 +361,7 @@ public class SocialManager: MonoBehaviourSingleton<SocialManager>
 			return;
 		
 		HasCollectedFacebookLoginReward = true;
-		MonoBehaviourSingleton<PlayerResourceManager>.Instance.add_amount(m_facebook_login_reward, PlayerResourceSource.Facebook);
+		PlayerResourceManager.add_amount(m_facebook_login_reward, PlayerResourceSource.Facebook);
 	}
 	
 	private void on_logout_complete_listener()

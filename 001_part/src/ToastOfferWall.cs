@@ -43,7 +43,7 @@ public class ToastOfferWall : ToastBase
     
     // Clicking counts as a dismissal, which restarts the cooldown.
     this.DateDismissed = Main.Date;
-    MonoBehaviourSingleton<PopupManager>.Instance.web_redirect(UIManager.Toaster, WebRedirectDestination.OfferWall, WebRedirectSource.FreeCurrencyPremium);
+    on_tapjoy_click();
   }
   
   /// <summary>
@@ -53,17 +53,17 @@ public class ToastOfferWall : ToastBase
   public override bool is_relevant()
   {
     // Check specific stuff
-    if (MonoBehaviourSingleton<PlayerResourceManager>.Instance.has_amount(PlayerResourceType.CurrencyPremium, ABVariables.OFFER_WALL_TOAST_LOW_GEMS_TRIGGER.Value))
+    if (PlayerResourceManager.has_amount(PlayerResourceType.CurrencyPremium, ABVariables.OFFER_WALL_TOAST_LOW_GEMS_TRIGGER.Value))
     {
       return false;
     }
     
-    if (MonoBehaviourSingleton<Player>.Instance.Level < ABVariables.OFFER_WALL_TOAST_MIN_LEVEL.Value)
+    if (PlayerManager.Level < ABVariables.OFFER_WALL_TOAST_MIN_LEVEL.Value)
     {
       return false;
     }
 
-    ProductIAPCurrencyPremium iap = MonoBehaviourSingleton<ProductManager>.Instance.get_last_product_purchased<ProductIAPCurrencyPremium>();
+    ProductIAPCurrencyPremium iap = ProductManager.get_last_product_purchased<ProductIAPCurrencyPremium>();
     // A currency purchase made after the last dismissal switches to the IAP cooldown.
     double cooldown = (iap != null && iap.LastPurchaseDate > this.DateDismissed) ? ABVariables.OFFER_WALL_TOAST_COOLDOWN_IAP.Value : ABVariables.OFFER_WALL_TOAST_COOLDOWN.Value;
     // The cooldown is in seconds. With a cooldown of 3600, the toast returns one hour after it was

@@ -13,7 +13,7 @@ public class TutorialDailyGift : TutorialScreenMapButton
 	public static void register()
 	{
 		// Check if tutorial has already been completed
-		if (MonoBehaviourSingleton<TutorialManager>.Instance.has_completed_tutorial<TutorialDailyGift>())
+		if (TutorialManager.is_complete<TutorialDailyGift>())
 		{
 			// Returning before any subscription means a completed tutorial never listens again, so
 			// the unsubscribe calls below are only reached on players who still need it.
@@ -38,7 +38,7 @@ public class TutorialDailyGift : TutorialScreenMapButton
 	{
 		// The map screen is looked up on every call, so this relies on ScreenManager already
 		// holding a ScreenMap when the tutorial is positioned.
-		return MonoBehaviourSingleton<ScreenManager>.Instance.get<ScreenMap>().TransformDailyGift;
+		return ScreenManager.get<ScreenMap>().TransformDailyGift;
 	}
 
 	#endregion
@@ -76,7 +76,7 @@ public class TutorialDailyGift : TutorialScreenMapButton
 	private static void unsubscribe_and_show()
 	{
 		// Check if daily gift button is active
-		if (!MonoBehaviourSingleton<ScreenManager>.Instance.get<ScreenMap>().TransformDailyGift.gameObject.activeSelf)
+		if (!ScreenManager.get<ScreenMap>().TransformDailyGift.gameObject.activeSelf)
 		{
 			// Subscriptions stay in place on this early return, so a later refresh, popup dismiss
 			// or tutorial dismiss retries once the button becomes active.
@@ -84,7 +84,7 @@ public class TutorialDailyGift : TutorialScreenMapButton
 		}
 
 		// Check if ui is busy
-		if (TutorialBase.is_ui_busy() || MonoBehaviourSingleton<Player>.Instance.IsPrestigeOccuring)
+		if (TutorialManager.is_ui_busy() || PlayerManager.IsPrestigeOccurring)
 		{
 			// Bailing out before unsubscribing keeps all three triggers alive, so the tutorial
 			// waits for a quiet moment instead of being lost.
@@ -109,6 +109,6 @@ public class TutorialDailyGift : TutorialScreenMapButton
 		}
 
 		// Show tutorial
-		MonoBehaviourSingleton<TutorialManager>.Instance.show_tutorial<TutorialDailyGift>();
+		TutorialManager.show<TutorialDailyGift>();
 	}
 }

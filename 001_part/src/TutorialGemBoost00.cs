@@ -13,7 +13,7 @@ public class TutorialGemBoost00 : TutorialInteractionHighlight
 	public static void register()
 	{
 		// Check if already completed
-		if (MonoBehaviourSingleton<TutorialManager>.Instance.has_completed_tutorial<TutorialGemBoost00, TutorialGemBoost01>())
+		if (TutorialManager.is_complete<TutorialGemBoost00, TutorialGemBoost01>())
 		{
 			// Checks both this step and the next, so the chain is not restarted once the step
 			// after this one has been completed.
@@ -77,7 +77,7 @@ public class TutorialGemBoost00 : TutorialInteractionHighlight
 	/// <summary>
 	/// Removes event and tries to show the tutorial.
 	/// </summary>
-	private static void on_kingdom_progression_listener(KingdomDefinition kingdom)
+	private static void on_kingdom_progression_listener(KingdomType kingdom_type)
 	{
 		// Unsubscribe and try to show
 		unsubscribe_and_show();
@@ -116,7 +116,7 @@ public class TutorialGemBoost00 : TutorialInteractionHighlight
 	private static void unsubscribe_and_show()
 	{
 		// Check if ui is busy
-		if (TutorialBase.is_ui_busy() || MonoBehaviourSingleton<Player>.Instance.IsPrestigeOccuring)
+		if (TutorialManager.is_ui_busy() || PlayerManager.IsPrestigeOccurring)
 		{
 			// Nothing is unsubscribed on these early returns, so any of the four events can retry
 			// later.
@@ -130,10 +130,9 @@ public class TutorialGemBoost00 : TutorialInteractionHighlight
 		}
 
 		// Check if on any cooldown
-		if (MonoBehaviourSingleton<TutorialManager>.Instance.check_for_cooldown<TutorialGemBoost00>(unsubscribe_and_show))
+		if (TutorialManager.is_on_cooldown())
 		{
-			// When a cooldown applies, the manager is handed this method as a callback, presumably
-			// to retry once the cooldown ends, while the event subscriptions also remain.
+			// While a cooldown applies the event subscriptions remain, so a later event retries.
 			return;
 		}
 
@@ -147,16 +146,16 @@ public class TutorialGemBoost00 : TutorialInteractionHighlight
 		if (Statistics.NumGemBoost > 0)
 		{
 			// Skip tutorial
-			MonoBehaviourSingleton<TutorialManager>.Instance.skip_tutorial<TutorialGemBoost00>();
+			TutorialManager.skip<TutorialGemBoost00>();
 			// A player who already used a gem boost skips the whole three-step chain, so the later
 			// steps never wait on events that would not come.
-			MonoBehaviourSingleton<TutorialManager>.Instance.skip_tutorial<TutorialGemBoost01>();
-			MonoBehaviourSingleton<TutorialManager>.Instance.skip_tutorial<TutorialGemBoost02>();
+			TutorialManager.skip<TutorialGemBoost01>();
+			TutorialManager.skip<TutorialGemBoost02>();
 			return;
 		}
 
 		// Show tutorial
-		MonoBehaviourSingleton<TutorialManager>.Instance.show_tutorial<TutorialGemBoost00>();
+		TutorialManager.show<TutorialGemBoost00>();
 	}
 
 	#endregion

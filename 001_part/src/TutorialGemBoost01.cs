@@ -26,7 +26,7 @@ public class TutorialGemBoost01 : TutorialBase
 	public static void register()
 	{
 		// Check if already completed
-		if (MonoBehaviourSingleton<TutorialManager>.Instance.has_completed_tutorial<TutorialGemBoost01>())
+		if (TutorialManager.is_complete<TutorialGemBoost01>())
 		{
 			// Completion is checked only for this step; it may still register after
 			// TutorialGemBoost00 was skipped.
@@ -49,20 +49,20 @@ public class TutorialGemBoost01 : TutorialBase
 		disable_input(this);
 
 		// Skip tutorial
-		MonoBehaviourSingleton<TutorialManager>.Instance.skip_tutorial<TutorialGemBoost01>();
+		TutorialManager.skip<TutorialGemBoost01>();
 
 		// Add premium currency
-		MonoBehaviourSingleton<PlayerResourceManager>.Instance.add_amount(
+		PlayerResourceManager.add_amount(
 			PlayerResourceType.CurrencyPremium,
 			MonoBehaviourSingleton<GemBoostManager>.Instance.ActivateCost,
 			PlayerResourceSource.Tutorial);
 
 		// Show flyoff
-		float delay_dismiss = MonoBehaviourSingleton<FlyoffManager>.Instance.show_popup_resource_flyoffs(
+		float delay_dismiss = FlyoffManager.show_popup_resource_flyoffs(
 			this,
 			PlayerResourceType.CurrencyPremium, 
 			MonoBehaviourSingleton<GemBoostManager>.Instance.ActivateCost, 
-			flyoff_end_pos: m_flyoff_origin);
+			0f, m_flyoff_origin);
 
 		// Dismiss after a delay (wait for flyoff to show)
 		GameHelper.wait_to_call(this, dismiss, delay_dismiss);
@@ -116,7 +116,7 @@ public class TutorialGemBoost01 : TutorialBase
 	private static void unsubscribe_and_show()
 	{
 		// Check if tutorial is active
-		if (MonoBehaviourSingleton<TutorialManager>.Instance.is_any_active())
+		if (TutorialManager.is_any_active())
 		{
 			// Subscriptions stay on this return so the later dismiss of the active tutorial
 			// retries.
@@ -124,7 +124,7 @@ public class TutorialGemBoost01 : TutorialBase
 		}
 		
 		// Check if popup gem boost is active
-		if (!MonoBehaviourSingleton<PopupManager>.Instance.is_active<PopupGemBoost>())
+		if (!PopupManager.is_active<PopupGemBoost>())
 		{
 			// Requires the popup to be open, since the flyoff and reward only make sense over it.
 			return;
@@ -138,14 +138,14 @@ public class TutorialGemBoost01 : TutorialBase
 		if (Statistics.NumGemBoost > 0)
 		{
 			// Skip tutorial
-			MonoBehaviourSingleton<TutorialManager>.Instance.skip_tutorial<TutorialGemBoost01>();
-			MonoBehaviourSingleton<TutorialManager>.Instance.skip_tutorial<TutorialGemBoost02>();
+			TutorialManager.skip<TutorialGemBoost01>();
+			TutorialManager.skip<TutorialGemBoost02>();
 			// Skips the next step too, since its highlight targets activating a boost the player
 			// already has.
 			return;
 		}
 
 		// Show tutorial
-		MonoBehaviourSingleton<TutorialManager>.Instance.show_tutorial<TutorialGemBoost01>();
+		TutorialManager.show<TutorialGemBoost01>();
 	}
 }

@@ -13,7 +13,7 @@ public class TutorialGemBoost02 : TutorialInteractionHighlight
 	public static void register()
 	{
 		// Check if already completed
-		if (MonoBehaviourSingleton<TutorialManager>.Instance.has_completed_tutorial<TutorialGemBoost02>())
+		if (TutorialManager.is_complete<TutorialGemBoost02>())
 		{
 			// This step relies only on TutorialGemBoost01 dismissing, with no UI-busy check before
 			// showing.
@@ -31,7 +31,7 @@ public class TutorialGemBoost02 : TutorialInteractionHighlight
 	protected override Transform fetch_widget_transform()
 	{
 		// Grab button
-		Transform button_activate_transform = MonoBehaviourSingleton<PopupManager>.Instance.get<PopupGemBoost>().ButtonActivateTransform;
+		Transform button_activate_transform = PopupManager.get<PopupGemBoost>().ButtonActivateTransform;
 
 		// Restore buttons
 		UIHelper.restore_buttons(button_activate_transform);
@@ -91,13 +91,13 @@ public class TutorialGemBoost02 : TutorialInteractionHighlight
 		if (Statistics.NumGemBoost > 0)
 		{
 			// Skip tutorial
-			MonoBehaviourSingleton<TutorialManager>.Instance.skip_tutorial<TutorialGemBoost02>();
+			TutorialManager.skip<TutorialGemBoost02>();
 			// Unsubscribing before this check means the step is attempted exactly once, either
 			// skipped or shown.
 			return;
 		}
 
 		// Show tutorial
-		MonoBehaviourSingleton<TutorialManager>.Instance.show_tutorial<TutorialGemBoost02>();
+		TutorialManager.show<TutorialGemBoost02>();
 	}
 }

@@ -6,7 +6,7 @@ using UnityEngine;
 /// </summary>
 public class TutorialOfferWall : TutorialInteractionHighlight {
 	public static void register() {
-		if (MonoBehaviourSingleton<TutorialManager>.Instance.has_completed_tutorial<TutorialOfferWall>()) {
+		if (TutorialManager.is_complete<TutorialOfferWall>()) {
 			return;
 		}
 
@@ -68,16 +68,16 @@ public class TutorialOfferWall : TutorialInteractionHighlight {
 	}
 
 	private static void unsubscribe_and_show() {
-		if (MonoBehaviourSingleton<TutorialManager>.Instance.is_ui_busy(true)) {
+		if (TutorialManager.is_ui_busy(true)) {
 			return;
 		}
 
 		// Don't suggest Offer Wall from other screens, the pop-back animation is distracting.
-		if (!MonoBehaviourSingleton<ScreenManager>.Instance.is_active<ScreenMap>()) {
+		if (!ScreenManager.is_active<ScreenMap>()) {
 			return;
 		}
 
-		if (MonoBehaviourSingleton<TutorialManager>.Instance.is_on_cooldown()) {
+		if (TutorialManager.is_on_cooldown()) {
 			return;
 		}
 
@@ -88,14 +88,14 @@ public class TutorialOfferWall : TutorialInteractionHighlight {
 		// Unsubscribes before deciding to skip or show, so either outcome happens only once.
 		TutorialManager.on_tutorial_heartbeat_event -= on_tutorial_heartbeat_listener;
 
-		int reward_count = MonoBehaviourSingleton<PlayerResourceManager>.Instance.OfferWallRewards.Count;
+		int reward_count = (int)IncentivizeManager.get_points(IncentType.Tapjoy);
 		// A player who already has offer wall rewards has found the wall, so the tutorial is
 		// marked skipped, not shown.
 		if (reward_count > 0) {
-				MonoBehaviourSingleton<TutorialManager>.Instance.skip_tutorial<TutorialOfferWall>();
+				TutorialManager.skip<TutorialOfferWall>();
 				return;
 		}
 
-		MonoBehaviourSingleton<TutorialManager>.Instance.show_tutorial<TutorialOfferWall>();
+		TutorialManager.show<TutorialOfferWall>();
 	}
 }

@@ -14,7 +14,7 @@ public class TutorialPrestigePerk00 : TutorialInteractionHighlight {
 
 	public static void register() {
 		// Completing the last step of the chain also stops this first step from registering.
-		if (MonoBehaviourSingleton<TutorialManager>.Instance.has_completed_tutorial<TutorialPrestigePerk00, TutorialPrestigePerk02>()) {
+		if (TutorialManager.is_complete<TutorialPrestigePerk00, TutorialPrestigePerk02>()) {
 			return;
 		}
 
@@ -61,23 +61,23 @@ public class TutorialPrestigePerk00 : TutorialInteractionHighlight {
 	private static void unsubscribe_and_show() {
 		// Waits until the base prestige tutorial is complete, so the perk chain never runs ahead
 		// of it.
-		if (!MonoBehaviourSingleton<TutorialManager>.Instance.has_completed_tutorial<TutorialPrestige05>()) {
+		if (!TutorialManager.is_complete<TutorialPrestige05>()) {
 			return;
 		}
 
-		if (MonoBehaviourSingleton<TutorialManager>.Instance.is_ui_busy(true)) {
+		if (TutorialManager.is_ui_busy(true)) {
 			return;
 		}
 
-		if (!MonoBehaviourSingleton<ScreenManager>.Instance.is_active<ScreenMap>()) {
+		if (!ScreenManager.is_active<ScreenMap>()) {
 			return;
 		}
 
-		if (MonoBehaviourSingleton<TutorialManager>.Instance.is_on_cooldown()) {
+		if (TutorialManager.is_on_cooldown()) {
 			return;
 		}
 
-		if (MonoBehaviourSingleton<PlayerResourceManager>.Instance.get_amount(PlayerResourceType.CurrencyPrestigeA) < CURRENCY_PRESTIGE) {
+		if (PlayerResourceManager.get_amount(PlayerResourceType.CurrencyPrestigeA) < CURRENCY_PRESTIGE) {
 			return;
 		}
 
@@ -86,15 +86,15 @@ public class TutorialPrestigePerk00 : TutorialInteractionHighlight {
 		TutorialManager.on_tutorial_heartbeat_event -= on_tutorial_heartbeat_listener;
 
 		// Only show this when the player hasn't activated any perks
-		if (MonoBehaviourSingleton<PerkManager>.Instance.Perks.Find(x => x.IsActive) != null) {
+		if (PerkManager.get_perks(LineageType.Earth).Find(x => x.IsActive) != null) {
 			// All three steps are skipped together so that the later steps, which chain off
 			// dismissals, never start for a player who already uses perks.
-			MonoBehaviourSingleton<TutorialManager>.Instance.skip_tutorial<TutorialPrestigePerk00>();
-			MonoBehaviourSingleton<TutorialManager>.Instance.skip_tutorial<TutorialPrestigePerk01>();
-			MonoBehaviourSingleton<TutorialManager>.Instance.skip_tutorial<TutorialPrestigePerk02>();
+			TutorialManager.skip<TutorialPrestigePerk00>();
+			TutorialManager.skip<TutorialPrestigePerk01>();
+			TutorialManager.skip<TutorialPrestigePerk02>();
 			return;
 		}
 
-		MonoBehaviourSingleton<TutorialManager>.Instance.show_tutorial<TutorialPrestigePerk00>();
+		TutorialManager.show<TutorialPrestigePerk00>();
 	}
 }

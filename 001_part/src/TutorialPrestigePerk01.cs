@@ -8,7 +8,7 @@ public class TutorialPrestigePerk01 : TutorialInteractionHighlight {
 	[SerializeField] private UILabel m_label_description;
 
 	public static void register() {
-		if (MonoBehaviourSingleton<TutorialManager>.Instance.has_completed_tutorial<TutorialPrestigePerk01, TutorialPrestigePerk02>()) {
+		if (TutorialManager.is_complete<TutorialPrestigePerk01, TutorialPrestigePerk02>()) {
 			return;
 		}
 
@@ -18,17 +18,17 @@ public class TutorialPrestigePerk01 : TutorialInteractionHighlight {
 	protected override void on_dismiss_start() {
 		base.on_dismiss_start();
 
-		PopupBase.on_popup_show_event -= on_popup_show_listener;
+		ScreenBase.on_screen_show_event -= on_screen_show_listener;
 	}
 
 	protected override void add_listeners() {
 		base.add_listeners();
 
-		PopupBase.on_popup_show_event += on_popup_show_listener;
+		ScreenBase.on_screen_show_event += on_screen_show_listener;
 	}
 
 	protected override Transform fetch_widget_transform() {
-		ScreenMenu screen_menu = MonoBehaviourSingleton<ScreenManager>.Instance.get<ScreenMenu>();
+		ScreenMenu screen_menu = ScreenManager.get<ScreenMenu>();
 
 		return screen_menu.ButtonPrestigeTransform;
 	}
@@ -39,14 +39,8 @@ public class TutorialPrestigePerk01 : TutorialInteractionHighlight {
 		m_label_description.text = Localization.Get(ABVariables.TUTORIAL_PRESTIGE_PERK_STEP_ONE_LOCALIZATION_KEY.Value);
 	}
 
-	private void on_popup_show_listener(PopupBase popup) {
-		if (popup is PopupPrestige) {
-			// With quick buy available, the perk step is marked skipped here, before dismiss
-			// raises the event that would start it.
-			if ((popup as PopupPrestige).IsQuickBuyAvailable) {
-				MonoBehaviourSingleton<TutorialManager>.Instance.skip_tutorial<TutorialPrestigePerk02>();
-			}
-
+	private void on_screen_show_listener(ScreenBase screen) {
+		if (screen is ScreenPrestige) {
 			dismiss();
 		}
 	}
@@ -63,6 +57,6 @@ public class TutorialPrestigePerk01 : TutorialInteractionHighlight {
 	private static void unsubscribe_and_show() {
 		TutorialBase.on_tutorial_dismiss_event -= on_tutorial_dismiss_listener;
 
-		MonoBehaviourSingleton<TutorialManager>.Instance.show_tutorial<TutorialPrestigePerk01>();
+		TutorialManager.show<TutorialPrestigePerk01>();
 	}
 }

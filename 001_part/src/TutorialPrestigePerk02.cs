@@ -7,7 +7,7 @@ public class TutorialPrestigePerk02 : TutorialInteractionHighlight {
 	[SerializeField] private UILabel m_label_description;
 
 	public static void register() {
-		if (MonoBehaviourSingleton<TutorialManager>.Instance.has_completed_tutorial<TutorialPrestigePerk02>()) {
+		if (TutorialManager.is_complete<TutorialPrestigePerk02>()) {
 			return;
 		}
 
@@ -27,7 +27,7 @@ public class TutorialPrestigePerk02 : TutorialInteractionHighlight {
 	}
 
 	protected override Transform fetch_widget_transform() {
-		WidgetScrollablePerk perk_widget = MonoBehaviourSingleton<PopupManager>.Instance.get<PopupPrestige>().GetComponentInChildren<WidgetScrollablePerk>();
+		WidgetScrollablePerk perk_widget = ScreenManager.get<ScreenPrestige>().GetComponentInChildren<WidgetScrollablePerk>();
 
 		return perk_widget.TransformDisplayPerk;
 	}
@@ -44,7 +44,7 @@ public class TutorialPrestigePerk02 : TutorialInteractionHighlight {
 		PlayerResource.on_currency_prestige_changed_event -= on_currency_prestige_changed_listener;
 
 		// The currency change ends the chain, so prestige notices are shown again.
-		MonoBehaviourSingleton<NoticeManager>.Instance.IsPrestigeSuppressed = false;
+		NoticeManager.IsPrestigeSuppressed = false;
 
 		dismiss();
 	}
@@ -58,17 +58,12 @@ public class TutorialPrestigePerk02 : TutorialInteractionHighlight {
 	private static void unsubscribe_and_show() {
 		TutorialBase.on_tutorial_dismiss_event -= on_tutorial_dismiss_listener;
 
-		// The step is dropped for good if the prestige popup is already closed, because the
+		// The step is dropped for good if the prestige screen is already closed, because the
 		// listener has already been removed.
-		if (!MonoBehaviourSingleton<PopupManager>.Instance.is_active<PopupPrestige>()) {
+		if (!ScreenManager.is_active<ScreenPrestige>()) {
 			return;
 		}
 
-		PopupPrestige popup_prestige = MonoBehaviourSingleton<PopupManager>.Instance.get<PopupPrestige>();
-		if (popup_prestige.IsQuickBuyAvailable) {
-			return;
-		}
-
-		MonoBehaviourSingleton<TutorialManager>.Instance.show_tutorial<TutorialPrestigePerk02>();
+		TutorialManager.show<TutorialPrestigePerk02>();
 	}
 }

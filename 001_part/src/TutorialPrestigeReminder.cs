@@ -49,7 +49,7 @@ public class TutorialPrestigeReminder : TutorialBase {
 	}
 
 	public static void register() {
-		if (MonoBehaviourSingleton<TutorialManager>.Instance.has_completed_tutorial<TutorialPrestigeReminder>()) {
+		if (TutorialManager.is_complete<TutorialPrestigeReminder>()) {
 			return;
 		}
 
@@ -57,12 +57,12 @@ public class TutorialPrestigeReminder : TutorialBase {
 	}
 
 	/// <summary>
-	/// Dismisses before opening the prestige popup, so the popup is not blocked by this tutorial.
+	/// Dismisses before opening the prestige screen, so the screen is not blocked by this tutorial.
 	/// </summary>
 	public void on_claim_click() {
 		dismiss();
 
-		MonoBehaviourSingleton<PopupManager>.Instance.get<PopupPrestige>().show(UIShowSource.Untracked);
+		ScreenManager.show<ScreenPrestige>(UIShowSource.Untracked);
 	}
 
 	protected override void on_show_start() {
@@ -83,19 +83,19 @@ public class TutorialPrestigeReminder : TutorialBase {
 		if (RemainingShowCount <= 0 || Statistics.NumPrestiges > 0) {
 			TutorialManager.on_tutorial_heartbeat_event -= on_tutorial_heartbeat_listener;
 
-			MonoBehaviourSingleton<TutorialManager>.Instance.skip_tutorial<TutorialPrestigeReminder>();
+			TutorialManager.skip<TutorialPrestigeReminder>();
 			return;
 		}
 
-		if (MonoBehaviourSingleton<TutorialManager>.Instance.is_ui_busy(true)) {
+		if (TutorialManager.is_ui_busy(true)) {
 			return;
 		}
 
-		if (!MonoBehaviourSingleton<ScreenManager>.Instance.is_active<ScreenMap>()) {
+		if (!ScreenManager.is_active<ScreenMap>()) {
 			return;
 		}
 
-		if (MonoBehaviourSingleton<TutorialManager>.Instance.is_on_cooldown()) {
+		if (TutorialManager.is_on_cooldown()) {
 			return;
 		}
 
@@ -117,6 +117,6 @@ public class TutorialPrestigeReminder : TutorialBase {
 		// one slot even if it is dismissed at once.
 		DateCanShow = DateTime.UtcNow.AddSeconds(ABVariables.TUTORIAL_PRESTIGE_REMINDER_COOLDOWN.Value);
 		ShowCount++;
-		MonoBehaviourSingleton<TutorialManager>.Instance.show_tutorial<TutorialPrestigeReminder>();
+		TutorialManager.show<TutorialPrestigeReminder>();
 	}
 }

@@ -13,7 +13,7 @@ public class TutorialStarterPack : TutorialScreenMapButton
 	public static void register()
 	{
 		// Check if tutorial has already been completed
-		if (MonoBehaviourSingleton<TutorialManager>.Instance.has_completed_tutorial<TutorialStarterPack>())
+		if (TutorialManager.is_complete<TutorialStarterPack>())
 		{
 			// Same flow as the daily gift tutorial: a completed tutorial never subscribes.
 			return;
@@ -36,7 +36,7 @@ public class TutorialStarterPack : TutorialScreenMapButton
 	protected override Transform fetch_widget_transform()
 	{
 		// Assumes ScreenMap exists in ScreenManager whenever positioning happens.
-		return MonoBehaviourSingleton<ScreenManager>.Instance.get<ScreenMap>().TransformStarterPack;
+		return ScreenManager.get<ScreenMap>().TransformStarterPack;
 	}
 
 	#endregion
@@ -74,7 +74,7 @@ public class TutorialStarterPack : TutorialScreenMapButton
 	private static void unsubscribe_and_show()
 	{
 		// Check if button is active
-		if (!MonoBehaviourSingleton<ScreenManager>.Instance.get<ScreenMap>().TransformStarterPack.gameObject.activeSelf)
+		if (!ScreenManager.get<ScreenMap>().TransformStarterPack.gameObject.activeSelf)
 		{
 			// Stays subscribed while the starter pack button is hidden, so a later refresh can
 			// show it.
@@ -82,7 +82,7 @@ public class TutorialStarterPack : TutorialScreenMapButton
 		}
 
 		// Check if ui is busy
-		if (TutorialBase.is_ui_busy() || MonoBehaviourSingleton<Player>.Instance.IsPrestigeOccuring)
+		if (TutorialManager.is_ui_busy() || PlayerManager.IsPrestigeOccurring)
 		{
 			// Keeps listeners attached while the UI is busy or a prestige is running.
 			return;
@@ -106,6 +106,6 @@ public class TutorialStarterPack : TutorialScreenMapButton
 		}
 
 		// Show tutorial
-		MonoBehaviourSingleton<TutorialManager>.Instance.show_tutorial<TutorialStarterPack>();
+		TutorialManager.show<TutorialStarterPack>();
 	}
 }

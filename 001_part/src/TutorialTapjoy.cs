@@ -13,7 +13,7 @@ public class TutorialTapjoy : TutorialScreenMapButton
 	public static void register()
 	{
 		// Check if tutorial has already been completed
-		if (MonoBehaviourSingleton<TutorialManager>.Instance.has_completed_tutorial<TutorialTapjoy>())
+		if (TutorialManager.is_complete<TutorialTapjoy>())
 		{
 			// Completed players never subscribe to the map triggers.
 			return;
@@ -36,7 +36,7 @@ public class TutorialTapjoy : TutorialScreenMapButton
 	protected override Transform fetch_widget_transform()
 	{
 		// Highlights the map's tapjoy transform; ScreenMap must be present in ScreenManager.
-		return MonoBehaviourSingleton<ScreenManager>.Instance.get<ScreenMap>().TransformTapjoy;
+		return ScreenManager.get<ScreenMap>().TransformTapjoy;
 	}
 
 	/// <summary>
@@ -98,14 +98,14 @@ public class TutorialTapjoy : TutorialScreenMapButton
 	private static void unsubscribe_and_show()
 	{
 		// Check if button is active
-		if (!MonoBehaviourSingleton<ScreenManager>.Instance.get<ScreenMap>().TransformTapjoy.gameObject.activeSelf)
+		if (!ScreenManager.get<ScreenMap>().TransformTapjoy.gameObject.activeSelf)
 		{
 			// Hidden button leaves subscriptions active for a later retry.
 			return;
 		}
 
 		// Check if ui is busy
-		if (TutorialBase.is_ui_busy() || MonoBehaviourSingleton<Player>.Instance.IsPrestigeOccuring)
+		if (TutorialManager.is_ui_busy() || PlayerManager.IsPrestigeOccurring)
 		{
 			// Busy UI or prestige also leaves subscriptions active.
 			return;
@@ -129,6 +129,6 @@ public class TutorialTapjoy : TutorialScreenMapButton
 		}
 
 		// Show tutorial
-		MonoBehaviourSingleton<TutorialManager>.Instance.show_tutorial<TutorialTapjoy>();
+		TutorialManager.show<TutorialTapjoy>();
 	}
 }

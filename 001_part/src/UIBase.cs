@@ -201,7 +201,7 @@ public abstract class UIBase : MonoBehaviour
     public void on_add_keys_click(UIShowSource source)
     {
         dismiss();
-        ScreenManager.show<ScreenShop>(ProductShop.f.CrateKeyOne, source);
+        ScreenManager.show<ScreenShop>(ProductShop.Variant.CrateKeyOne, source);
     }
 
     public void on_facebook_connect_click()
@@ -523,7 +523,7 @@ public abstract class UIBase : MonoBehaviour
         m_coroutine_timer = StartCoroutine(timer_coroutine());
     }
 
-    IEnumerator timer_coroutine()
+    protected IEnumerator timer_coroutine()
     {
         // If timer widget has not been initialized then skip a frame so it can
         if (m_label_timer == null)

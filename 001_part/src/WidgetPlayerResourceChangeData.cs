@@ -181,12 +181,12 @@ public class WidgetPlayerResourceChangeData : MonoBehaviour
 			{ PlayerResourceType.CurrencyPrestigeB, m_display_currency_prestige_b },
 			{ PlayerResourceType.IncomeMultiplierA, m_display_income_multiplier_a },
 			{ PlayerResourceType.IncomeMultiplierB, m_display_income_multiplier_b },
-			{ PlayerResourceType.GachaSoftOneFive, m_display_gacha_soft_one_five },
-			{ PlayerResourceType.GachaPremiumOneFive, m_display_gacha_premium_one_five },
-			{ PlayerResourceType.GachaPremiumThreeFive, m_display_gacha_premium_three_five },
-			{ PlayerResourceType.PrestigeWithoutReset, m_display_prestige_without_reset },
-			{ PlayerResourceType.ProfitBoostRefill, m_display_profit_boost_refill },
-			{ PlayerResourceType.QuestCompletion, m_display_profit_quest_completion },
+			{ PlayerResourceType.TokenGachaBronze, m_display_gacha_soft_one_five },
+			{ PlayerResourceType.TokenGachaSilver, m_display_gacha_premium_one_five },
+			{ PlayerResourceType.TokenGachaGold, m_display_gacha_premium_three_five },
+			{ PlayerResourceType.TokenPrestige, m_display_prestige_without_reset },
+			{ PlayerResourceType.TokenProfitBoost, m_display_profit_boost_refill },
+			{ PlayerResourceType.TokenQuest, m_display_profit_quest_completion },
 			{ PlayerResourceType.CrateKey, m_display_crate_key }
 		};
 	}

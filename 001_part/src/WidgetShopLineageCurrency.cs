@@ -9,7 +9,7 @@ public class WidgetShopLineageCurrency : MonoBehaviour {
 	/// </summary>
 	private void OnEnable() {
 		for (int i = 0; i < m_displays_lineage.Length; i++) {
-			NGUITools.SetActive(m_displays_lineage[i], i == (int)MonoBehaviourSingleton<KingdomManager>.Instance.ActiveLineage);
+			NGUITools.SetActive(m_displays_lineage[i], i == (int)KingdomManager.ActiveLineage);
 		}
 	}
 }

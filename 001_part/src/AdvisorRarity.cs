@@ -1,0 +1,8 @@
+public enum AdvisorRarity
+{
+	OneStar,
+	TwoStar,
+	ThreeStar,
+	FourStar,
+	FiveStar,
+}

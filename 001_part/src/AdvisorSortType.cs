@@ -1,0 +1,6 @@
+public enum AdvisorSortType
+{
+	Invalid = -1,
+	Owned,
+	Rarity,
+}

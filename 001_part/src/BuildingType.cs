@@ -1,0 +1,7 @@
+public enum BuildingType
+{
+	Invalid = -1,
+	Franchise,
+	House,
+	WayfinderManagement,
+}

@@ -1,0 +1,5 @@
+public enum FlyoffDepth
+{
+	World,
+	Popup,
+}

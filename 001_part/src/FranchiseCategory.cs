@@ -1,0 +1,10 @@
+public enum FranchiseCategory
+{
+	Invalid = -1,
+	Food,
+	Shopping,
+	Entertainment,
+	Industrial,
+	Public,
+	Commerce,
+}

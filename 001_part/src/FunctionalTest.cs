@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// One scripted play-through run by FunctionalTestManager.
+/// </summary>
+public class FunctionalTest
+{
+}

@@ -1,0 +1,4 @@
+public interface IPoolResource
+{
+	void return_to_pool();
+}

@@ -1,0 +1,6 @@
+public interface ISortable
+{
+	string UniqueID { get; }
+	string DisplayName { get; }
+	int SortWeight { get; }
+}

@@ -1,0 +1,8 @@
+public interface IWeightedObject
+{
+	int Weight { get; }
+
+	void cache_weight()
+	{
+	}
+}

@@ -1,0 +1,7 @@
+public enum LineageType
+{
+	Invalid = -1,
+	Earth,
+	Space,
+	Jungle,
+}

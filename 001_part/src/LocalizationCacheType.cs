@@ -1,0 +1,14 @@
+public enum LocalizationCacheType
+{
+	CurrencyFestival,
+	CurrencyFestivalPlural,
+	CurrencyPrestige,
+	CurrencyPrestigePlural,
+	CurrencySoft,
+	CurrencySoftPlural,
+	Festival,
+	IncomeBoost,
+	Kingdom,
+	TournamentLeague,
+	TournamentLineage,
+}

@@ -1,0 +1,6 @@
+public enum LuckyEventDoubling
+{
+	None,
+	CurrencyPremium,
+	IncentVideo,
+}

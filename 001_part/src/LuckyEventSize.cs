@@ -1,0 +1,5 @@
+public enum LuckyEventSize
+{
+	Small,
+	Big,
+}

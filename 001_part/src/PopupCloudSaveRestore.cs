@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Lets the player choose between the cloud save and the local save.
+/// </summary>
+public class PopupCloudSaveRestore : PopupBase
+{
+}

@@ -1,0 +1,9 @@
+public class PopupCrateKey : PopupBase
+{
+	#region Click Events
+	public void on_decline_click()
+	{
+		dismiss();
+	}
+	#endregion
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Offers the premium currency subscription.
+/// </summary>
+public class PopupCurrencyPremiumSubscriptionOffer : PopupBase
+{
+}

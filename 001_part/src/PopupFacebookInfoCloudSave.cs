@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// The Facebook sign-in info shown for cloud save, which needs a Facebook account.
+/// </summary>
+public class PopupFacebookInfoCloudSave : PopupFacebookInfo
+{
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// A shop product that raises the midas tap tier.
+/// </summary>
+public class ProductShopMidasTap : ProductShop
+{
+}

@@ -1,0 +1,129 @@
+using UnityEngine;
+
+/// <summary>
+/// The main in-game menu. Its buttons open other screens and popups.
+/// </summary>
+public class ScreenMenu : ScreenBase {
+    #region Fields
+
+    [SerializeField]
+    private UIButton m_button_achievements;
+    [SerializeField]
+    private UIButton m_button_advisor;
+    [SerializeField]
+    private UIButton m_button_debug;
+    [SerializeField]
+    private UIButton m_button_prestige;
+    [SerializeField]
+    private GameObject m_display_prestige_lock;
+    #endregion
+
+    public Transform ButtonAchievementsTransform {
+        get { return m_button_achievements.transform; }
+    }
+
+    public Transform ButtonAdvisorTransform {
+        get { return m_button_advisor.transform; }
+    }
+
+    public Transform ButtonPrestigeTransform {
+        get { return m_button_prestige.transform; }
+    }
+
+    #region UI
+
+    /// <summary>
+    /// This button appears only in debug builds, and here it only closes the menu.
+    /// </summary>
+    public void on_debug_click() {
+        dismiss();
+    }
+
+    public void on_advisors_click() {
+        PopupManager.show<PopupAdvisorGacha>(UIShowSource.ScreenMenuButtonAdvisorGacha);
+    }
+
+    public void on_prestige_click() {
+        ScreenManager.show<ScreenPrestige>(UIShowSource.ScreenMenuButtonPrestige);
+    }
+
+    public void on_achievements_click() {
+        ScreenManager.show<ScreenAchievements>(UIShowSource.ScreenMenuButtonAchievements);
+    }
+
+    public void on_shop_click() {
+        ScreenManager.show<ScreenShop>(UIShowSource.ScreenMenuButtonShop);
+    }
+
+    public void on_fortune_wheel_click() {
+        ScreenManager.show<ScreenFortuneWheel>(UIShowSource.ScreenMenuButtonFortuneWheel);
+    }
+
+    public void on_gold_empire_click() {
+        ScreenManager.show<ScreenGoldEmpire>(UIShowSource.ScreenMenuButtonGoldEmpire);
+    }
+
+    public void on_quests_click() {
+        ScreenManager.show<ScreenQuests>(UIShowSource.ScreenMenuButtonQuests);
+    }
+
+    public void on_reward_crates_click() {
+        ScreenManager.show<ScreenRewardCrates>(UIShowSource.ScreenMenuButtonRewardCrates);
+    }
+
+    public void on_settings_click() {
+        ScreenManager.show<ScreenSettings>(UIShowSource.ScreenMenuButtonSettings);
+    }
+
+    public void on_quit_click() {
+        // The menu closes before the backward navigation runs, so the screen underneath handles
+        // the quit.
+        dismiss();
+        UIManager.navigate_backwards();
+    }
+
+    public void on_facebook_click() {
+        if (!NetworkStateManager.isConnected) {
+            PopupManager.show<PopupNoInternet>(UIShowSource.Untracked);
+            return;
+        }
+        if (!GCFacebookManager.Instance.IsInitialized) {
+            return;
+        }
+        if (GCFacebookManager.Instance.IsLoggedIn) {
+            PopupManager.show<PopupFacebookInfo>(UIShowSource.Untracked);
+        } else {
+            PopupManager.show<PopupFacebookConnecting>(UIShowSource.Untracked);
+        }
+    }
+
+    public override void on_tapjoy_click() {
+        // The pending popup is shown only if the A/B flag is on and the player has not turned it
+        // off. Otherwise the player goes straight to the offer wall.
+        if (!PopupTapjoyPending.IsSuppressed && ABVariables.TAPJOY_POPUP_PENDING.Value) {
+            PopupManager.show<PopupTapjoyPending>(UIShowSource.ScreenMenuButtonTapjoy);
+        } else {
+            PopupManager.incent_redirect(this, IncentType.Tapjoy);
+        }
+        // Subscribers are notified whichever path was taken above. Overrides must call base to
+        // keep this.
+        if (on_tapjoy_clicked_event != null) {
+            on_tapjoy_clicked_event(this);
+        }
+    }
+
+    public static event System.Action<ScreenBase> on_tapjoy_clicked_event;
+    #endregion
+    #region ScreenBase
+
+    protected override void on_show_start() {
+        base.on_show_start();
+        // Prestige stays open once the player holds any prestige currency, even when a new
+        // prestige is not available.
+        m_button_prestige.IsAvailable = PlayerManager.is_prestige_available(KingdomManager.ActiveLineage) || PlayerResourceManager.get_amount(KingdomManager.ActiveCurrencyPrestige) > 0;
+        NGUITools.SetActive(m_display_prestige_lock, !m_button_prestige.IsAvailable);
+        // The debug button exists only in debug builds.
+        NGUITools.SetActive(m_button_debug, Debug.isDebugBuild);
+    }
+    #endregion
+}

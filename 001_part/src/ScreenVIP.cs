@@ -1,0 +1,6 @@
+/// <summary>
+/// The VIP screen: the VIP level and its time.
+/// </summary>
+public class ScreenVIP : ScreenBase
+{
+}

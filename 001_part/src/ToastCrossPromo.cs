@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Promotes another game (CrossPromo).
+/// </summary>
+public class ToastCrossPromo : ToastBase
+{
+}

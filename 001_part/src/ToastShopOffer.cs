@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Points the player at an offer in the shop.
+/// </summary>
+public class ToastShopOffer : ToastBase
+{
+}

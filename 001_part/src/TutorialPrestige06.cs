@@ -1,0 +1,20 @@
+using System;
+using UnityEngine;
+
+/// <summary>
+/// Step 6 of the first-prestige chain that starts with TutorialPrestige00.
+/// </summary>
+public class TutorialPrestige06 : TutorialInteractionHighlight
+{
+	public static void register()
+	{
+		if(TutorialManager.is_complete<TutorialPrestige06>()) { return; }
+
+		throw new NotImplementedException();
+	}
+
+	protected override Transform fetch_widget_transform()
+	{
+		throw new NotImplementedException();
+	}
+}

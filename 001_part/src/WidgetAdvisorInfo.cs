@@ -1,0 +1,4 @@
+public class WidgetAdvisorInfo : WidgetFeatureInfo
+{
+	public AdvisorBase Advisor { get; set; }
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// A ScreenShop row of advisor products.
+/// </summary>
+public class WidgetScrollableShopAdvisor : WidgetScrollableShop
+{
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// A ScreenShop row of premium currency products.
+/// </summary>
+public class WidgetScrollableShopIAP : WidgetScrollableShop
+{
+}
