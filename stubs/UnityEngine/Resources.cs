@@ -202,7 +202,7 @@ namespace UnityEngine
 			if (component == null) { return go; }
 			fill(go, component, 0);
 
-			string file = find_file("Views/" + script.Name);
+			string file = find_file("Prefabs/" + script.Name);
 			if (file != null && file.EndsWith(".json"))
 			{
 				JsonUtility.FromJsonOverwrite(File.ReadAllText(file), component);
