@@ -628,6 +628,7 @@ public class AdManager : MonoBehaviourSingleton<AdManager>
 
 	private static void setup_internal_interstitials()
 	{
+		InternalInterstitial.setup();
 		add_placement(InterstitialPlacement.AdvisorSwap,              ABVariables.INTERSTITIALS_WATERFALL_ADVISOR_SWAP);
 		add_placement(InterstitialPlacement.BuyHouse,                 ABVariables.INTERSTITIALS_WATERFALL_BUY_HOUSE);
 		add_placement(InterstitialPlacement.GameStart,                ABVariables.INTERSTITIALS_WATERFALL_GAME_START);

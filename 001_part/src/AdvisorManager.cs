@@ -760,7 +760,7 @@ public class AdvisorManager : MonoBehaviourSingleton<AdvisorManager>
 	}
 
 	/// <summary>
-	/// Activates all possible advisors in all slots for a lineage type.
+	/// Activates all possible advisors in the empty slots for a lineage type.
 	/// </summary>
 	/// <param name="lineage_type">Lineage type.</param>
 	public static void activate_all_possible(LineageType lineage_type)
@@ -797,6 +797,10 @@ public class AdvisorManager : MonoBehaviourSingleton<AdvisorManager>
 		// Fill the slots from the end of the sorted list.
 		for(int i=0;i<SLOT_COUNT && working_list.Count > 0;++i)
 		{
+			if(s_active_advisors[lineage_type][i] != null)
+			{
+				continue;
+			}
 			AdvisorBase advisor = working_list.pop();
 			activate_advisor(lineage_type, i, advisor, true);
 		}
@@ -849,6 +853,7 @@ public class AdvisorManager : MonoBehaviourSingleton<AdvisorManager>
 			}
 			else
 			{
+				activate_advisor(lineage_type, i, null, true);
 				is_missing_advisors = true;
 			}
 		}
@@ -1141,9 +1146,7 @@ public class AdvisorManager : MonoBehaviourSingleton<AdvisorManager>
 	/// <param name="level">Level.</param>
 	public static void unlock_preset(LineageType lineage_type, int level)
 	{
-		// A level equal to PRESET_COUNT still passes this check, and get_preset_price then falls
-		// back to the default price for it.
-		if(level > PRESET_COUNT)
+		if(level >= PRESET_COUNT)
 		{
 			return;
 		}

@@ -15,6 +15,8 @@ public class BuildingDefinition : DefinitionBase
 	public override string UniqueID { get { return EnumCache.KINGDOM_TYPE[m_kingdom_type]; } }
 	public override int SortWeight { get { return (int)m_kingdom_type; } set {} }
 
+	public override string DisplayName { get { return StringDefinitions.DISPLAY_NAMES_KINGDOM[m_kingdom_type]; } }
+
 	public virtual BuildingType BuildingType { get { return BuildingType.House; } }
 	public KingdomType KingdomType { get { return m_kingdom_type; } }
 	public PlayerResourceDelta CostBase { get { return m_cost_base; } }

@@ -21,6 +21,8 @@ public class BuildingDefinitionFranchise : BuildingDefinition
 		public int Level { get { return m_level; } }
 	}
 
+	public const double GILDED_COST_COEFFICIENT = 1.25;
+
 	[SerializeField] FranchiseType m_franchise_type = FranchiseType.Invalid;
 	[SerializeField] FranchiseCategory m_franchise_category = FranchiseCategory.Invalid;
 	[SerializeField] int m_index_in_lineage;
@@ -51,8 +53,13 @@ public class BuildingDefinitionFranchise : BuildingDefinition
 		return tier_type;
 	}
 
+	/// <summary>
+	/// The gold empire currency that gilding to this level costs: GILDED_COST_COEFFICIENT times the
+	/// level before, lowered by the advisors' gold empire upgrade cost bonus.
+	/// </summary>
 	public double get_gilded_upgrade_cost(int gilded_level)
 	{
-		throw new NotImplementedException();
+		double cost = Math.Ceiling(Math.Pow(GILDED_COST_COEFFICIENT, Math.Max(0, gilded_level - 1)));
+		return Math.Ceiling(cost * AdvisorManager.get_total_value(PerkType.GoldEmpireUpgradeCost, KingdomManager.get_lineage_type(KingdomType)));
 	}
 }

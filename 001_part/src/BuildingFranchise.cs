@@ -50,5 +50,75 @@ public class BuildingFranchise : BuildingBase
 		}
 	}
 
+	public TierType GildedTier { get { return Definition.get_gilded_tier(GildedLevel); } }
+
+	#endregion
+
+	#region Methods
+
+	/// <summary>
+	/// The income per second: the building's income times the lineage's income multiplier, prestige
+	/// bonus, perks, gilding and, as asked, the advisors and the timed boosts.
+	/// </summary>
+	public double get_income_per_second(bool is_affected_by_advisors, bool is_affected_by_timed_bonus)
+	{
+		if (!IsPurchased)
+		{
+			return 0d;
+		}
+
+		LineageType lineage_type = LineageType;
+		double income = Income;
+		income *= Math.Max(1d, PlayerResourceManager.get_amount(KingdomManager.INCOME_MULTIPLIER[lineage_type]));
+		income *= 1d + PlayerManager.get_prestige_income_bonus(lineage_type);
+		income *= 1d + GildedLevel * GoldEmpireManager.IncomeCoefficient;
+
+		double perk = PerkManager.get_total_value(PerkType.Income, lineage_type);
+		if (perk > 0d)
+		{
+			income *= perk;
+		}
+		if (is_affected_by_advisors)
+		{
+			income *= AdvisorManager.get_total_value(PerkType.Income, lineage_type, KingdomType, Definition, GildedTier);
+		}
+		if (is_affected_by_timed_bonus)
+		{
+			income *= BuildingManager.get_timed_coefficient(lineage_type);
+		}
+		return Math.Min(income, Main.MAX_VALUE);
+	}
+
+	/// <summary>
+	/// Gilds one more level for gold empire currency, raising the gilded level event and, when a new
+	/// tier is reached, the tier event.
+	/// </summary>
+	public bool upgrade_gilded()
+	{
+		if (!IsPurchased || IsMaxedGilded)
+		{
+			return false;
+		}
+
+		double cost = Definition.get_gilded_upgrade_cost(GildedLevel + 1);
+		if (!PlayerResourceManager.remove_amount(PlayerResourceType.CurrencyGoldEmpire, cost, PlayerResourceSource.GoldEmpire))
+		{
+			return false;
+		}
+
+		TierType tier_previous = GildedTier;
+		GildedLevel++;
+
+		if (on_franchise_gilded_level_event != null)
+		{
+			on_franchise_gilded_level_event(this, cost, GildedLevel);
+		}
+		if (GildedTier != tier_previous && on_franchise_gilded_tier_event != null)
+		{
+			on_franchise_gilded_tier_event(this, GildedTier);
+		}
+		return true;
+	}
+
 	#endregion
 }

@@ -5,7 +5,7 @@ using System.Collections;
 
 public static class CrossPromo
 {
-    public const string BASE_URL = "http://crosspromo.example/";
+    public const string BASE_URL = "http://localhost:8765/crosspromo/";
 
     private const string PACKAGE_NAME_LIST_URL = BASE_URL + "package_names.txt";
     private const string BUTTON_URL_TEMPLATE = BASE_URL + "{0}/{1}_button_{2}.png";

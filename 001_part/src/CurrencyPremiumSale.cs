@@ -30,4 +30,13 @@ public static class CurrencyPremiumSale
 	}
 
 	#endregion
+
+	#region Methods
+
+	public static void start(double seconds)
+	{
+		TimeEnd = Main.CurrentTime + seconds;
+	}
+
+	#endregion
 }

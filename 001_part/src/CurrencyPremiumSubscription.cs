@@ -7,6 +7,8 @@ public static class CurrencyPremiumSubscription
 {
 	#region Constants
 
+	private const int DURATION_DAYS = 30;
+
 	private const string SAVE_KEY_COLLECTED_DAYS = "CurrencyPremiumSubscription::CollectedDays";
 	private const string SAVE_KEY_TIME_END = "CurrencyPremiumSubscription::TimeEnd";
 
@@ -22,7 +24,7 @@ public static class CurrencyPremiumSubscription
 
 	public static int DaysRemaining
 	{
-		get { throw new NotImplementedException(); }
+		get { return (int)Math.Ceiling(SecondsRemaining / Main.SECONDS_IN_DAY); }
 	}
 
 	public static double SecondsRemaining
@@ -40,9 +42,13 @@ public static class CurrencyPremiumSubscription
 
 	#region Methods
 
+	/// <summary>
+	/// A purchase runs the subscription for thirty days from now, with no day collected yet.
+	/// </summary>
 	public static void start()
 	{
-		throw new NotImplementedException();
+		TimeEnd = Main.CurrentTime + DURATION_DAYS * Main.SECONDS_IN_DAY;
+		CollectedDays = 0;
 	}
 
 	#endregion

@@ -101,6 +101,7 @@ public class DebugMenu : MonoBehaviour
   public void setup()
   {
     this.m_popup_list.value = "Debug";
+    EventDelegate.Set(this.m_popup_list.onChange, this.on_menu_item_selected);
 
     this.m_background_info = this.m_label_info.GetComponentInChildren<UISprite>();
     NGUITools.SetActive(this.m_label_info.gameObject, false);
@@ -231,6 +232,7 @@ public class DebugMenu : MonoBehaviour
     main_menu.insert_into_menu("TapJoy...", this.on_tapjoy_menu);
     main_menu.insert_into_menu("Time...", this.on_time_menu);
     main_menu.insert_into_menu("UI...", this.on_ui_menu);
+    main_menu.insert_into_menu("Unit Tests...", this.on_unit_test_menu);
 
     this.open_sub_menu(main_menu, true);
   }
@@ -433,11 +435,11 @@ public class DebugMenu : MonoBehaviour
 
     if (MonoBehaviourSingleton<GameplayAutomation>.Instance.Active == true)
     {
-      automation.insert_into_menu("[92CD00]Automate");
+      automation.insert_into_menu("[92CD00]Automate", GameplayAutomation.stop);
     }
     else
     {
-      automation.insert_into_menu("Automate", () => this.close_popup_list());
+      automation.insert_into_menu("Automate", () => { this.close_popup_list(); GameplayAutomation.start(); });
     }
 
     automation.insert_into_menu((MonoBehaviourSingleton<GameplayAutomation>.Instance.DismissUI == true ? COLOR_ACTIVE : string.Empty) + "Dismiss UI",
@@ -451,6 +453,46 @@ public class DebugMenu : MonoBehaviour
     automation.insert_into_menu("Time...", this.on_time_menu);
 
     this.open_sub_menu(automation);
+  }
+
+  private void on_unit_test_menu()
+  {
+    FunctionMenu unit_test_menu = new FunctionMenu(this.on_unit_test_menu, 1f);
+
+    if (UnitTestManager.IsTestSuiteEnabled == false)
+    {
+      unit_test_menu.insert_into_menu("Enter Test Suite", this.enter_test_suite);
+    }
+    else if (UnitTestManager.IsSuiteRunning == true)
+    {
+      unit_test_menu.insert_into_menu(COLOR_ACTIVE + "Running: " + UnitTestManager.CurrentTypeName + " " + UnitTestManager.CurrentTestName);
+      unit_test_menu.insert_into_menu("Stop", UnitTestManager.stop_test_suite);
+    }
+    else
+    {
+      unit_test_menu.insert_into_menu("Run All", UnitTestManager.run_test_suite);
+      unit_test_menu.insert_into_menu("Run Last Failed", UnitTestManager.run_test_last_failed);
+    }
+
+    unit_test_menu.insert_into_menu(string.Format("Found: {0} Ran: {1}", UnitTestManager.NumTestsFound, UnitTestManager.NumTestsRan));
+    unit_test_menu.insert_into_menu(string.Format("Passed: {0} Failed: {1}", UnitTestManager.NumTestsPassed, UnitTestManager.NumTestsFailed));
+    unit_test_menu.insert_into_menu(string.Format("Coverage: {0} ({1}/{2})", StringDefinitions.build_percent(UnitTestManager.PercentCoverage, 0), UnitTestManager.NumMethodsTested, UnitTestManager.NumMethods));
+
+    this.open_sub_menu(unit_test_menu);
+  }
+
+  /// <summary>
+  /// The suite clears the save before each test, so the game hides its UI once the suite lets it in.
+  /// </summary>
+  private void enter_test_suite()
+  {
+    UnitTestManager.enter_test_suite();
+    if (UnitTestManager.IsTestSuiteEnabled == true)
+    {
+      UIManager.debug_enter_test_suite();
+      ScreenManager.debug_enter_test_suite();
+      TutorialManager.debug_enter_test_suite();
+    }
   }
 
   private void cycle_automation_strategy()
@@ -784,9 +826,9 @@ public class DebugMenu : MonoBehaviour
   {
     FunctionMenu cross_promo_menu = new FunctionMenu(this.on_cross_promo_menu);
 
-    string prefix = string.Format("{0}{1}/", "http://crosspromo-s3.dalratec.com/", CrossPromo.GameName.ToLower());
+    string prefix = string.Format("{0}{1}/", CrossPromo.BASE_URL, CrossPromo.GameName.ToLower());
     cross_promo_menu.insert_into_menu(CrossPromo.PackageName, this.on_cross_promo_package_name_menu);
-    cross_promo_menu.insert_into_menu("http://crosspromo-s3.dalratec.com/");
+    cross_promo_menu.insert_into_menu(CrossPromo.BASE_URL);
     cross_promo_menu.insert_into_menu(CrossPromo.ButtonURL.Replace(prefix, string.Empty));
     cross_promo_menu.insert_into_menu(CrossPromo.PopupURL.Replace(prefix, string.Empty));
     cross_promo_menu.insert_into_menu(CrossPromo.MarketFilename.Replace(prefix, string.Empty));

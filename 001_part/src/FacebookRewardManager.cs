@@ -436,9 +436,10 @@ public static class FacebookRewardManager
 		for (int cntr = 0; cntr < friend_ids.Count; ++cntr)
 		{
 			string id = friend_ids[cntr];
-			if (friend_id_requests.BinarySearch(id) < 0)
+			int index = friend_id_requests.BinarySearch(id);
+			if (index < 0)
 			{
-				friend_id_requests.Add(id);
+				friend_id_requests.Insert(~index, id);
 			}
 		}
 
@@ -453,12 +454,14 @@ public static class FacebookRewardManager
 		// Removing first makes repeated setup calls idempotent and avoids double-counted events.
 		remove_listeners();
 		GCFacebookManager.on_app_invite_completed_event += on_app_invite_completed_listener;
+		GCFacebookManager.on_app_request_completed_event += update_sent_app_requests;
 		GCFacebookManager.on_friends_loaded_event += on_friends_loaded_listener;
 	}
 
 	private static void remove_listeners()
 	{
 		GCFacebookManager.on_app_invite_completed_event -= on_app_invite_completed_listener;
+		GCFacebookManager.on_app_request_completed_event -= update_sent_app_requests;
 		GCFacebookManager.on_friends_loaded_event -= on_friends_loaded_listener;
 	}
 

@@ -1,9 +1,10 @@
 using System;
+using System.Collections.Generic;
 
 /// <summary>
-/// The progression pack offered in the festival crate shop: one premium-currency product whose
-/// variant is promoted or demoted between offers. An offer is available for a while, then goes on
-/// cooldown until the next one.
+/// The progression pack offered in the festival crate shop: a premium-currency pack of the
+/// festival. An offer is available while the festival is active; once bought, it goes on cooldown
+/// until the next daily reset.
 /// </summary>
 public static class FestivalProductProgression
 {
@@ -25,24 +26,41 @@ public static class FestivalProductProgression
 
 	#region Properties
 
+	/// <summary>
+	/// The pack offered at the base price tier; Invalid when the festival has none.
+	/// </summary>
 	public static ProductIAPCurrencyPremium.Variant CurrentVariant
 	{
-		get { throw new NotImplementedException(); }
+		get
+		{
+			ProductIAPCurrencyPremium product = get_product_festival(ProductManager.get_price_tier(ProductTier.Zero));
+			return product != null ? product.ProductVariant : ProductIAPCurrencyPremium.Variant.Invalid;
+		}
 	}
 
 	public static bool IsAvailable
 	{
-		get { throw new NotImplementedException(); }
+		get { return ABVariables.SHOP_FESTIVAL_PROGRESSION_AVAILABLE.Value && !IsExpired && !IsOnCooldown && CurrentVariant != ProductIAPCurrencyPremium.Variant.Invalid; }
 	}
 
+	/// <summary>
+	/// Offers end with the active festival.
+	/// </summary>
 	public static bool IsExpired
 	{
-		get { throw new NotImplementedException(); }
+		get { return FestivalManager.FeatureState != FeatureState.Active; }
 	}
 
+	/// <summary>
+	/// A pack bought today is offered again after the daily reset.
+	/// </summary>
 	public static bool IsOnCooldown
 	{
-		get { throw new NotImplementedException(); }
+		get
+		{
+			ProductIAPCurrencyPremium product = get_product_festival(ProductManager.get_price_tier(ProductTier.Zero));
+			return !IsExpired && product != null && product.LastPurchaseDate >= Main.Date.AddSeconds(Main.SecondsUntilMidnight - Main.SECONDS_IN_DAY);
+		}
 	}
 
 	/// <summary>
@@ -50,7 +68,7 @@ public static class FestivalProductProgression
 	/// </summary>
 	public static double SecondsRemaining
 	{
-		get { throw new NotImplementedException(); }
+		get { return FestivalManager.SecondsRemaining; }
 	}
 
 	/// <summary>
@@ -58,7 +76,7 @@ public static class FestivalProductProgression
 	/// </summary>
 	public static double SecondsUntilAvailable
 	{
-		get { throw new NotImplementedException(); }
+		get { return IsOnCooldown ? Main.SecondsUntilMidnight : 0d; }
 	}
 
 	#endregion
@@ -66,11 +84,13 @@ public static class FestivalProductProgression
 	#region Methods
 
 	/// <summary>
-	/// The pack of the current variant at the price tier; null when there is none.
+	/// The festival pack at the price tier, or at the next tier that has one; null when there is
+	/// none.
 	/// </summary>
 	public static ProductIAPCurrencyPremium get_product_festival(PriceTier price_tier)
 	{
-		throw new NotImplementedException();
+		List<ProductIAPCurrencyPremium> products = new List<ProductIAPCurrencyPremium>(ProductManager.ProductsIAPCurrencyPremium);
+		return ProductIAPCurrencyPremium.get_product(products.FindAll(x => x.IsFestival), price_tier);
 	}
 
 	#endregion

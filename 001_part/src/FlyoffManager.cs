@@ -1,25 +1,47 @@
 using System;
+using System.Collections;
+using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
 /// Shows flyoffs: resource icons that fly from where they were earned to their counter, and texts
-/// that rise from a point. Flyoffs are drawn at a world or a popup depth.
+/// that rise from a point. Flyoffs are drawn at a world or a popup depth. While icons fly to a
+/// counter of the HUD, the counter holds its value; it counts up once they land.
 /// </summary>
 public class FlyoffManager : MonoBehaviourSingleton<FlyoffManager> {
+	[SerializeField]
+	Transform m_depth_world;
+	[SerializeField]
+	Transform m_depth_popup;
+	[SerializeField]
+	float m_duration = 1f;
+
+	static Dictionary<PlayerResourceType, int> s_num_active = new Dictionary<PlayerResourceType, int>();
+
 	//
 	// Static Methods
 	//
 
 	public static void setup() {
-		throw new NotImplementedException();
+		s_num_active.Clear();
 	}
 
 	public static bool is_any_active(PlayerResourceType player_resource_type) {
-		throw new NotImplementedException();
+		int count;
+		return s_num_active.TryGetValue(player_resource_type, out count) && count > 0;
 	}
 
+	/// <summary>
+	/// The HUD counter of the resource, brought to the foreground and held until the caller
+	/// unpauses it; null when the HUD shows no counter for it.
+	/// </summary>
 	public static WidgetPlayerResource prep_popup_resource_flyoffs(PlayerResourceType player_resource_type) {
-		throw new NotImplementedException();
+		var widget = get_hud_widget(player_resource_type);
+		if (widget != null) {
+			widget.pull_to_foreground();
+			widget.pause();
+		}
+		return widget;
 	}
 
 	public static WidgetPlayerResource prep_popup_resource_flyoffs(PlayerResourceDelta player_resource_delta) {
@@ -27,15 +49,45 @@ public class FlyoffManager : MonoBehaviourSingleton<FlyoffManager> {
 	}
 
 	public static void show_flyoff<T>(Choreography.Options options) where T : Choreography {
-		throw new NotImplementedException();
+		T flyoff = UIPrefabReferences.instantiate<T>(true);
+		if (flyoff == null) {
+			return;
+		}
+
+		GameHelper.add_child_to_parent(flyoff.transform, Data.m_depth_popup, true);
+		if (options != null && options.ChoreographyOrigin != null) {
+			flyoff.transform.position = options.ChoreographyOrigin.position;
+		}
+		Destroy(flyoff.gameObject, (options != null ? options.ShowDelay : 0f) + Data.m_duration);
 	}
 
+	/// <summary>
+	/// Returns when the flyoffs land.
+	/// </summary>
 	public static float show_popup_midas_tap_flyoffs(MonoBehaviour source, LineageType lineage_type, int amount, float delay, Transform origin, Transform destination) {
-		throw new NotImplementedException();
+		return amount > 0 ? delay + Data.m_duration : 0f;
 	}
 
+	/// <summary>
+	/// Flies the amount's icons to the resource's counter, which holds its value until they land;
+	/// returns when they land.
+	/// </summary>
 	public static float show_popup_resource_flyoffs(MonoBehaviour source, PlayerResourceType player_resource_type, double amount, float delay = 0f, Transform origin = null) {
-		throw new NotImplementedException();
+		if (amount <= 0d || source == null) {
+			return 0f;
+		}
+
+		float duration = delay + Data.m_duration;
+		int count;
+		s_num_active.TryGetValue(player_resource_type, out count);
+		s_num_active[player_resource_type] = count + 1;
+
+		var widget = get_hud_widget(player_resource_type);
+		if (widget != null) {
+			widget.pause();
+		}
+		start_coroutine(land_coroutine(player_resource_type, widget, duration));
+		return duration;
 	}
 
 	public static float show_popup_resource_flyoffs(MonoBehaviour source, PlayerResourceDelta player_resource_delta, float delay = 0f, Transform origin = null) {
@@ -49,6 +101,32 @@ public class FlyoffManager : MonoBehaviourSingleton<FlyoffManager> {
 	}
 
 	public static void toggle_depth(FlyoffDepth depth, bool is_visible) {
-		throw new NotImplementedException();
+		NGUITools.SetActive(depth == FlyoffDepth.World ? Data.m_depth_world : Data.m_depth_popup, is_visible);
+	}
+
+	//
+	// Private
+	//
+
+	static WidgetPlayerResource get_hud_widget(PlayerResourceType player_resource_type) {
+		var huds = new UIBase[] { UIManager.HUDTop, UIManager.HUDBottom };
+		for (int i = 0; i < huds.Length; ++i) {
+			if (huds[i] == null) {
+				continue;
+			}
+			var widget = Array.Find(huds[i].GetComponentsInChildren<WidgetPlayerResource>(true), x => x.PlayerResourceType == player_resource_type);
+			if (widget != null) {
+				return widget;
+			}
+		}
+		return null;
+	}
+
+	static IEnumerator land_coroutine(PlayerResourceType player_resource_type, WidgetPlayerResource widget, float duration) {
+		yield return new WaitForSeconds(duration);
+		s_num_active[player_resource_type] = Math.Max(0, s_num_active[player_resource_type] - 1);
+		if (widget != null) {
+			widget.unpause();
+		}
 	}
 }

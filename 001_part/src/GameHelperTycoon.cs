@@ -106,7 +106,7 @@ public static partial class GameHelperTycoon
 
     public static T[] get_sorted_components_in_direct_children<T>(this GameObject obj, bool include_inactive = false) where T : Component
     {
-        return GameHelper.get_components_in_direct_children<T>(obj.transform, include_inactive);
+        return GameHelper.get_sorted_components_in_direct_children<T>(obj.transform, include_inactive);
     }
 
     public static bool is_any_active(this IList<GameObject> source, bool is_active_in_hierarchy = false)

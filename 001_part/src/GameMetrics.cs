@@ -242,7 +242,7 @@ public class GameMetrics : MonoBehaviourSingleton<GameMetrics>
     // Properties
     public static double NumBytesSent
     {
-        get { throw new System.NotImplementedException(); }
+        get { return Metrics.NumBytesSent; }
     }
 
     private static double AmountPendingIAP

@@ -2,10 +2,17 @@ using System;
 using UnityEngine;
 
 /// <summary>
-/// Reminds the player that a product coupon is about to expire.
+/// Reminds the player, m_days after leaving, that the product coupon they hold is still unused.
 /// </summary>
 public class GameNotificationProductCouponExpiringB : GameNotificationBase
 {
+	#region Members
+
+	[SerializeField]
+	private double m_days;
+
+	#endregion
+
 	#region Properties
 
 	public override NotificationType NotificationType
@@ -15,12 +22,12 @@ public class GameNotificationProductCouponExpiringB : GameNotificationBase
 
 	public override bool Schedulable
 	{
-		get { throw new NotImplementedException(); }
+		get { return ProductCoupon.CouponType != CouponType.Invalid; }
 	}
 
 	public override DateTime OriginalFireTime
 	{
-		get { throw new NotImplementedException(); }
+		get { return DateTime.Now.AddDays(m_days); }
 	}
 
 	#endregion

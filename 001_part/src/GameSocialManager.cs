@@ -26,16 +26,37 @@ public static class GameSocialManager
 
 	public static void setup()
 	{
-		throw new NotImplementedException();
+		GCGooglePlayGamesManager.on_login_complete_event -= on_login_complete_listener;
+		GCGooglePlayGamesManager.on_login_complete_event += on_login_complete_listener;
 	}
 
 	/// <summary>
 	/// Asks the platform to sign in; on_login_complete_event or on_login_failed_event tells the
-	/// outcome.
+	/// outcome. Game Center is signed in from the device's settings, so on iOS a player who is not
+	/// signed in fails here.
 	/// </summary>
 	public static void login()
 	{
-		throw new NotImplementedException();
+		if (IsLoggedIn)
+		{
+			on_login_complete_listener();
+			return;
+		}
+
+		if (Platforms.IsiOS)
+		{
+			if (on_login_failed_event != null)
+				on_login_failed_event();
+			return;
+		}
+
+		GCGooglePlayGamesManager.Instance.login();
+	}
+
+	private static void on_login_complete_listener()
+	{
+		if (on_login_complete_event != null)
+			on_login_complete_event();
 	}
 
 	#endregion

@@ -774,7 +774,7 @@ public class GameplayAutomation : MonoBehaviourSingleton<GameplayAutomation>
 					// The selection is cleared before the tap, so the fast travel popup uses it
 					// only once.
 					s_lineage_type_selection = LineageType.Invalid;
-					yield return start_coroutine(click_button_coroutine(widget, widget.on_click, typeof(WidgetFastTravelKingdom)));
+					yield return start_coroutine(click_button_coroutine(widget, widget.on_click, typeof(WidgetFastTravelLineage)));
 					yield break;
 				}
 			}

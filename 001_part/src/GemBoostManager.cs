@@ -187,7 +187,7 @@ public class GemBoostManager : MonoBehaviourSingleton<GemBoostManager>
 			return;
 		}
 
-		TierCurrent = 0;
+		TierCurrent = -1;
 		if (on_gem_boost_changed_event != null) { on_gem_boost_changed_event(false); }
 	}
 

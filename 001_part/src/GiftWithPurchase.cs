@@ -25,7 +25,12 @@ public class GiftWithPurchase : MonoBehaviour
 
 	public int NumItems
 	{
-		get { throw new NotImplementedException(); }
+		get { return m_player_resources.Count + m_products.Count; }
+	}
+
+	public List<PlayerResourceDelta> PlayerResources
+	{
+		get { return m_player_resources; }
 	}
 
 	public List<ProductBase> Products
@@ -37,24 +42,76 @@ public class GiftWithPurchase : MonoBehaviour
 
 	#region Methods
 
+	/// <summary>
+	/// False for a gift without a type, which stops the product's gift setup.
+	/// </summary>
 	public bool setup()
 	{
-		throw new NotImplementedException();
+		m_player_resources.RemoveAll(x => x == null || x.PlayerResourceType == PlayerResourceType.Invalid);
+		m_products.RemoveAll(x => x == null);
+		return m_gift_with_purchase_type != GiftWithPurchaseType.Invalid;
 	}
 
 	public void add_amount(PlayerResourceType player_resource_type, double amount)
 	{
-		throw new NotImplementedException();
+		int index = m_player_resources.FindIndex(x => x.PlayerResourceType == player_resource_type);
+		if (index < 0)
+		{
+			m_player_resources.Add(new PlayerResourceDelta(player_resource_type, amount));
+		}
+		else
+		{
+			m_player_resources[index] += new PlayerResourceDelta(player_resource_type, amount);
+		}
 	}
 
+	/// <summary>
+	/// The VIP bonus adds its share of the premium currency, rounded up, as ProductIAP does.
+	/// </summary>
 	public double get_amount(PlayerResourceType player_resource_type, bool include_vip = true)
 	{
-		throw new NotImplementedException();
+		double amount = 0d;
+		for (int i = 0; i < m_player_resources.Count; ++i)
+		{
+			if (m_player_resources[i].PlayerResourceType == player_resource_type)
+			{
+				amount += m_player_resources[i].Amount;
+			}
+		}
+
+		if (include_vip && player_resource_type == PlayerResourceType.CurrencyPremium)
+		{
+			amount += Math.Ceiling(VIPManager.CoefficientCurrencyPremium * amount);
+		}
+
+		return amount;
 	}
 
+	/// <summary>
+	/// The worth in US dollars of the premium currency in the gift.
+	/// </summary>
 	public double appraise()
 	{
-		throw new NotImplementedException();
+		return get_amount(PlayerResourceType.CurrencyPremium, false) * ProductManager.calculate_price_per_currency_premium();
+	}
+
+	public void claim(ProductSource source)
+	{
+		for (int i = 0; i < m_player_resources.Count; ++i)
+		{
+			PlayerResourceType player_resource_type = m_player_resources[i].PlayerResourceType;
+			double amount = m_player_resources[i].Amount;
+			if (player_resource_type == PlayerResourceType.CurrencyPremium)
+			{
+				amount += Math.Ceiling(VIPManager.CoefficientCurrencyPremium * amount);
+			}
+			PlayerResourceManager.add_amount(player_resource_type, amount, PlayerResourceSource.Pack);
+		}
+
+		for (int i = 0; i < m_products.Count; ++i)
+		{
+			m_products[i].finalize_purchase(source, true);
+		}
 	}
 
 	#endregion

@@ -1,10 +1,13 @@
 using UnityEngine;
 
-// The HUD bar at the top: the menu and the gem boost.
+// The HUD bar at the top: the counters of the active lineage's soft currency and of the premium
+// currency, the menu, the gem boost and the profit boost.
 public class HUDTop : UIBase
 {
     [SerializeField] private UIButton m_button_gem_boost = null;
     [SerializeField] private UIButton m_button_menu = null;
+    [SerializeField] private WidgetPlayerResource m_widget_currency_soft = null;
+    [SerializeField] private WidgetPlayerResource m_widget_currency_premium = null;
 
     public Transform ButtonGemBoostTransform { get { return m_button_gem_boost.transform; } }
     public Transform ButtonMenuTransform { get { return m_button_menu.transform; } }
@@ -15,9 +18,24 @@ public class HUDTop : UIBase
         PopupManager.show<PopupGemBoost>(UIShowSource.Untracked);
     }
 
+    public void on_profit_boost_click()
+    {
+        PopupManager.show<PopupProfitBoost>(UIShowSource.Untracked);
+    }
+
     public void on_menu_click()
     {
         ScreenManager.show<ScreenMenu>(UIShowSource.HUDTopButtonMenu);
+    }
+    #endregion
+
+    #region events
+    protected override void on_show_start()
+    {
+        m_widget_currency_soft.change_player_resource_type(KingdomManager.ActiveCurrencySoft);
+        m_widget_currency_premium.change_player_resource_type(PlayerResourceType.CurrencyPremium);
+
+        base.on_show_start();
     }
     #endregion
 }

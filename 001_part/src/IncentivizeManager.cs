@@ -96,16 +96,15 @@ public static class IncentivizeManager
             && player_resource.PlayerResourceType != PlayerResourceType.CrateKey)
             return;
 
-        // The source passed on is neither IronSource, so these amounts always land in the Tapjoy
-        // list.
+        // Crate keys are banked in the ironSource list, premium currency in the Tapjoy list.
         add_offer_wall_points(player_resource.Amount,
             player_resource.PlayerResourceType == PlayerResourceType.CrateKey
-            ? PlayerResourceSource.CrateKey
+            ? PlayerResourceSource.IronSource
             : PlayerResourceSource.Tapjoy);
     }
 
     /// <summary>
-    /// Any source other than IronSource applies the Tapjoy list as plain soft currency. The list is
+    /// Any source other than IronSource applies the Tapjoy list as premium currency. The list is
     /// cleared and its key deleted afterwards, so each banked amount is granted once.
     /// </summary>
     public static void apply_offer_wall_points(PlayerResourceSource source)
@@ -113,7 +112,7 @@ public static class IncentivizeManager
         PlayerResourceType resource_type =
             source == PlayerResourceSource.IronSource
             ? PlayerResourceType.CrateKey
-            : PlayerResourceType.CurrencySoftA;
+            : PlayerResourceType.CurrencyPremium;
 
         var list = source == PlayerResourceSource.IronSource
             ? s_points_iron_source

@@ -1,20 +1,42 @@
 using System;
 
 /// <summary>
-/// Offers the next midas tap tier.
+/// Offers the next midas tap tier, at most once a day while a tier is left to buy.
 /// </summary>
 public class InternalInterstitialMidasTap : InternalInterstitialPopupBase
 {
+	#region Constants
+
+	private const string SAVE_KEY_TIME_CAN_SHOW = "InternalInterstitialMidasTap::TimeCanShow";
+
+	#endregion
+
 	#region Properties
 
 	public static double SecondsUntilCanShow
 	{
-		get { throw new NotImplementedException(); }
+		get { return Math.Max(0d, TimeCanShow - Main.CurrentTime); }
 	}
 
 	public static double TimeCanShow
 	{
-		get { throw new NotImplementedException(); }
+		get { return SaveSystem.get_double(SAVE_KEY_TIME_CAN_SHOW, 0.0); }
+		private set { SaveSystem.set_double(SAVE_KEY_TIME_CAN_SHOW, value); }
+	}
+
+	#endregion
+
+	#region InternalInterstitialPopupBase
+
+	protected override bool can_show()
+	{
+		return TapManager.MidasTierCurrent < TapManager.MidasTierMax && SecondsUntilCanShow <= 0d && base.can_show();
+	}
+
+	protected override void show_popup()
+	{
+		TimeCanShow = Main.CurrentTime + Main.SECONDS_IN_DAY;
+		PopupManager.show<PopupMidasTap>(UIShowSource.InternalInterstitial);
 	}
 
 	#endregion

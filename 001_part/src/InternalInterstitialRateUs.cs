@@ -8,4 +8,19 @@ public class InternalInterstitialRateUs : InternalInterstitialPopupBase
 	public static string LastPlacementAlias { get; private set; }
 
 	#endregion
+
+	#region InternalInterstitialPopupBase
+
+	protected override void on_show(string placement_alias)
+	{
+		LastPlacementAlias = placement_alias;
+		base.on_show(placement_alias);
+	}
+
+	protected override void show_popup()
+	{
+		PopupManager.show<PopupRateUs>(UIShowSource.InternalInterstitial);
+	}
+
+	#endregion
 }

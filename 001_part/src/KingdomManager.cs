@@ -162,6 +162,14 @@ public class KingdomManager : MonoBehaviourSingleton<KingdomManager> {
 		return kingdom_type == KingdomType.RocketToSpace || kingdom_type == KingdomType.PortalToJungle;
 	}
 
+	/// <summary>
+	/// Sets how far the lineage is unlocked, as a prestige or a rebuild leaves it; Invalid locks
+	/// every kingdom.
+	/// </summary>
+	public static void reset_progression(LineageType lineage_type, KingdomType kingdom_type = KingdomType.Invalid) {
+		SaveSystem.set_enum(string.Format(SAVE_KEY_MAX_KINGDOM_UNLOCKED, EnumCache.LINEAGE_TYPE[lineage_type]), kingdom_type);
+	}
+
 	public static void set_active_lineage(LineageType lineage_type) {
 		var previous_lineage_type = ActiveLineage;
 		if (lineage_type == previous_lineage_type) {

@@ -754,6 +754,7 @@ public class Main : MonoBehaviourSingleton<Main>
     GoldEmpireManager.setup();
     BuildingManager.setup();
     LuckyEventManager.setup();
+    GemBoostManager.Instance.setup();
 
     // These managers have no external dependencies.
     SoundManager.setup();
@@ -765,6 +766,7 @@ public class Main : MonoBehaviourSingleton<Main>
     AchievementManager.setup();
     TapManager.setup();
     QuestManager.setup();
+    DailyGiftManager.setup();
 
     // Tournaments.
     TournamentManager.setup();
@@ -1028,6 +1030,9 @@ public class Main : MonoBehaviourSingleton<Main>
   /// right away stores the loaded record again.
   /// </summary>
   private static void on_cloud_save_load_complete_listener() {
+    SessionManager.OnApplicationResumeEvent -= on_application_resume_listener;
+    SessionManager.OnApplicationResumeEvent += on_application_resume_listener;
+    s_is_unpause_requested = true;
     SecondsInGame = SaveSystem.get_double(SAVE_KEY_PLAY_TIME_SECONDS, 0.0);
 
     // Add time spent to its seed values.

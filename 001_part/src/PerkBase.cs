@@ -13,9 +13,25 @@ public abstract class PerkBase : DefinitionBase
 	public PerkType PerkType { get { return m_perk_type; } }
 	public double Value { get { return m_value; } }
 
+	/// <summary>
+	/// Additive perks add their values (a bonus on top of a base); the others multiply them.
+	/// </summary>
 	public static bool is_additive(PerkType perk_type)
 	{
-		throw new NotImplementedException();
+		switch (perk_type)
+		{
+			case PerkType.PrestigePotency:
+			case PerkType.CurrencyPrestigePotency:
+			case PerkType.AdvisorPassiveBonus:
+			case PerkType.TapCritFrequency:
+			case PerkType.TapPremiumFrequency:
+			case PerkType.TapCrateKeyFrequency:
+			case PerkType.TapGoldEmpireFrequency:
+			case PerkType.TapFestivalFrequency:
+			case PerkType.LuckyEventDuration:
+				return true;
+		}
+		return false;
 	}
 
 	/// <summary>

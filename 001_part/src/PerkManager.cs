@@ -14,7 +14,7 @@ public class PerkManager : MonoBehaviourSingleton<PerkManager> {
 	//
 
 	public static void setup() {
-		throw new NotImplementedException();
+		Data.m_perks.Sort((x, y) => x.SortWeight.CompareTo(y.SortWeight));
 	}
 
 	public static void deactivate_all_perks(PlayerResourceType currency_prestige_type) {
@@ -34,8 +34,23 @@ public class PerkManager : MonoBehaviourSingleton<PerkManager> {
 		return Data.m_perks.FindAll(x => x.LineageType == lineage_type);
 	}
 
+	/// <summary>
+	/// The sum (additive types) or the product (the others) of the values of the active perks of
+	/// this type; 0 when none is active.
+	/// </summary>
 	public static double get_total_value(PerkType perk_type, LineageType lineage_type) {
-		throw new NotImplementedException();
+		bool is_additive = PerkBase.is_additive(perk_type);
+		double value = 0d;
+		bool is_any_active = false;
+		var perks = get_perks(lineage_type);
+		for (int i = 0; i < perks.Count; ++i) {
+			if (perks[i].PerkType != perk_type || !perks[i].IsActive) {
+				continue;
+			}
+			value = is_any_active ? (is_additive ? value + perks[i].Value : value * perks[i].Value) : perks[i].Value;
+			is_any_active = true;
+		}
+		return value;
 	}
 
 	public static bool is_perk_affordable(LineageType lineage_type) {

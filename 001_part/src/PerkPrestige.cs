@@ -57,14 +57,20 @@ public class PerkPrestige : PerkBase
 		}
 	}
 
+	/// <summary>
+	/// The price in prestige currency, lowered by the advisors' perk cost bonus.
+	/// </summary>
 	public PlayerResourceDelta get_cost(bool is_purchased = false)
 	{
-		throw new NotImplementedException();
+		return new PlayerResourceDelta(m_cost.PlayerResourceType, Math.Ceiling(m_cost.Amount * AdvisorManager.get_total_value(PerkType.PerkCost, m_lineage_type)));
 	}
 
+	/// <summary>
+	/// The prestige currency the player must own before the perk can be bought.
+	/// </summary>
 	public PlayerResourceDelta get_requirement()
 	{
-		throw new NotImplementedException();
+		return new PlayerResourceDelta(m_requirement.PlayerResourceType, Math.Ceiling(m_requirement.Amount * AdvisorManager.get_total_value(PerkType.PerkRequirement, m_lineage_type)));
 	}
 
 	#endregion

@@ -15,6 +15,7 @@ public class PlayerManager : MonoBehaviourSingletonVersioned<PlayerManager>
     private const string SAVE_KEY_USER_ID = "PlayerManager::UserID";
     private const string SAVE_KEY_USER_NAME = "PlayerManager::UserName";
     private const string USER_NAME_DEFAULT = "Player";
+    private const int USER_NAME_LENGTH_MAX = 16;
 
     // Properties...
 
@@ -170,7 +171,7 @@ public class PlayerManager : MonoBehaviourSingletonVersioned<PlayerManager>
 
     public static double get_required_currency_soft_for_prestige(LineageType lineage_type, double desired_prestige)
     {
-        var desired_amount = desired_prestige;
+        var desired_amount = desired_prestige / (1 + VIPManager.CoefficientCurrencyPrestige);
         var prestige_potency_bonus_perk = AdvisorManager.get_total_value(PerkType.PrestigePotency, lineage_type);
         if (prestige_potency_bonus_perk > double.Epsilon)
         {
@@ -215,7 +216,18 @@ public class PlayerManager : MonoBehaviourSingletonVersioned<PlayerManager>
 
     public static bool is_valid_user_name(string user_name)
     {
-        throw new NotImplementedException();
+        if (string.IsNullOrEmpty(user_name) || user_name.Length > USER_NAME_LENGTH_MAX)
+        {
+            return false;
+        }
+        for (int i = 0; i < user_name.Length; ++i)
+        {
+            if (!char.IsLetterOrDigit(user_name[i]) && user_name[i] != '_')
+            {
+                return false;
+            }
+        }
+        return true;
     }
 
     public static void perform_prestige(bool reset)

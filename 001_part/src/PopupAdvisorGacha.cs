@@ -166,6 +166,7 @@ public class PopupAdvisorGacha : PopupProducts {
 
 	protected override void Awake() {
 		base.Awake();
+		create_widgets_product<WidgetProductAdvisorGachaSpin>(ProductManager.ProductsAdvisorGachaSpin.Length);
 		// Must run before on_show_start, which shuffles and reads this array.
 		fetch_showcase_advisors ();
 		m_showcase_widgets = m_display_showcase.GetComponentsInChildren<WidgetScrollableAdvisorShowcase>(true);

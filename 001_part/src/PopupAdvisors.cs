@@ -129,8 +129,9 @@ public class PopupAdvisors : PopupScrollable
         // Should not show data until it's opened.
         if (!IsShowing) { return new ISortable[0]; }
 
-        // Lists only unlocked advisors that are not in an active slot.
-        AdvisorBase[] advisors = AdvisorManager.Advisors.Where(x => !AdvisorManager.is_active(x) && x.IsUnlocked).ToArray();
+        // Lists the unlocked advisors of the active lineage (and the global ones) that are not in
+        // an active slot.
+        AdvisorBase[] advisors = AdvisorManager.get_advisors(KingdomManager.ActiveLineage, true).Where(x => !AdvisorManager.is_active(x) && x.IsUnlocked).ToArray();
         SortingHelper.sort(advisors, SortType.Weight); // Sorted as Initial call, when no modifiers are selected.
 
         NGUITools.SetActive(m_display_empty, advisors.Length == 0);

@@ -5,4 +5,16 @@ using UnityEngine;
 /// </summary>
 public class PopupCloudSaveConfirmation : PopupBase
 {
+	#region Buttons
+
+	/// <summary>
+	/// The game is saved and posted to the cloud on the next frames.
+	/// </summary>
+	public void on_confirm_click()
+	{
+		dismiss();
+		Main.save(true, true);
+	}
+
+	#endregion
 }

@@ -1,10 +1,21 @@
-using System;
+using System.Collections.Generic;
 
 /// <summary>
-/// Offers gold-empire currency for premium currency, and a gold-empire pack.
+/// Offers gold-empire currency for soft or premium currency.
 /// </summary>
 public class PopupCurrencyGoldEmpireOffer : PopupProducts
 {
+	#region Constants
+
+	private static readonly ProductStandardPlayerResource.Variant[] VARIANTS =
+	{
+		ProductStandardPlayerResource.Variant.GoldEmpireSoft,
+		ProductStandardPlayerResource.Variant.GoldEmpirePremiumOne,
+		ProductStandardPlayerResource.Variant.GoldEmpirePremiumTwo,
+	};
+
+	#endregion
+
 	#region Properties
 
 	public static ProductIAPCurrencyPremium.Variant ProductVariant { get; private set; } = ProductIAPCurrencyPremium.Variant.Invalid;
@@ -15,7 +26,24 @@ public class PopupCurrencyGoldEmpireOffer : PopupProducts
 
 	protected override void fetch_products()
 	{
-		throw new NotImplementedException();
+		List<ProductBase> products = new List<ProductBase>(VARIANTS.Length);
+		for (int i = 0; i < VARIANTS.Length; i++)
+		{
+			ProductStandardPlayerResource product = ProductManager.get_product(PlayerResourceType.CurrencyGoldEmpire, VARIANTS[i]);
+			if (product == null)
+				continue;
+
+			product.refresh();
+			products.Add(product);
+		}
+
+		m_products = products.ToArray();
+	}
+
+	protected override void Awake()
+	{
+		base.Awake();
+		create_widgets_product<WidgetProductPlayerResource>(VARIANTS.Length);
 	}
 
 	#endregion

@@ -43,4 +43,10 @@ public class PopupCurrencyPremium : PopupProducts
         m_products = ProductManager.ProductsIAPCurrencyPremium;
     }
     #endregion PopupProducts
+
+    protected override void Awake()
+    {
+        base.Awake();
+        create_widgets_product<WidgetProductIAP>(ProductManager.ProductsIAPCurrencyPremium.Length);
+    }
 }

@@ -65,7 +65,7 @@ public class PopupDailyGift : PopupBase
         PlayerResourceManager.add_amount(gift.PlayerResources.PlayerResourceType, gift.PlayerResources.ChangeAmount, PlayerResourceSource.DailyGift);
 
         // The next gift is ready the configured cooldown in seconds after now.
-        DailyGiftManager.DateGiftReady = Main.Date.AddSeconds(ABVariables.DAILY_GIFT_COOLDOWN.Value);
+        DailyGiftManager.on_reward_collected(new RewardPlayerResource(gift.PlayerResources.PlayerResourceType, gift.PlayerResources.ChangeAmount, RewardSouce.DailyGift, DailyGiftManager.get_tier_type(DailyGiftManager.ConsecutiveDays)));
 
         string gift_text;
         // A single unit reads as "a <name>", other amounts use the resource text builder.
@@ -91,7 +91,7 @@ public class PopupDailyGift : PopupBase
 
         UIHelper.play_tween(m_tween_gift_reveal, true, true);
 
-        float delay = m_tween_gift_reveal.duration + m_tween_gift_reveal.delay;
+        float delay = UIHelper.get_duration(m_tween_gift_reveal);
         // The flyoff starts once the reveal tween ends; input comes back after both.
         delay += FlyoffManager.show_popup_resource_flyoffs(this, gift.PlayerResources.PlayerResourceType, (int)gift.PlayerResources.ChangeAmount, delay);
 

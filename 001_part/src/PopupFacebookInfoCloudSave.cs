@@ -5,4 +5,8 @@ using UnityEngine;
 /// </summary>
 public class PopupFacebookInfoCloudSave : PopupFacebookInfo
 {
+	protected override string DescriptionKey
+	{
+		get { return "DESCRIPTION_FACEBOOK_INFO_CLOUD_SAVE"; }
+	}
 }

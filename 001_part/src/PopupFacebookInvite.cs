@@ -64,6 +64,29 @@ public class PopupFacebookInvite : PopupBase
         refresh();
     }
 
+    protected override void add_listeners()
+    {
+        base.add_listeners();
+
+        FacebookRewardManager.on_friend_reward_collected_event += on_friend_reward_collected_listener;
+    }
+
+    protected override void remove_listeners()
+    {
+        base.remove_listeners();
+
+        FacebookRewardManager.on_friend_reward_collected_event -= on_friend_reward_collected_listener;
+    }
+
+    #endregion
+
+    #region Listeners
+
+    private void on_friend_reward_collected_listener(RewardPlayerResource reward)
+    {
+        refresh();
+    }
+
     #endregion
 
     #region Internal

@@ -60,7 +60,7 @@ public class PopupFacebookLimitReached : PopupBase
 
         // The flag must be stored before showing, because the display toggles read it at show
         // start.
-        base.show();
+        base.show(args);
     }
 
     #endregion

@@ -121,9 +121,36 @@ public partial class PopupFastTravel : PopupBase
         this.show_widget_unavailable_info(widget.transform, description);
     }
 
+    /// <summary>
+    /// Shows the unlocked kingdoms of the active lineage and the lineages the game has; the
+    /// widgets (one per kingdom and per lineage) are made on the first showing.
+    /// </summary>
     private void refresh_widgets()
     {
-        throw new NotImplementedException();
+        if (m_widgets_kingdom.Length == 0 && m_widgets_lineage.Length == 0)
+        {
+            foreach (var entry in KingdomManager.KINGDOMS)
+            {
+                WidgetFastTravelLineage.create(m_grid_lineage_widgets, entry.Key);
+                for (int i = 0; i < entry.Value.Count; ++i)
+                    WidgetFastTravelKingdom.create(m_grid_kingdom_widgets, entry.Value[i], i);
+            }
+            m_widgets_kingdom = GameHelper.get_sorted_components_in_direct_children<WidgetFastTravelKingdom>(m_grid_kingdom_widgets);
+            m_widgets_lineage = GameHelper.get_sorted_components_in_direct_children<WidgetFastTravelLineage>(m_grid_lineage_widgets);
+        }
+
+        var lineage_type = KingdomManager.ActiveLineage;
+        for (int i = 0; i < m_widgets_kingdom.Length; ++i)
+        {
+            var kingdom_type = m_widgets_kingdom[i].KingdomType;
+            NGUITools.SetActive(m_widgets_kingdom[i], KingdomManager.get_lineage_type(kingdom_type) == lineage_type && KingdomManager.is_kingdom_unlocked(kingdom_type));
+        }
+        for (int i = 0; i < m_widgets_lineage.Length; ++i)
+            NGUITools.SetActive(m_widgets_lineage[i], KingdomManager.is_lineage_available(m_widgets_lineage[i].LineageType));
+
+        UIHelper.set_value(m_label_active_lineage, StringDefinitions.DISPLAY_NAMES_LINEAGE[lineage_type]);
+        m_grid_kingdom_widgets.Reposition();
+        m_grid_lineage_widgets.Reposition();
     }
 
     #region PopupBase

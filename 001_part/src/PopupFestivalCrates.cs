@@ -15,7 +15,7 @@ public class PopupFestivalCrates : PopupProducts
 
     private ProductIAPCurrencyPremium m_product_pack;
 
-    public static ProductIAPCurrencyPremium.Variant ProductVariant { get; private set; }
+    public static ProductIAPCurrencyPremium.Variant ProductVariant { get; private set; } = ProductIAPCurrencyPremium.Variant.Invalid;
     public static bool IsPending { get; set; }
     public WidgetPlayerResource WidgetCurrencyFestival { get { return m_widget_currency_festival; } }
 

@@ -96,7 +96,7 @@ public class PopupGemBoost : PopupBase {
             return;
         }
         if (is_boosting) {
-            StartCoroutine(timer_coroutine());
+            start_timer();
         } else {
             m_label_timer.text = StringDefinitions.build_timer(0);
         }

@@ -55,6 +55,30 @@ public class PopupGoldEmpirePaletteSelect : PopupBase
             Debug.LogError("PopupGoldEmpirePaletteSelect::show - invalid argument(s).");
         }
     }
+
+    /// <summary>
+    /// Without palette buttons from the prefab, makes one per palette in slot order, each with its
+    /// lock and selection displays.
+    /// </summary>
+    protected override void Awake()
+    {
+        base.Awake();
+
+        if (m_buttons_palette.Length > 0)
+            return;
+
+        m_buttons_palette = new UIButton[PALETTE_INDEX.Count];
+        m_displays_lock = new GameObject[PALETTE_INDEX.Count];
+        m_displays_selected = new GameObject[PALETTE_INDEX.Count];
+        foreach (KeyValuePair<PaletteType, int> entry in PALETTE_INDEX)
+        {
+            UIButton button = m_buttons_palette[entry.Value] = NGUITools.AddChild<UIButton>(gameObject);
+            button.name = EnumCache.PALETTE_TYPE[entry.Key];
+            button.onClick.Add(new EventDelegate(this, "on_palette_click"));
+            m_displays_lock[entry.Value] = NGUITools.AddChild(button.gameObject);
+            m_displays_selected[entry.Value] = NGUITools.AddChild(button.gameObject);
+        }
+    }
     
     #endregion
 

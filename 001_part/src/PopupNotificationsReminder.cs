@@ -9,10 +9,32 @@ public class PopupNotificationsReminder : PopupBase
 {
     public static bool IsPending { get; set; }
 
+    /// <summary>
+    /// Shown once per pending request, and only while notifications are off.
+    /// </summary>
+    public static bool show_if_pending(UIShowSource source)
+    {
+        if (!IsPending)
+        {
+            return false;
+        }
+
+        IsPending = false;
+        if (Main.NotificationsOn)
+        {
+            return false;
+        }
+
+        PopupManager.show<PopupNotificationsReminder>(source);
+        return true;
+    }
+
     #region public methods
     public void on_confirm_click()
     {
-        throw new NotImplementedException();
+        dismiss();
+        Main.NotificationsOn = true;
+        PopupNotificationsEnabled.show_if_unclaimed(UIShowSource.PopupNotificationsReminderButtonConfirm);
     }
     #endregion
 }

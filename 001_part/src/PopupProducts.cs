@@ -83,6 +83,16 @@ public abstract class PopupProducts : PopupBase {
         return null;
     }
 
+    /// <summary>
+    /// Makes the product widgets that the prefab would hold under the widget parent, named in
+    /// order, until there are count of them.
+    /// </summary>
+    protected void create_widgets_product<T>(int count) where T : WidgetProductBase {
+        for (int i = m_widget_product_parent.childCount; i < count; i++) {
+            ResourceManager.create<T>(UIPrefabReferences.get_resource_id<T>(), m_widget_product_parent).name = i.ToString("00");
+        }
+    }
+
     //--------------------------------------------------------------------------
     // Abstract methods.
 

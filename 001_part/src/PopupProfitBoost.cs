@@ -76,10 +76,10 @@ public class PopupProfitBoost : PopupBase {
     public void on_purchase_click() {
         global::PlayerResourceDelta activation_price = global::ProfitBoostManager.get_activation_price();
 
-        // Any price that is not premium currency is recorded as a video-sourced boost.
+        // Any price that is not premium currency is a profit boost token.
         global::ProfitBoostSource boost_source = activation_price.PlayerResourceType == global::PlayerResourceType.CurrencyPremium
                                                      ? global::ProfitBoostSource.CurrencyPremium
-                                                     : global::ProfitBoostSource.Video;
+                                                     : global::ProfitBoostSource.TokenProfitBoost;
         bool has_resources = global::PlayerResourceManager.remove_amount(activation_price, global::PlayerResourceSource.ProfitBoost);
         // remove_amount both checks and spends; on failure nothing is charged and the player is
         // sent to the not-enough-currency popup.

@@ -3,6 +3,7 @@ using UnityEngine;
 /// <summary>
 /// Base for popups backed by a UIScrollableBase found on the same GameObject in Awake.
 /// </summary>
+[RequireComponent(typeof(UIScrollableBase))]
 public abstract class PopupScrollable : PopupBase {
     #region Fields
 

@@ -8,6 +8,13 @@ using UnityEngine;
 /// </summary>
 public abstract class ProductBase : MonoBehaviour
 {
+	#region Constants
+
+	private const string SAVE_KEY_LAST_PURCHASE_DATE = "ProductBase::LastPurchaseDate::{0}::{1}";
+	private const string SAVE_KEY_NUM_PURCHASES = "ProductBase::NumPurchases::{0}::{1}";
+
+	#endregion
+
 	#region Events
 
 	public static event Action<ProductBase, ProductSource> on_product_purchased_event;
@@ -33,6 +40,11 @@ public abstract class ProductBase : MonoBehaviour
 		get { return m_gifts; }
 	}
 
+	public string DisplayName
+	{
+		get { return m_display_name_localized; }
+	}
+
 	public virtual bool IsOnSale
 	{
 		get { return false; }
@@ -45,28 +57,52 @@ public abstract class ProductBase : MonoBehaviour
 
 	public DateTime LastPurchaseDate { get; protected set; }
 
+	public int NumPurchases
+	{
+		get { return SaveSystem.get_int(get_save_key(SAVE_KEY_NUM_PURCHASES)); }
+		private set { SaveSystem.set_int(get_save_key(SAVE_KEY_NUM_PURCHASES), value); }
+	}
+
 	#endregion
 
 	#region Methods
 
 	public virtual void setup()
 	{
-		throw new NotImplementedException();
+		LastPurchaseDate = SaveSystem.get_date(get_save_key(SAVE_KEY_LAST_PURCHASE_DATE));
 	}
 
+	/// <summary>
+	/// Completes a purchase that is paid for (or a gift): hands out the gifts, records the purchase
+	/// and raises the purchase event.
+	/// </summary>
 	public virtual void finalize_purchase(ProductSource source, bool is_gift = false)
 	{
-		throw new NotImplementedException();
+		for (int i = 0; i < m_gifts.Count; ++i)
+		{
+			if (m_gifts[i] != null)
+			{
+				m_gifts[i].claim(source);
+			}
+		}
+
+		LastPurchaseDate = Main.Date;
+		SaveSystem.set_date(get_save_key(SAVE_KEY_LAST_PURCHASE_DATE), LastPurchaseDate);
+		NumPurchases++;
+
+		if (on_product_purchased_event != null)
+		{
+			on_product_purchased_event(this, source);
+		}
 	}
 
 	public virtual void localize_strings()
 	{
-		throw new NotImplementedException();
+		m_display_name_localized = Localization.Get(string.Format("DISPLAY_NAME_{0}_{1}", GetType().Name, get_variant()));
 	}
 
 	public virtual void refresh()
 	{
-		throw new NotImplementedException();
 	}
 
 	public virtual void editor_validate()
@@ -74,6 +110,11 @@ public abstract class ProductBase : MonoBehaviour
 	}
 
 	protected abstract string get_variant();
+
+	private string get_save_key(string format)
+	{
+		return string.Format(format, GetType().Name, get_variant());
+	}
 
 	#endregion
 }

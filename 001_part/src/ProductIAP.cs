@@ -100,6 +100,7 @@ public abstract class ProductIAP : ProductBase
     float result = ProductManager.USD_PRICE[PriceTier.One];
     if ((UnityEngine.Object) this.Offer != (UnityEngine.Object) null && !float.TryParse(this.Offer.USDPrice, out result))
     {
+      result = ProductManager.USD_PRICE[PriceTier.One];
     }
     this.PriceTier = ProductManager.get_price_tier(result);
     Dictionary<string, int> dictionary = (UnityEngine.Object) this.Offer != (UnityEngine.Object) null ? this.Offer.consumable_info : (Dictionary<string, int>) null;

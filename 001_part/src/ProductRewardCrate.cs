@@ -12,6 +12,12 @@ public class ProductRewardCrate : ProductStandard
 
 	#endregion
 
+	#region Members
+
+	private PlayerResourceDelta m_price_base = null;
+
+	#endregion
+
 	#region Properties
 
 	public TierType TierType
@@ -23,9 +29,35 @@ public class ProductRewardCrate : ProductStandard
 
 	#region Methods
 
+	/// <summary>
+	/// The price is the serialized one, lowered by the advisors' crate price perk of this tier.
+	/// </summary>
 	public void update_price()
 	{
-		throw new NotImplementedException();
+		if (m_price_base == null)
+		{
+			m_price_base = m_price;
+		}
+
+		double coefficient = AdvisorManager.get_total_value(PerkType.RewardCrateProductPrice, KingdomManager.ActiveLineage, KingdomType.Invalid, null, m_tier_type);
+		m_price = new PlayerResourceDelta(m_price_base.PlayerResourceType, Math.Ceiling(m_price_base.Amount * coefficient));
+	}
+
+	/// <summary>
+	/// Pays the crate keys, then opens the crate: a reward of the crate's tier.
+	/// </summary>
+	public override void finalize_purchase(ProductSource source, bool is_gift = false)
+	{
+		update_price();
+		if (!finalize_purchase_price(source, is_gift))
+		{
+			return;
+		}
+
+		base.finalize_purchase(source, is_gift);
+
+		UIShowSource show_source = (m_tier_type == TierType.Gold) ? UIShowSource.WidgetProductRewardCrateGold : (m_tier_type == TierType.Silver) ? UIShowSource.WidgetProductRewardCrateSilver : UIShowSource.WidgetProductRewardCrateBronze;
+		PopupManager.handle_reward(RewardManager.get_reward(m_tier_type, RewardSouce.CrateKey), true, show_source);
 	}
 
 	#endregion

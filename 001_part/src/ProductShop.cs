@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 
 /// <summary>
@@ -46,6 +45,8 @@ public class ProductShop : ProductStandard
 	#region Serialized
 
 	[SerializeField] private Variant m_variant = Variant.Invalid;
+	[SerializeField] private PlayerResourceType m_player_resource_type = PlayerResourceType.Invalid;
+	[SerializeField] private double m_amount;
 
 	#endregion
 
@@ -58,12 +59,12 @@ public class ProductShop : ProductStandard
 
 	public virtual double Amount
 	{
-		get { throw new NotImplementedException(); }
+		get { return m_amount; }
 	}
 
 	public virtual bool IsAvailable
 	{
-		get { throw new NotImplementedException(); }
+		get { return true; }
 	}
 
 	public bool IsNewlyAvailable
@@ -75,21 +76,45 @@ public class ProductShop : ProductStandard
 
 	public override LineageType LineageType
 	{
-		get { throw new NotImplementedException(); }
+		get { return KingdomManager.ActiveLineage; }
 	}
 
 	public virtual PlayerResourceType PlayerResourceType
 	{
-		get { throw new NotImplementedException(); }
+		get { return m_player_resource_type; }
 	}
 
 	#endregion
 
 	#region ProductBase
 
+	/// <summary>
+	/// Pays the price, hands out the product, then completes the purchase; an unavailable or unpaid
+	/// product gives nothing.
+	/// </summary>
+	public override void finalize_purchase(ProductSource source, bool is_gift = false)
+	{
+		if (!IsAvailable || !finalize_purchase_price(source, is_gift))
+		{
+			return;
+		}
+
+		claim();
+		base.finalize_purchase(source, is_gift);
+	}
+
 	protected override string get_variant()
 	{
 		return EnumCache.PRODUCT_SHOP_VARIANT[ProductVariant];
+	}
+
+	#endregion
+
+	#region Methods
+
+	protected virtual void claim()
+	{
+		PlayerResourceManager.add_amount(PlayerResourceType, Amount, PlayerResourceSource.ProductShop);
 	}
 
 	#endregion

@@ -41,6 +41,17 @@ public class ProductStandardPlayerResource : ProductStandard
 
 	#region ProductBase
 
+	public override void finalize_purchase(ProductSource source, bool is_gift = false)
+	{
+		if (!finalize_purchase_price(source, is_gift))
+		{
+			return;
+		}
+
+		PlayerResourceManager.add_amount(m_delta, PlayerResourceSource.ProductGoldEmpire);
+		base.finalize_purchase(source, is_gift);
+	}
+
 	protected override string get_variant()
 	{
 		return EnumCache.PRODUCT_STANDARD_PLAYER_RESOURCE_VARIANT[ProductVariant];

@@ -6,27 +6,37 @@ public class QuestBase : MonoBehaviour, IWeightedObject
 	// SAVE KEYS.
 	protected const string SAVE_KEY_PREFIX = "QuestBase::";
 
+	// CONSTANTS.
+	private static readonly PlayerResourceDelta TOKEN_COMPLETE_NOW = new PlayerResourceDelta(PlayerResourceType.TokenQuest, 1);
+
 	// EVENTS.
 	public static event Action<QuestBase> on_quest_complete_event;
 
 	// DATA.
 	[SerializeField] protected QuestType           m_quest_type         = QuestType.Invalid;
-	[SerializeField] protected PlayerResourceType  m_completion_type    = PlayerResourceType.Invalid;
 	[SerializeField] protected PlayerResourceDelta m_complete_now_price = null;
 	[SerializeField] protected double              m_goal               = 0;
 	[SerializeField] protected int                 m_weight             = 0;
 	[SerializeField] protected string              m_sprite             = null;
 	[SerializeField] protected string              m_description_key    = null;
 
+	// VARIABLES.
+	private string m_save_key_progress        = null;
+	private string m_save_key_completion_type = null;
+
 	#region Properties
 	public QuestType           QuestType         { get { return m_quest_type; } }
-	public PlayerResourceType  CompletionType    { get { return m_completion_type; } }
+	/// <summary>
+	/// The resource the quest was completed with through complete_now; Invalid when it was played
+	/// to its goal.
+	/// </summary>
+	public PlayerResourceType  CompletionType    { get { return SaveSystem.get_enum(m_save_key_completion_type, PlayerResourceType.Invalid); } private set { SaveSystem.set_enum(m_save_key_completion_type, value); } }
 	public PlayerResourceDelta CompleteNowPrice  { get { return m_complete_now_price; } }
 	public string              Sprite            { get { return m_sprite; } }
 	public string              Description       { get; private set; }
 	public int                 Weight            { get; private set; }
 	public int                 Cooldown          { get; set; }
-	public double              Progress          { get; protected set; }
+	public double              Progress          { get { return SaveSystem.get_double(m_save_key_progress, 0); } protected set { SaveSystem.set_double(m_save_key_progress, value); } }
 	public double              ProgressLastSeen  { get; set; }
 	public virtual double      Goal              { get { return m_goal; } }
 	public virtual double      ProgressInitial   { get { return 0; } }
@@ -35,32 +45,59 @@ public class QuestBase : MonoBehaviour, IWeightedObject
 	#region Methods
 	public virtual void setup()
 	{
-		throw new NotImplementedException();
+		m_save_key_progress        = SAVE_KEY_PREFIX + EnumCache.QUEST_TYPE[m_quest_type] + "Progress";
+		m_save_key_completion_type = SAVE_KEY_PREFIX + EnumCache.QUEST_TYPE[m_quest_type] + "CompletionType";
+		ProgressLastSeen = Progress;
 	}
 
+	/// <summary>
+	/// Starts the quest over from its initial progress.
+	/// </summary>
 	public virtual void activate()
 	{
-		throw new NotImplementedException();
+		Progress         = ProgressInitial;
+		ProgressLastSeen = 0;
+		CompletionType   = PlayerResourceType.Invalid;
 	}
 
+	/// <summary>
+	/// A quest on cooldown is never picked.
+	/// </summary>
 	public void cache_weight()
 	{
-		throw new NotImplementedException();
+		Weight = (Cooldown > 0) ? 0 : m_weight;
 	}
 
+	/// <summary>
+	/// Pays a quest token when one is held, otherwise the premium price, and completes the quest.
+	/// </summary>
 	public bool complete_now()
 	{
-		throw new NotImplementedException();
+		if (Progress >= Goal)
+		{ return false; }
+		PlayerResourceDelta price = PlayerResourceManager.has_amount(TOKEN_COMPLETE_NOW) ? TOKEN_COMPLETE_NOW : m_complete_now_price;
+		if (!PlayerResourceManager.remove_amount(price, PlayerResourceSource.Quest))
+		{ return false; }
+		CompletionType = price.PlayerResourceType;
+		update_progress(Goal - Progress);
+		return true;
 	}
 
 	public void localize_strings()
 	{
-		throw new NotImplementedException();
+		Description = Localization.Format(m_description_key, StringDefinitions.build_string(Goal - ProgressInitial, 0));
 	}
 
+	/// <summary>
+	/// Progress stops at the goal; reaching it raises on_quest_complete_event once.
+	/// </summary>
 	public void update_progress(double delta)
 	{
-		throw new NotImplementedException();
+		if (Progress >= Goal)
+		{ return; }
+		Progress = Math.Min(Progress + delta, Goal);
+		if (Progress >= Goal && on_quest_complete_event != null)
+		{ on_quest_complete_event(this); }
 	}
 
 	public virtual void editor_validate()

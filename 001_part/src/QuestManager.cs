@@ -108,6 +108,9 @@ public class QuestManager : MonoBehaviourSingleton<QuestManager>
 	public static double SecondsUntilQuestsExpire { get { return Math.Max(0, TimeQuestsExpire - Main.CurrentTime); } }
 	public static double TimeQuestsExpire { get { return SaveSystem.get_double(SAVE_KEY_TIME_QUESTS_EXPIRE, 0); } private set { SaveSystem.set_double(SAVE_KEY_TIME_QUESTS_EXPIRE, value); } }
 
+    // DATA
+    [SerializeField] private QuestDefinition[] m_quests = null;
+
     // VARIABLES
 	private static string[]      s_save_keys_active_quests = new string[ACTIVE_QUEST_COUNT];
 	private static QuestBase[]   s_quests                  = null;
@@ -183,7 +186,7 @@ public class QuestManager : MonoBehaviourSingleton<QuestManager>
         { reward_base_result = RewardManager.get_reward(CurrentTierType, FIRST_REWARD, RewardSouce.Quest); }
 		else if (!can_award(PlayerResourceType.CurrencyPremium))
 		{ player_resource_type_blacklist.Add(PlayerResourceType.CurrencyPremium); }
-        else if (!can_award(PlayerResourceType.TokenQuest))
+        if (!can_award(PlayerResourceType.TokenQuest))
         { player_resource_type_blacklist.Add(PlayerResourceType.TokenQuest); }
 
         // Also covers the case where the first-reward lookup returned null, by falling back to the
@@ -421,6 +424,7 @@ public class QuestManager : MonoBehaviourSingleton<QuestManager>
     protected override void Awake()
     {
         base.Awake();
+        Array.ForEach(m_quests, x => x.create(transform));
         s_quests = GetComponentsInChildren<QuestBase>();
     }
 

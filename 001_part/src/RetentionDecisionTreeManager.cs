@@ -2,7 +2,8 @@ using System;
 using UnityEngine;
 
 /// <summary>
-/// Walks the retention decision tree, whose levers reward the player to keep them playing.
+/// Walks the retention decision tree, whose levers reward the player to keep them playing. The
+/// tree comes with the remote configuration; without one, no tree is in use (version 0).
 /// </summary>
 public static class RetentionDecisionTreeManager
 {
@@ -16,7 +17,7 @@ public static class RetentionDecisionTreeManager
 
 	public static void setup()
 	{
-		throw new NotImplementedException();
+		VersionBeingUsedNow = 0;
 	}
 
 	#endregion

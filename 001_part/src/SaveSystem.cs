@@ -38,6 +38,11 @@ public static class SaveSystem
 
 	#endregion
 
+	static SaveSystem()
+	{
+		CloudSaveHandler.on_load_data_event += load_game_state;
+	}
+
 	#region Keys
 
 	public static bool has_key(string key, SaveKeyType key_type = SaveKeyType.Other)
@@ -260,6 +265,21 @@ public static class SaveSystem
 		}
 
 		IsDataModified = false;
+
+		if (on_load_game_state_finished_event != null)
+		{
+			on_load_game_state_finished_event();
+		}
+	}
+
+	/// <summary>
+	/// A state loaded from the cloud replaces the local one; it is modified until written.
+	/// </summary>
+	private static void load_game_state(byte[] bytes)
+	{
+		Dictionary<string, string> data = JsonSerializer.Deserialize<Dictionary<string, string>>(bytes);
+		s_data = data != null ? data : new Dictionary<string, string>();
+		IsDataModified = true;
 
 		if (on_load_game_state_finished_event != null)
 		{

@@ -12,6 +12,13 @@ public class ScreenAchievements : ScreenScrollable
 		ScreenManager.show<ScreenStats>(UIShowSource.ScreenAchievementsButtonStats);
 	}
 
+	protected override void on_show_start()
+	{
+		base.on_show_start();
+
+		m_scrollable_base.rebuild(fetch_data());
+	}
+
 	protected override ISortable[] fetch_data()
 	{
 		return AchievementManager.Achievements.ToArray();

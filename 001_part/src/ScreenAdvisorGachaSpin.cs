@@ -4,6 +4,7 @@ using UnityEngine;
 /// Screen that plays the advisor gacha: builds a long reel of advisors with the drawn one fixed near
 /// the end, spins to it, then reveals it in a separate panel until confirmed.
 /// </summary>
+[RequireComponent(typeof(Animation))]
 public class ScreenAdvisorGachaSpin : ScreenScrollable
 {
     private const int FINAL_INDEX        = 3; // The final reveal SHOULD be 4 spots from the end (visually), to account for the 5 visible widgets at once.
@@ -112,7 +113,7 @@ public class ScreenAdvisorGachaSpin : ScreenScrollable
         double gacha_amount = AdvisorManager.Gacha.award_selected_advisor();
         if (gacha_amount > double.Epsilon)
         {
-            flyoff_delay = FlyoffManager.show_popup_resource_flyoffs(this, PlayerResourceType.CurrencySoftA, gacha_amount, 0.0f, m_final_scrollable_widget.transform);
+            flyoff_delay = FlyoffManager.show_popup_resource_flyoffs(this, KingdomManager.ActiveCurrencySoft, gacha_amount, 0.0f, m_final_scrollable_widget.transform);
         }
 
         // The extra 0.1 seconds keeps the dismiss from landing on the same frame the flyoff ends.

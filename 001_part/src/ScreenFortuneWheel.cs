@@ -391,6 +391,12 @@ public class ScreenFortuneWheel : ScreenBase
 	{
 		base.Awake();
 
+		// The prefab's radial layout: one reward widget per slot.
+		for (int i = m_display_radial_layout.transform.childCount; i < FortuneWheelManager.NUM_REWARDS; i++)
+		{
+			ResourceManager.create<WidgetReward>(UIPrefabReferences.get_resource_id<WidgetReward>(), m_display_radial_layout.transform).name = "WidgetReward" + i.ToString("00");
+		}
+
 		// Includes inactive children, because the win displays are hidden when Awake runs.
 		m_particles_won = m_display_won.GetComponentsInChildren<ParticleSystem>(true);
 		m_particles_won_jackpot = m_display_won_jackpot.GetComponentsInChildren<ParticleSystem>(true);

@@ -1,4 +1,6 @@
 using System;
+using System.Collections;
+using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -28,10 +30,13 @@ public class ScreenMap : ScreenScrollable
     public Transform TransformStarterPack { get { return m_transform_starter_pack; } }
     public Transform TransformTapjoy { get { return m_transform_tapjoy; } }
 
+    private LineageType m_lineage_type = LineageType.Invalid;
+
     #region public methods
     public WidgetMapSocket get_socket(BuildingType building_type, KingdomType kingdom_type)
     {
-        throw new NotImplementedException();
+        WidgetMapKingdom kingdom = get_kingdom(kingdom_type);
+        return kingdom != null ? kingdom.get_socket(building_type) : null;
     }
 
     /// <summary>
@@ -39,7 +44,19 @@ public class ScreenMap : ScreenScrollable
     /// </summary>
     public WidgetMapSocket get_upgradable_socket(int upgrade_count)
     {
-        throw new NotImplementedException();
+        WidgetMapSocket[] sockets = GetComponentsInChildren<WidgetMapSocket>();
+        for (int i = 0; i < sockets.Length; ++i)
+        {
+            BuildingBase building = sockets[i].Building;
+            if (building == null || building.LineageType != KingdomManager.ActiveLineage)
+                continue;
+
+            BuildingBase.UpgradeInfo upgrade_info = building.get_upgrade_info();
+            if (upgrade_info.IsValid && upgrade_info.Count >= upgrade_count)
+                return sockets[i];
+        }
+
+        return null;
     }
 
     /// <summary>
@@ -47,12 +64,17 @@ public class ScreenMap : ScreenScrollable
     /// </summary>
     public void scroll_to_socket(KingdomType kingdom_type, Action on_complete)
     {
-        throw new NotImplementedException();
+        StartCoroutine(scroll_coroutine(kingdom_type, on_complete));
     }
 
     public void snap_to_kingdom(KingdomType kingdom_type)
     {
-        throw new NotImplementedException();
+        WidgetMapKingdom kingdom = get_kingdom(kingdom_type);
+        if (kingdom == null)
+            return;
+
+        m_scrollable_base.snap_to_data(kingdom.Data);
+        VisibleKingdomType = kingdom_type;
     }
 
     /// <summary>
@@ -60,17 +82,42 @@ public class ScreenMap : ScreenScrollable
     /// </summary>
     public void switch_lineage(LineageType lineage_type)
     {
-        throw new NotImplementedException();
+        IsLoading = true;
+        if (on_load_map_start_event != null)
+            on_load_map_start_event();
+
+        if (KingdomManager.ActiveLineage != lineage_type)
+            KingdomManager.set_active_lineage(lineage_type);
+
+        m_lineage_type = lineage_type;
+        refresh_scrollable_base(true);
+        snap_to_kingdom(KingdomManager.get_max_kingdom_unlocked(lineage_type));
+
+        IsLoading = false;
+        if (on_load_map_complete_event != null)
+            on_load_map_complete_event();
+        if (on_button_refresh_event != null)
+            on_button_refresh_event();
     }
 
+    /// <summary>
+    /// Closes the info of every socket that shows it.
+    /// </summary>
     public void shrink_widgets_on_sockets()
     {
-        throw new NotImplementedException();
+        WidgetMapSocket[] sockets = GetComponentsInChildren<WidgetMapSocket>();
+        for (int i = 0; i < sockets.Length; ++i)
+        {
+            if (sockets[i].IsInfoExpanded)
+                sockets[i].on_click();
+        }
     }
 
     public void toggle_widgets_on_sockets(bool visible)
     {
-        throw new NotImplementedException();
+        WidgetMapSocket[] sockets = GetComponentsInChildren<WidgetMapSocket>();
+        for (int i = 0; i < sockets.Length; ++i)
+            sockets[i].toggle_widgets(visible);
     }
 
     /// <summary>
@@ -91,10 +138,64 @@ public class ScreenMap : ScreenScrollable
     }
     #endregion
 
+    #region internals
+    private WidgetMapKingdom get_kingdom(KingdomType kingdom_type)
+    {
+        WidgetScrollable[] widgets = m_scrollable_base.Widgets;
+        for (int i = 0; i < widgets.Length; ++i)
+        {
+            WidgetMapKingdom kingdom = widgets[i] as WidgetMapKingdom;
+            if (kingdom != null && kingdom.KingdomType == kingdom_type)
+                return kingdom;
+        }
+
+        return null;
+    }
+
+    private IEnumerator scroll_coroutine(KingdomType kingdom_type, Action on_complete)
+    {
+        WidgetMapKingdom kingdom = get_kingdom(kingdom_type);
+        if (kingdom != null)
+        {
+            yield return m_scrollable_base.scroll_to_data(kingdom.Data);
+            VisibleKingdomType = kingdom_type;
+        }
+
+        if (on_complete != null)
+            on_complete();
+    }
+    #endregion
+
+    #region events
+    protected override void on_show_start()
+    {
+        base.on_show_start();
+
+        if (m_lineage_type != KingdomManager.ActiveLineage)
+        {
+            switch_lineage(KingdomManager.ActiveLineage);
+            return;
+        }
+
+        refresh();
+        if (on_button_refresh_event != null)
+            on_button_refresh_event();
+    }
+    #endregion
+
     #region ScreenScrollable
     protected override ISortable[] fetch_data()
     {
-        throw new NotImplementedException();
+        List<KingdomType> kingdom_types = KingdomManager.KINGDOMS[m_lineage_type];
+        List<ISortable> kingdoms = new List<ISortable>(kingdom_types.Count);
+        for (int i = 0; i < kingdom_types.Count; ++i)
+        {
+            KingdomDefinition definition = KingdomManager.get_kingdom_definition(kingdom_types[i]);
+            if (definition != null)
+                kingdoms.Add(definition);
+        }
+
+        return kingdoms.ToArray();
     }
     #endregion
 }

@@ -13,9 +13,31 @@ public class ScreenMenu : ScreenBase {
     [SerializeField]
     private UIButton m_button_debug;
     [SerializeField]
+    private UIButton m_button_gold_empire;
+    [SerializeField]
     private UIButton m_button_prestige;
     [SerializeField]
     private GameObject m_display_prestige_lock;
+    [SerializeField]
+    private UILabel m_notice_achievements;
+    [SerializeField]
+    private UILabel m_notice_advisors;
+    [SerializeField]
+    private UILabel m_notice_facebook;
+    [SerializeField]
+    private UILabel m_notice_fortune_wheel;
+    [SerializeField]
+    private UILabel m_notice_gold_empire;
+    [SerializeField]
+    private UILabel m_notice_prestige;
+    [SerializeField]
+    private UILabel m_notice_quests;
+    [SerializeField]
+    private UILabel m_notice_reward_crates;
+    [SerializeField]
+    private UILabel m_notice_shop;
+    [SerializeField]
+    private UILabel m_notice_tapjoy;
     #endregion
 
     public Transform ButtonAchievementsTransform {
@@ -30,13 +52,18 @@ public class ScreenMenu : ScreenBase {
         get { return m_button_prestige.transform; }
     }
 
+    public Transform ButtonGoldEmpireTransform {
+        get { return m_button_gold_empire.transform; }
+    }
+
     #region UI
 
     /// <summary>
-    /// This button appears only in debug builds, and here it only closes the menu.
+    /// This button appears only in debug builds: it closes the menu and opens the debug menu.
     /// </summary>
     public void on_debug_click() {
         dismiss();
+        UIManager.debug_toggle_widget_debug();
     }
 
     public void on_advisors_click() {
@@ -124,6 +151,47 @@ public class ScreenMenu : ScreenBase {
         NGUITools.SetActive(m_display_prestige_lock, !m_button_prestige.IsAvailable);
         // The debug button exists only in debug builds.
         NGUITools.SetActive(m_button_debug, Debug.isDebugBuild);
+        refresh_notices();
+    }
+
+    protected override void add_listeners() {
+        base.add_listeners();
+        NoticeManager.on_notice_active_event += on_notice_active_listener;
+    }
+
+    protected override void remove_listeners() {
+        base.remove_listeners();
+        NoticeManager.on_notice_active_event -= on_notice_active_listener;
+    }
+    #endregion
+    #region Notices
+
+    /// <summary>
+    /// Each button's badge shows how many of its notices are on, and hides at none.
+    /// </summary>
+    private void refresh_notices() {
+        set_notice(m_notice_achievements, NoticeType.Achievements);
+        set_notice(m_notice_advisors, NoticeType.AdvisorGacha, NoticeType.Advisors);
+        set_notice(m_notice_facebook, NoticeType.SocialFriends, NoticeType.SocialRequests);
+        set_notice(m_notice_fortune_wheel, NoticeType.FortuneWheel, NoticeType.FortuneWheelFree);
+        set_notice(m_notice_gold_empire, NoticeType.GoldEmpire);
+        set_notice(m_notice_prestige, NoticeType.Prestige);
+        set_notice(m_notice_quests, NoticeType.Quest);
+        set_notice(m_notice_reward_crates, NoticeType.RewardCrate, NoticeType.IronSourcePoints);
+        set_notice(m_notice_shop, NoticeType.Shop);
+        set_notice(m_notice_tapjoy, NoticeType.TapjoyIncent, NoticeType.TapjoyPoints);
+    }
+
+    private static void set_notice(UILabel label, params NoticeType[] notice_types) {
+        int count = NoticeManager.num_notice_active(notice_types);
+        UIHelper.set_value(label, count.ToString());
+        NGUITools.SetActive(label, count > 0);
+    }
+
+    private void on_notice_active_listener(NoticeType notice_type, bool is_active) {
+        if (IsShowing) {
+            refresh_notices();
+        }
     }
     #endregion
 }

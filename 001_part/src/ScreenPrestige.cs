@@ -418,6 +418,31 @@ public class ScreenPrestige : ScreenScrollable
         StartCoroutine(refresh_coroutine());
     }
 
+    protected override void Awake()
+    {
+        base.Awake();
+
+        // As the prefab holds them: the profit bonus displays in pairs (the current bonus, then the
+        // potential one) and a label in each label list.
+        if(m_display_profit_bonus.Length == 0)
+        {
+            m_display_profit_bonus         = new GameObject[] { add_child<Transform>("m_display_profit_bonus_current").gameObject, add_child<Transform>("m_display_profit_bonus_potential").gameObject };
+            m_display_profit_bonus_advisor = new GameObject[] { add_child<Transform>("m_display_profit_bonus_advisor_current").gameObject, add_child<Transform>("m_display_profit_bonus_advisor_potential").gameObject };
+            m_label_potential_header       = new UILabel[] { add_child<UILabel>("m_label_potential_header") };
+            m_label_profit_bonus_current   = new UILabel[] { add_child<UILabel>("m_label_profit_bonus_current") };
+            m_label_profit_bonus_delta     = new UILabel[] { add_child<UILabel>("m_label_profit_bonus_delta") };
+            m_label_prestige_delta         = new UILabel[] { add_child<UILabel>("m_label_prestige_delta") };
+            m_label_unlock_currency_soft   = new UILabel[] { add_child<UILabel>("m_label_unlock_currency_soft") };
+        }
+    }
+
+    private T add_child<T>(string name) where T : Component
+    {
+        GameObject child = new GameObject(name);
+        GameHelper.add_child_to_parent(child.transform, transform);
+        return typeof(T) == typeof(Transform) ? child.transform as T : child.AddComponent<T>();
+    }
+
     protected override void add_listeners()
     {
         base.add_listeners();
@@ -440,8 +465,8 @@ public class ScreenPrestige : ScreenScrollable
 
     private void refresh_buttons()
     {
-        // Both tab buttons follow the same flag and only appear on developer devices.
-        NGUITools.SetActive(m_button_perks_active,   DebugManager.IsDeveloperDevice && m_show_active_perks);
+        // Each tab button shows on the other tab, and only on developer devices.
+        NGUITools.SetActive(m_button_perks_active,   DebugManager.IsDeveloperDevice && !m_show_active_perks);
         NGUITools.SetActive(m_button_perks_inactive, DebugManager.IsDeveloperDevice && m_show_active_perks);
         NGUITools.SetActive(m_button_purchase_all,   DebugManager.IsDeveloperDevice);
     }

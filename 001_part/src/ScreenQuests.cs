@@ -81,9 +81,57 @@ public class ScreenQuests : ScreenBase
         GameHelperTycoon.wait_to_call(this, refresh, 0.5f);
     }
 
+    public override void refresh()
+    {
+        base.refresh();
+
+        int num_complete = 0;
+        for (int i = 0; m_widgets_quest != null && i < m_widgets_quest.Length; i++)
+        {
+            if (m_widgets_quest[i].Quest == null)
+            {
+                continue;
+            }
+            m_widgets_quest[i].refresh();
+            num_complete += m_widgets_quest[i].IsComplete ? 1 : 0;
+        }
+        for (int i = 0; i < m_display_check_marks.Length; i++)
+        {
+            NGUITools.SetActive(m_display_check_marks[i], i < num_complete);
+        }
+
+        // The refresh is paid with a refresh token when one is held, otherwise with premium currency.
+        PlayerResourceDelta price = QuestManager.get_refresh_price();
+        bool is_token = price.PlayerResourceType == PlayerResourceType.TokenQuestRefresh;
+        bool is_refresh_available = QuestManager.NumRefreshesDaily < QuestManager.REFRESH_LIMIT;
+        NGUITools.SetActive(m_display_refresh_available, is_refresh_available);
+        NGUITools.SetActive(m_display_refresh_unavailable, !is_refresh_available);
+        NGUITools.SetActive(m_display_refresh_tokens, is_token);
+        NGUITools.SetActive(m_display_refresh_premium, !is_token);
+        UIHelper.set_value(m_label_refresh_price, price.Amount);
+        UIHelper.set_value(m_label_token_amount, PlayerResourceManager.get_amount(PlayerResourceType.TokenQuestRefresh));
+
+        NGUITools.SetActive(m_display_reward_collected, QuestManager.IsRewardCollected);
+        NGUITools.SetActive(m_display_reward_uncollected, !QuestManager.IsRewardCollected);
+        NGUITools.SetActive(m_display_quests_complete, QuestManager.IsRewardAvailable);
+        NGUITools.SetActive(m_display_quests_incomplete, !QuestManager.IsRewardAvailable);
+        m_grid_footer_buttons.Reposition();
+    }
+
     //------------------------------
     // Protected/Private Member Methods
     //------------------------------
+    protected override void Awake()
+    {
+        base.Awake();
+
+        // The prefab's rows: one quest widget per slot.
+        for (int i = m_widget_quest_parent.childCount; i < QuestManager.ActiveQuests.Length; i++)
+        {
+            ResourceManager.create<WidgetQuest>(UIPrefabReferences.get_resource_id<WidgetQuest>(), m_widget_quest_parent).name = "WidgetQuest" + i;
+        }
+    }
+
     protected override void on_show_start()
     {
         base.on_show_start();
@@ -100,6 +148,8 @@ public class ScreenQuests : ScreenBase
         {
             m_widgets_quest[i].fill_progress_bar();
         }
+
+        start_timer();
     }
 
     protected override void add_listeners()

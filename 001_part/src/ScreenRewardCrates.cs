@@ -82,6 +82,23 @@ public class ScreenRewardCrates : ScreenBase
     //------------------------------
     //Protected/Private Member Methods
     //------------------------------
+    protected override void Awake()
+    {
+        base.Awake();
+
+        // The prefab's crate widgets: one per reward crate product.
+        if (m_widgets_product.Length == 0)
+        {
+            ProductRewardCrate[] rewards = ProductManager.ProductsRewardCrate;
+            m_widgets_product = new WidgetProductRewardCrate[rewards.Length];
+            for (int i = 0; i < rewards.Length; i++)
+            {
+                m_widgets_product[i] = ResourceManager.create<WidgetProductRewardCrate>(UIPrefabReferences.get_resource_id<WidgetProductRewardCrate>(), m_display_products.transform);
+                m_widgets_product[i].name = "WidgetProductRewardCrate" + rewards[i].TierType;
+            }
+        }
+    }
+
     protected override void on_show_start()
     {
         base.on_show_start();

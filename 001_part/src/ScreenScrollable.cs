@@ -4,6 +4,7 @@ using System;
 /// Base for screens whose content is a UIScrollableBase list on the same GameObject, filled from
 /// fetch_data.
 /// </summary>
+[UnityEngine.RequireComponent(typeof(UIScrollableBase))]
 public abstract class ScreenScrollable : ScreenBase
 {
     protected UIScrollableBase m_scrollable_base;

@@ -417,6 +417,7 @@ public class ScreenSettings : ScreenBase
     base.Awake();
 
     this.build_languages();
+    EventDelegate.Set(m_popup_list_language.onChange, this.on_language_change);
   }
   #endregion
 }

@@ -296,6 +296,7 @@ public class ScreenShop : ScreenScrollable
 		}
 		
 		// The shop product loop starts with a new row and does not continue the open currency row.
+		if(widget_data != null) widget_data_array.Add(widget_data);
 		widget_data = null;
 		// This starts true and is cleared by any available advisor that can still level up.
 		// count_advisor_capacity counts those advisors.
@@ -348,6 +349,7 @@ public class ScreenShop : ScreenScrollable
 			}
 		}
 		
+		if(widget_data != null) widget_data_array.Add(widget_data);
 		SortingHelper.sort(widget_data_array, SortType.Weight);
 		m_is_data_dirty = false;
 		

@@ -40,6 +40,7 @@ public static class StringDefinitions
 	public static readonly Dictionary<FranchiseCategory, string> DISPLAY_NAMES_FRANCHISE_CATEGORY = new Dictionary<FranchiseCategory, string>();
 	public static readonly Dictionary<KingdomType, string> DISPLAY_NAMES_KINGDOM = new Dictionary<KingdomType, string>();
 	public static readonly Dictionary<LineageType, string> DISPLAY_NAMES_LINEAGE = new Dictionary<LineageType, string>();
+	public static readonly Dictionary<LuckyEventType, string> DISPLAY_NAMES_LUCKY_EVENT = new Dictionary<LuckyEventType, string>();
 	public static readonly Dictionary<PaletteType, string> DISPLAY_NAMES_PALETTE = new Dictionary<PaletteType, string>();
 	public static readonly Dictionary<PlayerResourceType, string> DISPLAY_NAMES_PLAYER_RESOURCE = new Dictionary<PlayerResourceType, string>();
 	public static readonly Dictionary<PlayerResourceType, string> DISPLAY_NAMES_PLAYER_RESOURCE_PLURAL = new Dictionary<PlayerResourceType, string>();
@@ -69,6 +70,7 @@ public static class StringDefinitions
 		localize(DISPLAY_NAMES_FRANCHISE_CATEGORY, "DISPLAY_NAME_", string.Empty, EnumCache.FRANCHISE_CATEGORY);
 		localize(DISPLAY_NAMES_KINGDOM, "DISPLAY_NAME_", string.Empty, EnumCache.KINGDOM_TYPE);
 		localize(DISPLAY_NAMES_LINEAGE, "DISPLAY_NAME_", string.Empty, EnumCache.LINEAGE_TYPE);
+		localize(DISPLAY_NAMES_LUCKY_EVENT, "DISPLAY_NAME_LUCKY_EVENT_", string.Empty, EnumCache.LUCKY_EVENT_TYPE);
 		localize(DISPLAY_NAMES_PALETTE, "DISPLAY_NAME_PALETTE_", string.Empty, EnumCache.PALETTE_TYPE);
 		localize(DISPLAY_NAMES_PLAYER_RESOURCE, "DISPLAY_NAME_", string.Empty, EnumCache.PLAYER_RESOURCE_TYPE);
 		localize(DISPLAY_NAMES_PLAYER_RESOURCE_PLURAL, "DISPLAY_NAME_", "_PLURAL", EnumCache.PLAYER_RESOURCE_TYPE);

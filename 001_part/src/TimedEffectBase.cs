@@ -24,7 +24,13 @@ public abstract class TimedEffectBase
 		TimeEnd = Main.CurrentTime + seconds;
 	}
 
+	/// <summary>
+	/// The extra that the multiplier adds to an income of value per second over the last time
+	/// seconds, for the part of them that the effect covered.
+	/// </summary>
 	public double get_bonus(double value, double time) {
-		throw new NotImplementedException();
+		double now = Main.CurrentTime;
+		double seconds = Math.Max(0d, Math.Min(now, TimeEnd) - Math.Max(now - time, TimeBegin));
+		return value * (Multiplier - 1d) * seconds;
 	}
 }

@@ -1,5 +1,3 @@
-using System;
-
 /// <summary>
 /// Toast that directs the player to the ironSource offer wall to earn crate keys.
 /// </summary>
@@ -13,9 +11,12 @@ public class ToastIronSource : ToastBase
 		on_iron_source_click();
 	}
 
+	/// <summary>
+	/// Shown while the ironSource offer wall is on and the player has no crate key left.
+	/// </summary>
 	public override bool is_relevant()
 	{
-		throw new NotImplementedException();
+		return ABVariables.IRON_SOURCE_OFFER_WALL_ENABLED.Value && !PlayerResourceManager.has_amount(PlayerResourceType.CrateKey, 1d);
 	}
 
 	#endregion

@@ -54,4 +54,23 @@ public class TournamentReward : DefinitionBase
 	}
 
 	#endregion
+
+	#region Methods
+
+	/// <summary>
+	/// Hands every reward to the player.
+	/// </summary>
+	public void claim()
+	{
+		for (int i = 0; i < Rewards.Count; ++i)
+		{
+			Rewards[i].build(RewardSouce.Tournament, false);
+			Rewards[i].claim();
+		}
+
+		if (on_tournament_reward_claim_event != null)
+			on_tournament_reward_claim_event(this);
+	}
+
+	#endregion
 }

@@ -74,7 +74,7 @@ public class TutorialHouseNew01 : TutorialInteractionHighlight
 			return;
 		}
 
-		TutorialManager.focus_on_socket<TutorialHouseNew01>(BuildingType.House, KingdomType.MotoCity);
+		TutorialManager.focus_on_socket<TutorialHouseNew01>(BuildingType.House, KingdomType.MotoCity, false);
 		if (TutorialManager.FocusMapSocket == null)
 		{
 			return;

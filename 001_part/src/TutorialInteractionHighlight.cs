@@ -10,6 +10,7 @@ public abstract class TutorialInteractionHighlight : TutorialBase
 
 	protected Transform m_widget_parent_default = null;
 	protected Vector2 m_widget_position = Vector2.zero;
+	protected int m_widget_sibling_index = 0;
 	protected Transform m_widget_transform = null;
 
 	//
@@ -38,9 +39,10 @@ public abstract class TutorialInteractionHighlight : TutorialBase
 
 	protected override void on_dismiss_start()
 	{
-		base.on_dismiss_start();
-
+		// Reverted before the dismiss event, as the step it starts may highlight the same widget
 		revert_interaction();
+
+		base.on_dismiss_start();
 	}
 
 	protected virtual void set_interaction_active()
@@ -61,6 +63,7 @@ public abstract class TutorialInteractionHighlight : TutorialBase
 		m_interaction.transform.position = GameHelperTycoon.screen_position(m_widget_transform);
 		m_widget_parent_default = m_widget_transform.parent;
 		m_widget_position = m_widget_transform.localPosition;
+		m_widget_sibling_index = m_widget_transform.GetSiblingIndex();
 		m_widget_transform.parent = m_interaction.transform;
 		NGUITools.SetLayer(m_widget_transform.gameObject, m_interaction.gameObject.layer);
 		NGUITools.MarkParentAsChanged(m_widget_transform.gameObject);
@@ -86,6 +89,7 @@ public abstract class TutorialInteractionHighlight : TutorialBase
 		}
 
 		m_widget_transform.parent = m_widget_parent_default;
+		m_widget_transform.SetSiblingIndex(m_widget_sibling_index);
 		m_widget_transform.localPosition = m_widget_position;
 		NGUITools.SetLayer(m_widget_transform.gameObject, m_widget_parent_default.gameObject.layer);
 		NGUITools.MarkParentAsChanged(m_widget_transform.gameObject);

@@ -1,20 +1,39 @@
-using System;
 using UnityEngine;
 
 /// <summary>
-/// Step 12 of the first-prestige chain that starts with TutorialPrestige00.
+/// The last step of the first-prestige chain: after the first upgrades of the new run, a message
+/// tells that the prestige bonus multiplies every income. The player closes it.
 /// </summary>
-public class TutorialPrestige12 : TutorialInteractionHighlight
+public class TutorialPrestige12 : TutorialBase
 {
+	[SerializeField] private UILabel m_label_description = null;
+
 	public static void register()
 	{
 		if(TutorialManager.is_complete<TutorialPrestige12>()) { return; }
 
-		throw new NotImplementedException();
+		TutorialBase.on_tutorial_dismiss_event += on_tutorial_dismiss_listener;
 	}
 
-	protected override Transform fetch_widget_transform()
+	protected override void on_show_start()
 	{
-		throw new NotImplementedException();
+		base.on_show_start();
+
+		UIHelper.set_loc(m_label_description, "TUTORIAL_PRESTIGE_12", StringDefinitions.build_percent(PlayerManager.get_prestige_income_bonus(LineageType.Earth)));
+	}
+
+	private static void on_tutorial_dismiss_listener(TutorialBase tutorial)
+	{
+		if(tutorial is TutorialPrestige11)
+		{
+			unsubscribe_and_show();
+		}
+	}
+
+	private static void unsubscribe_and_show()
+	{
+		TutorialBase.on_tutorial_dismiss_event -= on_tutorial_dismiss_listener;
+
+		TutorialManager.show<TutorialPrestige12>();
 	}
 }

@@ -49,7 +49,8 @@ public class TutorialPrestigeReminder : TutorialBase {
 	}
 
 	public static void register() {
-		if (TutorialManager.is_complete<TutorialPrestigeReminder>()) {
+		// A showing saves the tutorial as complete: it registers again while showings remain.
+		if (TutorialManager.is_complete<TutorialPrestigeReminder>() && RemainingShowCount <= 0) {
 			return;
 		}
 
@@ -117,6 +118,11 @@ public class TutorialPrestigeReminder : TutorialBase {
 		// one slot even if it is dismissed at once.
 		DateCanShow = DateTime.UtcNow.AddSeconds(ABVariables.TUTORIAL_PRESTIGE_REMINDER_COOLDOWN.Value);
 		ShowCount++;
+		if (TutorialManager.is_complete<TutorialPrestigeReminder>()) {
+			// Marked unseen again; reset registers once more, so the listener it adds replaces this one.
+			TutorialManager.reset<TutorialPrestigeReminder>();
+			TutorialManager.on_tutorial_heartbeat_event -= on_tutorial_heartbeat_listener;
+		}
 		TutorialManager.show<TutorialPrestigeReminder>();
 	}
 }

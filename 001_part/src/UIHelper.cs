@@ -104,7 +104,8 @@ public static class UIHelper
     /// </summary>
     public static void set_timer_color(UILabel label, bool is_urgent)
     {
-        throw new NotImplementedException();
+        if (label != null)
+            label.color = is_urgent ? Color.red : Color.white;
     }
     public static void set_timer_color(UILabel[] labels, bool is_urgent)
     {
@@ -159,7 +160,17 @@ public static class UIHelper
     /// </summary>
     public static bool has_action(UIButton button, Action action)
     {
-        throw new NotImplementedException();
+        if (button == null || action == null)
+            return false;
+
+        for (int i = 0, imax = button.onClick.Count; i < imax; ++i)
+        {
+            EventDelegate del = button.onClick[i];
+            if (del.target == (action.Target as MonoBehaviour) && del.methodName == action.Method.Name)
+                return true;
+        }
+
+        return false;
     }
     #endregion
 
@@ -230,7 +241,11 @@ public static class UIHelper
     /// </summary>
     public static void reset(Animation animation, string clip_name)
     {
-        throw new NotImplementedException();
+        if (animation == null || animation[clip_name] == null)
+            return;
+
+        animation[clip_name].time = 0f;
+        animation.Sample();
     }
 
     public static float get_duration(UITweener tween)

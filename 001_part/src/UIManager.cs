@@ -868,7 +868,7 @@ public class UIManager : MonoBehaviourSingleton<UIManager> {
         // When a 2D fade starts or ends while World (3D) requests are still held, the 3D fade is
         // played opposite to the 2D one so the two backgrounds do not stack; when the 2D fade ends
         // the 3D one is restored.
-        if (!is_3D && get_faded_request_count(is_3D) > 0) {
+        if (!is_3D && get_faded_request_count(true) > 0) {
             play_faded_background_tweens(!visible, true, is_instant);
         }
 

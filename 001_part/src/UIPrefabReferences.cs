@@ -1,7 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Linq;
-using System.Reflection;
 using UnityEngine;
 
 /// <summary>
@@ -19,24 +17,56 @@ public static class UIPrefabReferences
     }
 
     /// <summary>
-    /// Calls the static register() of every tutorial class, so each tutorial chain subscribes to
-    /// the events that start it.
+    /// Calls the static register() of every tutorial, so each tutorial chain subscribes to the
+    /// events that start it. The steps that follow a given tutorial come before the tutorials that
+    /// follow any dismissal (the map buttons, the gem boost), so a chain's next step shows first.
     /// </summary>
     public static void register_tutorials()
     {
-        List<Type> tutorials = typeof(TutorialBase).Assembly.GetTypes()
-            .Where(t => !t.IsAbstract && typeof(TutorialBase).IsAssignableFrom(t))
-            .OrderBy(t => t.Name, StringComparer.Ordinal)
-            .ToList();
-
-        for (int i = 0; i < tutorials.Count; ++i)
-        {
-            MethodInfo register = tutorials[i].GetMethod("register", BindingFlags.Public | BindingFlags.Static, null, Type.EmptyTypes, null);
-            if (register != null)
-            {
-                register.Invoke(null, null);
-            }
-        }
+        TutorialHouseTap00.register();
+        TutorialHouseTap01.register();
+        TutorialFranchise03.register();
+        TutorialHouseNew00.register();
+        TutorialHouseNew01.register();
+        TutorialGreatJob.register();
+        TutorialMilestone00.register();
+        TutorialMilestone01.register();
+        TutorialPrestige00.register();
+        TutorialPrestige01.register();
+        TutorialPrestige02.register();
+        TutorialPrestige03.register();
+        TutorialPrestige04.register();
+        TutorialPrestige05.register();
+        TutorialPrestige06.register();
+        TutorialPrestige07.register();
+        TutorialPrestige08.register();
+        TutorialPrestige09.register();
+        TutorialPrestige10.register();
+        TutorialPrestige11.register();
+        TutorialPrestige12.register();
+        TutorialPrestigePerk00.register();
+        TutorialPrestigePerk01.register();
+        TutorialPrestigePerk02.register();
+        TutorialPrestigeReminder.register();
+        TutorialLineage00.register();
+        TutorialLineage01.register();
+        TutorialLuckyEvent00.register();
+        TutorialLuckyEvent01.register();
+        TutorialGoldEmpire00.register();
+        TutorialGoldEmpire01.register();
+        TutorialGoldEmpire02.register();
+        TutorialGoldEmpire03.register();
+        TutorialGoldEmpire04.register();
+        TutorialGemBoost01.register();
+        TutorialGemBoost02.register();
+        TutorialRewardCrates08.register();
+        TutorialIronSource00.register();
+        TutorialIronSource01.register();
+        TutorialOfferWall.register();
+        TutorialDailyGift.register();
+        TutorialStarterPack.register();
+        TutorialTapjoy.register();
+        TutorialGemBoost00.register();
     }
     #endregion
 

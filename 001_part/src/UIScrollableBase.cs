@@ -17,7 +17,24 @@ public class UIScrollableBase : MonoBehaviour
 
     public event Action OnStoppedMoving;
 
+    [Serializable]
+    private class WidgetPrefab
+    {
+        public string m_owner = null;
+        public string m_widget = null;
+    }
+
+    [Serializable]
+    private class WidgetPrefabs
+    {
+        public List<WidgetPrefab> m_entries = new List<WidgetPrefab>();
+    }
+
+    private const string WIDGET_PREFABS_PATH = "Prefabs/UIScrollableBase";
+    private static WidgetPrefabs s_widget_prefabs = null;
+
     private UIBase m_owner;
+    private float m_scroll_offset;
     private List<WidgetScrollable> m_widgets = new List<WidgetScrollable>();
 
     public ISortable[] Data { get; private set; }
@@ -36,13 +53,30 @@ public class UIScrollableBase : MonoBehaviour
     /// </summary>
     public WidgetScrollable ClosestWidget
     {
-        get { throw new NotImplementedException(); }
+        get { return get_widget(ScrollIndex); }
     }
 
     #region public methods
+    /// <summary>
+    /// Without a widget prefab of its own, the list takes the one its owner's class is given in
+    /// Resources/Prefabs/UIScrollableBase.json.
+    /// </summary>
     public void setup(UIBase owner)
     {
         m_owner = owner;
+
+        if (m_widget_prefab == null)
+        {
+            if (s_widget_prefabs == null)
+            {
+                TextAsset asset = Resources.Load<TextAsset>(WIDGET_PREFABS_PATH);
+                s_widget_prefabs = asset != null ? JsonUtility.FromJson<WidgetPrefabs>(asset.text) : new WidgetPrefabs();
+            }
+
+            WidgetPrefab entry = s_widget_prefabs.m_entries.Find(x => x.m_owner == owner.GetType().Name);
+            if (entry != null)
+                m_widget_prefab = Resources.Load<WidgetScrollable>(entry.m_widget);
+        }
     }
 
     public void rebuild(ISortable[] data)
@@ -116,6 +150,7 @@ public class UIScrollableBase : MonoBehaviour
     {
         int count = Data != null ? Data.Length : 0;
         ScrollIndex = Mathf.Clamp(index, 0, Mathf.Max(0, count - 1));
+        m_scroll_offset = ScrollIndex * m_cell_height;
     }
 
     public IEnumerator snap_to_index_coroutine(int index)
@@ -145,7 +180,19 @@ public class UIScrollableBase : MonoBehaviour
     /// </summary>
     public bool move_scroll_view_transform(float delta, bool is_restricted, bool is_notified)
     {
-        throw new NotImplementedException();
+        int count = Data != null ? Data.Length : 0;
+        float offset = m_scroll_offset + delta;
+        if (is_restricted)
+            offset = Mathf.Clamp(offset, 0f, m_cell_height * Mathf.Max(0, count - 1));
+
+        if (Mathf.Approximately(offset, m_scroll_offset))
+            return false;
+
+        m_scroll_offset = offset;
+        if (m_cell_height > 0f)
+            ScrollIndex = Mathf.Clamp(Mathf.RoundToInt(offset / m_cell_height), 0, Mathf.Max(0, count - 1));
+
+        return true;
     }
 
     public void toggle_additional_input(bool available)

@@ -486,6 +486,7 @@ public class UnitTestManager : MonoBehaviourSingleton<UnitTestManager>
 		Unit.clear();
 
 		build_tests();
+		var target_test = s_target_test;
 
 		foreach (var entry in s_test_queue)
 		{
@@ -499,7 +500,7 @@ public class UnitTestManager : MonoBehaviourSingleton<UnitTestManager>
 				var test = queue.Dequeue();
 
 				// skip if a specific test was targeted after loading a game
-				if (s_target_test != null && test != s_target_test)
+				if (target_test != null && test != target_test)
 				{
 					continue;
 				}

@@ -30,6 +30,11 @@ public static class WeightedObjectHelper
 		int total = 0;
 		for (int i = 0, iend = list.Count; i < iend; ++i)
 		{
+			if (list[i] != null)
+			{
+				list[i].cache_weight();
+			}
+
 			if (list[i] != null && list[i].Weight > 0)
 			{
 				total += list[i].Weight;

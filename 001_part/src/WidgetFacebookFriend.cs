@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 
 /// <summary>
@@ -7,11 +6,15 @@ using UnityEngine;
 /// </summary>
 public class WidgetFacebookFriend : MonoBehaviour
 {
+	[SerializeField] private UILabel m_label_name;
+	[SerializeField] private UILabel m_label_score;
+
 	#region Methods
 
 	public void populate(GCFacebookFriend friend, int score)
 	{
-		throw new NotImplementedException();
+		UIHelper.set_value(m_label_name, friend != null ? friend.FullName : string.Empty);
+		UIHelper.set_value(m_label_score, friend != null ? score.ToString() : string.Empty);
 	}
 
 	#endregion

@@ -2,7 +2,8 @@ using System;
 using UnityEngine;
 
 /// <summary>
-/// A building's place on the map. A click taps a purchased house or opens the building's info.
+/// A building's place on the map, named after its building. A click taps a purchased house, and
+/// opens or closes the info of any other building.
 /// </summary>
 public class WidgetMapSocket : MonoBehaviour
 {
@@ -14,9 +15,16 @@ public class WidgetMapSocket : MonoBehaviour
 	public WidgetMapBuildingInfo WidgetMapBuildingInfo { get { return m_widget_map_building_info; } }
 	public bool IsInfoExpanded { get { return m_widget_map_building_info != null && m_widget_map_building_info.IsExpanded; } }
 
+	/// <summary>
+	/// On the map screen, in the kingdom it shows.
+	/// </summary>
 	public bool IsOnScreen
 	{
-		get { throw new NotImplementedException(); }
+		get
+		{
+			ScreenMap screen = ScreenManager.get<ScreenMap>();
+			return Building != null && gameObject.activeInHierarchy && screen != null && screen.IsShowing && screen.VisibleKingdomType == Building.KingdomType;
+		}
 	}
 
 	#endregion
@@ -26,6 +34,10 @@ public class WidgetMapSocket : MonoBehaviour
 	public void populate(BuildingBase building)
 	{
 		Building = building;
+		if (building != null)
+		{
+			name = building.Definition.UniqueID;
+		}
 		if (m_widget_map_building_info != null)
 		{
 			m_widget_map_building_info.populate(building);
@@ -34,12 +46,31 @@ public class WidgetMapSocket : MonoBehaviour
 
 	public void on_click()
 	{
-		throw new NotImplementedException();
+		if (Building == null)
+		{
+			return;
+		}
+
+		var house = Building as BuildingHouse;
+		if (house != null && house.IsPurchased)
+		{
+			house.tap();
+			if (m_widget_map_building_info != null && !m_widget_map_building_info.IsExpanded)
+			{
+				m_widget_map_building_info.expand(true);
+			}
+			return;
+		}
+
+		if (m_widget_map_building_info != null)
+		{
+			m_widget_map_building_info.expand(!m_widget_map_building_info.IsExpanded);
+		}
 	}
 
 	public void toggle_widgets(bool is_visible)
 	{
-		throw new NotImplementedException();
+		NGUITools.SetActive(m_widget_map_building_info, is_visible);
 	}
 
 	#endregion

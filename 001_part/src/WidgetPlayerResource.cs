@@ -227,9 +227,9 @@ public class WidgetPlayerResource : MonoBehaviour
 			m_impact_tween.enabled = false;
 		}
 		m_resource_type = player_resource_type;
-		// The indexer throws for a type missing from SPRITE_NAMES, which has no festival
-		// currencies, VIP or VIPTime.
-		if (m_icon != null) { m_icon.change_sprite(SPRITE_NAMES[player_resource_type]); }
+		// A type missing from SPRITE_NAMES (festival currencies, VIP, VIPTime) keeps its sprite.
+		string sprite_name;
+		if (m_icon != null && SPRITE_NAMES.TryGetValue(player_resource_type, out sprite_name)) { m_icon.change_sprite(sprite_name); }
 		add_listeners();
 		restore_parent();
 		refresh();

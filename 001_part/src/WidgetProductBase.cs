@@ -1,14 +1,15 @@
-using System;
 using UnityEngine;
 
 /// <summary>
-/// Base of the widgets that show one product and buy it on click.
+/// Base of the widgets that show one product and buy it on click. A widget without a product is
+/// hidden.
 /// </summary>
 public abstract class WidgetProductBase : MonoBehaviour
 {
 	#region Serialized
 
 	[SerializeField] private Transform m_transform_widget_attach;
+	[SerializeField] protected UILabel m_label_display_name;
 
 	#endregion
 
@@ -19,6 +20,11 @@ public abstract class WidgetProductBase : MonoBehaviour
 	public Transform TransformWidgetAttach
 	{
 		get { return m_transform_widget_attach; }
+	}
+
+	protected virtual ProductSource ProductSource
+	{
+		get { return ProductSource.Shop; }
 	}
 
 	#endregion
@@ -35,12 +41,19 @@ public abstract class WidgetProductBase : MonoBehaviour
 
 	public virtual void refresh()
 	{
-		throw new NotImplementedException();
+		NGUITools.SetActive(gameObject, Data != null);
+		if (Data != null)
+		{
+			UIHelper.set_value(m_label_display_name, Data.DisplayName);
+		}
 	}
 
 	public virtual void on_purchase_click()
 	{
-		throw new NotImplementedException();
+		if (Data != null)
+		{
+			Data.finalize_purchase(ProductSource);
+		}
 	}
 
 	#endregion

@@ -2,7 +2,7 @@ using System;
 using UnityEngine;
 
 /// <summary>
-/// Shows a real-money product with its store price.
+/// Shows a real-money product with its premium currency and its store price.
 /// </summary>
 public class WidgetProductIAP : WidgetProductBase
 {
@@ -15,6 +15,7 @@ public class WidgetProductIAP : WidgetProductBase
 	#region Serialized
 
 	[SerializeField] protected UILabel m_label_price;
+	[SerializeField] protected UILabel m_label_amount;
 
 	#endregion
 
@@ -27,6 +28,11 @@ public class WidgetProductIAP : WidgetProductBase
 
 	public UIShowSource UIShowSource { get; private set; }
 
+	protected override ProductSource ProductSource
+	{
+		get { return ProductSource.IAP; }
+	}
+
 	#endregion
 
 	#region WidgetProductBase
@@ -36,8 +42,26 @@ public class WidgetProductIAP : WidgetProductBase
 		return product is ProductIAP;
 	}
 
+	public override void refresh()
+	{
+		base.refresh();
+		if (Product == null)
+		{
+			return;
+		}
+
+		set_price_text();
+		UIHelper.set_value(m_label_amount, PlayerResourceType.CurrencyPremium, Product.get_amount(PlayerResourceType.CurrencyPremium, false, true));
+	}
+
+	/// <summary>
+	/// The click is reported with the show source of the view that holds the widget.
+	/// </summary>
 	public override void on_purchase_click()
 	{
+		UIBase owner = GetComponentInParent<UIBase>();
+		UIShowSource = owner != null ? owner.ShowSource : UIShowSource.Untracked;
+
 		if (on_purchase_click_event != null)
 			on_purchase_click_event(this);
 

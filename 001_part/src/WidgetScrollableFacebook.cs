@@ -30,4 +30,45 @@ public class WidgetScrollableFacebook : WidgetScrollable
 			Friend = request != null ? request.Friend : null;
 		}
 	}
+
+	[SerializeField] private UILabel m_label_name;
+	[SerializeField] private UILabel m_label_request;
+	[SerializeField] private UIToggle m_toggle_selected;
+
+	#region Buttons
+
+	/// <summary>
+	/// Selects or deselects the row; the list updates its buttons.
+	/// </summary>
+	public void on_select_click()
+	{
+		WidgetData data = Data as WidgetData;
+		if (data == null)
+			return;
+
+		data.IsSelected = !data.IsSelected;
+		refresh();
+
+		ScreenFacebookScrollable screen = Owner as ScreenFacebookScrollable;
+		if (screen != null)
+			screen.on_widget_toggle();
+	}
+
+	#endregion
+
+	#region WidgetScrollable
+
+	public override void refresh()
+	{
+		WidgetData data = Data as WidgetData;
+		if (data == null)
+			return;
+
+		name = data.UniqueID;
+		UIHelper.set_value(m_label_name, data.DisplayName);
+		UIHelper.set_value(m_label_request, data.Request != null ? data.Request.RequestType : string.Empty);
+		m_toggle_selected.value = data.IsSelected;
+	}
+
+	#endregion
 }

@@ -2,11 +2,13 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+using System.Linq;
+using System.Text;
 using UnityEngine;
 
 public static class Program
 {
-	private const string USAGE = "commands: wait SECONDS | frames N | click NAME | quit";
+	private const string USAGE = "commands: wait SECONDS | frames N | ui | click NAME | quit";
 
 	public static int Main(string[] args)
 	{
@@ -33,8 +35,12 @@ public static class Program
 					else { Console.Out.WriteLine(USAGE); }
 					break;
 
+				case "ui":
+					Console.Out.Write(ui());
+					break;
+
 				case "click":
-					click(argument);
+					if (!click(argument)) { Console.Out.WriteLine("no such object: " + argument); }
 					break;
 
 				case "quit":
@@ -57,12 +63,137 @@ public static class Program
 		return 0;
 	}
 
+	#region UI
+
 	/// <summary>
-	/// Presses the first active object of that name, breadth first, as a touch does: NGUI's OnClick
-	/// message, which a UIButton answers by running its onClick.
+	/// The showing screens, popups, toasts, tutorials and HUD parts (the game's UIBase objects), each
+	/// with its active labels' texts and its active buttons' names under the objects that hold them;
+	/// a button that is disabled or unavailable is marked so.
 	/// </summary>
-	private static void click(string name)
+	public static string ui()
 	{
+		StringBuilder text = new StringBuilder();
+		foreach (UIBase ui_base in showing())
+		{
+			text.Append(kind(ui_base)).Append(' ').Append(ui_base.GetType().Name).AppendLine();
+			append_parts(text, ui_base.transform, "  ");
+		}
+		return text.ToString();
+	}
+
+	/// <summary>
+	/// The labels and buttons under root, depth first, each object that holds some named on its own
+	/// line above them; nested showing UIs are left out (listed on their own).
+	/// </summary>
+	private static bool append_parts(StringBuilder text, Transform root, string indent)
+	{
+		bool any = false;
+		foreach (Transform child in root)
+		{
+			if (!child.gameObject.activeInHierarchy) { continue; }
+			UIBase nested = child.GetComponent<UIBase>();
+			if (nested != null && nested.IsShowing) { continue; }
+
+			UILabel label = child.GetComponent<UILabel>();
+			if (label != null && !string.IsNullOrEmpty(label.text))
+			{
+				text.Append(indent).Append("label ").Append(label.name).Append(": ").AppendLine(label.text.Replace("\n", "\\n"));
+				any = true;
+			}
+
+			UIButton button = child.GetComponent<UIButton>();
+			if (button != null)
+			{
+				text.Append(indent).Append("button ").Append(button.name);
+				if (!button.isEnabled) { text.Append(" (disabled)"); }
+				else if (!button.IsAvailable) { text.Append(" (unavailable)"); }
+				text.AppendLine();
+				any = true;
+			}
+
+			StringBuilder inner = new StringBuilder();
+			if (append_parts(inner, child, indent + "  "))
+			{
+				text.Append(indent).Append(child.name).AppendLine(":").Append(inner);
+				any = true;
+			}
+		}
+		return any;
+	}
+
+	private static List<UIBase> showing()
+	{
+		List<UIBase> list = new List<UIBase>();
+		foreach (GameObject go in Engine.all_objects(false))
+		{
+			UIBase ui_base = go.GetComponent<UIBase>();
+			if (ui_base != null && ui_base.IsShowing) { list.Add(ui_base); }
+		}
+		return list.OrderBy(rank).ToList();
+	}
+
+	private static UIBase owner(Transform transform)
+	{
+		for (Transform t = transform; t != null; t = t.parent)
+		{
+			UIBase ui_base = t.GetComponent<UIBase>();
+			if (ui_base != null && ui_base.IsShowing) { return ui_base; }
+		}
+		return null;
+	}
+
+	private static int rank(UIBase ui_base)
+	{
+		if (ui_base is TutorialBase) { return 0; }
+		if (ui_base is PopupBase) { return 1; }
+		if (ui_base is ScreenBase) { return 2; }
+		if (ui_base is ToastBase) { return 3; }
+		return 4;
+	}
+
+	private static string kind(UIBase ui_base)
+	{
+		switch (rank(ui_base))
+		{
+			case 0: return "tutorial";
+			case 1: return "popup";
+			case 2: return "screen";
+			case 3: return "toast";
+			default: return "hud";
+		}
+	}
+
+	#endregion
+
+	#region Touch
+
+	/// <summary>
+	/// Taps the active object named name ("Parent/name": one under an object named Parent), as a
+	/// touch does: NGUI's OnPress down and up, then OnClick, which a UIButton answers by running its
+	/// onClick. Of several, the one in the topmost showing UI wins (tutorial, popup, screen, toast,
+	/// HUD, then the rest), the shallowest first. False when there is none.
+	/// </summary>
+	public static bool click(string name)
+	{
+		GameObject target = find(name);
+		if (target == null) { return false; }
+
+		UICamera.lastEventPosition = UICamera.currentCamera != null ? (Vector2)UICamera.currentCamera.WorldToScreenPoint(target.transform.position) : Vector2.zero;
+		UICamera.Notify(target, "OnPress", true);
+		if (UICamera.onPress != null) { UICamera.onPress(target, true); }
+		UICamera.Notify(target, "OnPress", false);
+		if (UICamera.onPress != null) { UICamera.onPress(target, false); }
+		UICamera.Notify(target, "OnClick", null);
+		return true;
+	}
+
+	public static GameObject find(string name)
+	{
+		string[] path = name.Split('/');
+		string leaf = path[path.Length - 1];
+		string parent = path.Length > 1 ? path[path.Length - 2] : null;
+
+		List<GameObject> found = new List<GameObject>();
 		Queue<Transform> queue = new Queue<Transform>();
 		foreach (GameObject go in Engine.all_objects(false))
 		{
@@ -71,17 +202,24 @@ public static class Program
 		while (queue.Count > 0)
 		{
 			Transform current = queue.Dequeue();
-			if (current.name == name)
-			{
-				bool is_button = current.GetComponent<UIButton>() != null;
-				current.gameObject.SendMessage("OnClick", is_button ? SendMessageOptions.RequireReceiver : SendMessageOptions.DontRequireReceiver);
-				return;
-			}
+			if (current.name == leaf && (parent == null || has_ancestor(current, parent))) { found.Add(current.gameObject); }
 			foreach (Transform child in current)
 			{
 				if (child.gameObject.activeInHierarchy) { queue.Enqueue(child); }
 			}
 		}
-		Console.Out.WriteLine("no such object: " + name);
+
+		return found.OrderBy(x => { UIBase ui_base = owner(x.transform); return ui_base == null ? 5 : rank(ui_base); }).FirstOrDefault();
 	}
+
+	private static bool has_ancestor(Transform transform, string name)
+	{
+		for (Transform t = transform.parent; t != null; t = t.parent)
+		{
+			if (t.name == name) { return true; }
+		}
+		return false;
+	}
+
+	#endregion
 }

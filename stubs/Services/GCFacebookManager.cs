@@ -1,6 +1,7 @@
 // Stand-in for the Facebook wrapper: login signs in the one local user of Services/facebook_user.json, with
-// their friends and incoming requests. Invites and requests are recorded in History and printed. The
-// session is remembered in a file of Application.persistentDataPath until logout, as the SDK's token is.
+// their friends and incoming requests. Invites and requests are recorded in History and printed; an invited
+// friend accepts at once and joins the friends. The session (the user, then the friends who joined) is
+// remembered in a file of Application.persistentDataPath until logout, as the SDK's token is.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -18,7 +19,7 @@ public class GCFacebookManager
 
     #region Members
 
-    private List<string> m_invitable_friend_ids = new List<string>();
+    private List<GCFacebookFriend> m_invitable_friends = new List<GCFacebookFriend>();
 
     #endregion
 
@@ -92,7 +93,8 @@ public class GCFacebookManager
 
         IsLoggedIn = true;
         Directory.CreateDirectory(Application.persistentDataPath);
-        File.WriteAllText(SessionPath, CurrentUser.Id);
+        if (!File.Exists(SessionPath))
+            File.WriteAllLines(SessionPath, new[] { CurrentUser.Id });
         Debug.Log("GCFacebookManager: logged in as " + CurrentUser.FullName + " with " + Friends.Count + " friends and " + Requests.Count + " requests");
 
         if (on_login_complete_event != null)
@@ -116,7 +118,7 @@ public class GCFacebookManager
         FriendIds.Clear();
         FriendsLoaded = false;
         Requests.Clear();
-        m_invitable_friend_ids.Clear();
+        m_invitable_friends.Clear();
         File.Delete(SessionPath);
         Debug.Log("GCFacebookManager: logged out");
 
@@ -133,17 +135,22 @@ public class GCFacebookManager
     }
 
     /// <summary>
-    /// Null entries are skipped. A refresh reports the remaining requests as a fresh load.
+    /// Null entries are skipped. After a deletion, a refresh reports the remaining requests as a
+    /// fresh load; with nothing deleted no call is made, so nothing is reloaded.
     /// </summary>
     public void delete_app_request(List<GCFacebookRequest> requests, bool is_refresh_requested)
     {
+        bool is_deleted = false;
         for (int i = 0; i < requests.Count; i++)
         {
             if (requests[i] != null && Requests.Remove(requests[i]))
+            {
                 record("deleted request " + requests[i].Id);
+                is_deleted = true;
+            }
         }
 
-        if (is_refresh_requested && on_requests_loaded_event != null)
+        if (is_deleted && is_refresh_requested && on_requests_loaded_event != null)
             on_requests_loaded_event(Requests);
     }
 
@@ -156,15 +163,23 @@ public class GCFacebookManager
     }
 
     /// <summary>
-    /// The invite dialog sends to every invitable friend of the local user.
+    /// The invite dialog sends to every invitable friend of the local user, who then join the friends.
     /// </summary>
     public void show_app_invite_request(string message, string title, string request_id, string data)
     {
-        List<string> friend_ids = new List<string>(m_invitable_friend_ids);
+        List<string> friend_ids = m_invitable_friends.ConvertAll(x => x.Id);
         record(string.Format("invite {0} to {1}: {2}", request_id, string.Join(",", friend_ids), message));
 
         if (on_app_invite_completed_event != null)
             on_app_invite_completed_event(friend_ids, request_id);
+
+        if (friend_ids.Count == 0)
+            return;
+
+        File.AppendAllLines(SessionPath, friend_ids);
+        join_invited_friends(friend_ids);
+        if (on_friends_loaded_event != null)
+            on_friends_loaded_event();
     }
 
     private void record(string action)
@@ -195,9 +210,12 @@ public class GCFacebookManager
             }
             FriendsLoaded = true;
 
-            m_invitable_friend_ids.Clear();
+            m_invitable_friends.Clear();
             foreach (JsonElement element in root.GetProperty("invitable_friends").EnumerateArray())
-                m_invitable_friend_ids.Add(element.GetString());
+                m_invitable_friends.Add(read_user(element));
+
+            if (File.Exists(SessionPath))
+                join_invited_friends(new List<string>(File.ReadAllLines(SessionPath)));
 
             Requests.Clear();
             foreach (JsonElement element in root.GetProperty("requests").EnumerateArray())
@@ -209,6 +227,16 @@ public class GCFacebookManager
         }
 
         return true;
+    }
+
+    private void join_invited_friends(List<string> friend_ids)
+    {
+        foreach (GCFacebookFriend friend in m_invitable_friends.FindAll(x => friend_ids.Contains(x.Id)))
+        {
+            m_invitable_friends.Remove(friend);
+            Friends.Add(friend);
+            FriendIds.Add(friend.Id);
+        }
     }
 
     private static GCFacebookFriend read_user(JsonElement element)

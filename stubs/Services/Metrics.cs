@@ -23,6 +23,11 @@ public static class Metrics
 
     public static string LogPath { get { return Path.Combine(Application.persistentDataPath, LOG_FILE); } }
 
+    /// <summary>
+    /// The bytes written to the log since the start, as the SDK would count the bytes it sent.
+    /// </summary>
+    public static long NumBytesSent { get; private set; }
+
     #endregion
 
     #region Methods
@@ -58,7 +63,9 @@ public static class Metrics
     internal static void append_line(string line)
     {
         Directory.CreateDirectory(Application.persistentDataPath);
-        File.AppendAllText(LogPath, line.Replace('\n', ' ') + "\n");
+        string text = line.Replace('\n', ' ') + "\n";
+        File.AppendAllText(LogPath, text);
+        NumBytesSent += Encoding.UTF8.GetByteCount(text);
     }
 
     #endregion

@@ -44,6 +44,7 @@ namespace UnityEngine
 		#region Variables
 
 		private const int MAX_FILL_DEPTH = 2;
+		private const int UI_LAYER = 5;
 		private static readonly string[] EXTENSIONS = { ".json", ".txt", ".bytes", ".csv", ".xml", "" };
 
 		private static readonly Dictionary<string, Object> s_cache = new Dictionary<string, Object>();
@@ -261,9 +262,23 @@ namespace UnityEngine
 				if (method.Name != "on_click" && !(method.Name.StartsWith("on_") && method.Name.EndsWith("_click"))) { continue; }
 				if (!handlers.Add(method.Name)) { continue; }
 
-				UIButton button = add_child(go, method.Name).AddComponent<UIButton>();
+				GameObject child = add_child(go, method.Name);
+				place_button(child);
+				UIButton button = child.AddComponent<UIButton>();
 				button.onClick.Add(new EventDelegate(script, method.Name));
 			}
+		}
+
+		/// <summary>
+		/// A handler's button, as a prefab has it: on the UI layer, with a collider, and (see
+		/// PlaceholderButton) in a spot of its own on the UI camera's screen, so that a touch there
+		/// hits it alone.
+		/// </summary>
+		private static void place_button(GameObject button)
+		{
+			button.layer = UI_LAYER;
+			button.AddComponent<BoxCollider>().size = new Vector3(PlaceholderButton.CELL * 0.8f, PlaceholderButton.CELL * 0.8f, 0f);
+			button.AddComponent<PlaceholderButton>();
 		}
 
 		private static GameObject add_child(GameObject parent, string name)
@@ -275,5 +290,24 @@ namespace UnityEngine
 		}
 
 		#endregion
+	}
+
+	/// <summary>
+	/// Each live copy of a placeholder's button takes the next cell of a grid laid over the UI
+	/// camera's screen (its parents stay where they are), so no two buttons share a spot.
+	/// </summary>
+	internal sealed class PlaceholderButton : MonoBehaviour
+	{
+		internal const float CELL = 0.05f;
+		private const int COLUMNS = 100;
+		private const int ROWS = 190;
+
+		private static int s_next_cell = 0;
+
+		private void Awake()
+		{
+			int cell = s_next_cell++ % (COLUMNS * ROWS);
+			transform.localPosition = new Vector3((cell % COLUMNS - COLUMNS / 2) * CELL, (cell / COLUMNS - ROWS / 2) * CELL, 0f);
+		}
 	}
 }

@@ -1,0 +1,199 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+namespace Tests
+{
+	public class RewardTests
+	{
+		[Fact]
+		public void a_crate_key_opens_a_reward_crate_of_its_tier()
+		{
+			using GameHarness game = GameHarness.start(tutorials_done: true, before_start: RewardPlay.hold_daily_gift);
+			RewardPlay.dismiss_popups(game);
+			List<RewardBase> claimed = new List<RewardBase>();
+			RewardBase.on_reward_claim_event += claimed.Add;
+			ProductRewardCrate crate = ProductManager.ProductsRewardCrate.First(x => x.TierType == TierType.Bronze);
+			RewardPlay.set_amount(PlayerResourceType.CrateKey, crate.Price.Amount);
+
+			RewardPlay.show(game, "on_reward_crates_click");
+			Assert.True(game.click("WidgetProductRewardCrateBronze/on_purchase_click"), game.ui());
+			game.run(3f);
+			Assert.Equal(0d, PlayerResourceManager.get_amount(PlayerResourceType.CrateKey));
+			Assert.Contains("popup PopupReward", game.ui());
+
+			Assert.True(game.click("on_claim_click"));
+			game.run(3f);
+			RewardPlayerResource reward = Assert.IsType<RewardPlayerResource>(Assert.Single(claimed));
+			Assert.Equal(RewardSouce.CrateKey, reward.Source);
+			Assert.Equal(TierType.Bronze, reward.TierType);
+			Assert.True(PlayerResourceManager.get_amount(reward.PlayerResourceType) >= reward.PlayerResourceDelta.Amount);
+			Assert.Empty(game.Errors);
+		}
+
+		[Fact]
+		public void a_crate_without_enough_keys_stays_shut()
+		{
+			using GameHarness game = GameHarness.start(tutorials_done: true, before_start: RewardPlay.hold_daily_gift);
+			RewardPlay.dismiss_popups(game);
+			List<RewardBase> claimed = new List<RewardBase>();
+			RewardBase.on_reward_claim_event += claimed.Add;
+			RewardPlay.set_amount(PlayerResourceType.CrateKey, 4);
+
+			RewardPlay.show(game, "on_reward_crates_click");
+			Assert.True(game.click("WidgetProductRewardCrateSilver/on_purchase_click"));
+			game.run(3f);
+			Assert.DoesNotContain("popup PopupReward", game.ui());
+			Assert.Equal(4d, PlayerResourceManager.get_amount(PlayerResourceType.CrateKey));
+			Assert.Empty(claimed);
+		}
+
+		[Fact]
+		public void reward_tiers_offer_only_what_the_player_can_use_in_amounts_of_its_kind()
+		{
+			using GameHarness game = RewardPlay.start_unlocked();
+			Assert.Null(RewardManager.get_reward(TierType.Bronze, PlayerResourceType.CurrencySoftB, RewardSouce.CrateKey));
+			Assert.Null(RewardManager.get_reward(TierType.Bronze, PlayerResourceType.TokenQuest, RewardSouce.CrateKey));
+			Assert.Equal(KingdomType.DustValley, KingdomManager.get_max_kingdom_unlocked(LineageType.Earth));
+			Assert.Equal(PlayerResourceType.CurrencySoftA, RewardManager.get_reward(TierType.Bronze, PlayerResourceType.TokenProfitBoost, RewardSouce.CrateKey).PlayerResourceType);
+
+			// Soft currency is counted in seconds of income.
+			double income = BuildingManager.get_max_income_per_second(PlayerResourceType.CurrencySoftA);
+			RewardPlayerResource soft = RewardManager.get_reward(TierType.Bronze, PlayerResourceType.CurrencySoftA, RewardSouce.CrateKey);
+			Assert.InRange(soft.PlayerResourceDelta.Amount, Math.Ceiling(600 * income), Math.Ceiling(1200 * income));
+
+			RewardPlayerResource premium = RewardManager.get_reward(TierType.Gold, PlayerResourceType.CurrencyPremium, RewardSouce.CrateKey);
+			double amount = premium.PlayerResourceDelta.Amount;
+			Assert.InRange(amount, 8, 15);
+			double before = PlayerResourceManager.get_amount(PlayerResourceType.CurrencyPremium);
+			Assert.True(premium.claim());
+			Assert.False(premium.claim());
+			Assert.Equal(before + amount, PlayerResourceManager.get_amount(PlayerResourceType.CurrencyPremium));
+		}
+
+		[Fact]
+		public void the_daily_gift_is_collected_once_a_day_and_the_first_pays_five_gems()
+		{
+			GameHarness game = GameHarness.start(tutorials_done: true);
+			double premium = PlayerResourceManager.get_amount(PlayerResourceType.CurrencyPremium);
+			RewardPlay.dismiss_popups(game, "PopupDailyGift");
+			Assert.Contains("popup PopupDailyGift", game.ui());
+			Assert.Equal(premium + 5, PlayerResourceManager.get_amount(PlayerResourceType.CurrencyPremium));
+			Assert.Equal(1, DailyGiftManager.ConsecutiveDays);
+			Assert.Equal(1, Statistics.NumDailyGiftCollected);
+			Assert.InRange(DailyGiftManager.SecondsUntilGiftReady, 86000, 86400);
+
+			game.run(5f);
+			Assert.True(game.click("on_collect_click"));
+			game.run(2f);
+			Assert.DoesNotContain("PopupDailyGift", game.ui());
+
+			premium = PlayerResourceManager.get_amount(PlayerResourceType.CurrencyPremium);
+			game = game.restart(tutorials_done: true);
+			using (game)
+			{
+				RewardPlay.dismiss_popups(game, "PopupDailyGift");
+				Assert.DoesNotContain("PopupDailyGift", game.ui());
+				Assert.Equal(premium, PlayerResourceManager.get_amount(PlayerResourceType.CurrencyPremium));
+			}
+		}
+
+		[Theory]
+		[InlineData(-1, 2)]
+		[InlineData(-30, 1)]
+		public void a_gift_collected_before_it_expires_keeps_the_streak(int hours_since_ready, int days)
+		{
+			GameHarness game = GameHarness.start(tutorials_done: true);
+			RewardPlay.dismiss_popups(game);
+			double premium = PlayerResourceManager.get_amount(PlayerResourceType.CurrencyPremium);
+			game = game.restart(tutorials_done: true, before_start: () => DailyGiftManager.DateGiftReady = DateTime.UtcNow.AddHours(hours_since_ready));
+			using (game)
+			{
+				RewardPlay.dismiss_popups(game, "PopupDailyGift");
+				Assert.Equal(days, DailyGiftManager.ConsecutiveDays);
+				Assert.Contains(PlayerResourceManager.get_amount(PlayerResourceType.CurrencyPremium) - premium, new[] { 1d, 3d, 5d });
+			}
+		}
+
+		[Fact]
+		public void a_wheel_spin_spends_a_token_and_pays_the_scripted_first_reward()
+		{
+			using GameHarness game = RewardPlay.start_unlocked();
+			RewardPlay.set_amount(PlayerResourceType.TokenFortuneWheel, 2);
+			double gacha = PlayerResourceManager.get_amount(PlayerResourceType.TokenGachaBronze);
+			RewardPlay.show(game, "on_fortune_wheel_click");
+
+			bool is_spin_complete = false;
+			ScreenFortuneWheel.on_spin_complete_event += () => is_spin_complete = true;
+			Assert.True(game.click("on_spin_click"), game.ui());
+			Assert.Equal(1d, PlayerResourceManager.get_amount(PlayerResourceType.TokenFortuneWheel));
+			Assert.Contains(PlayerResourceManager.get_amount(PlayerResourceType.TokenGachaBronze) - gacha, new[] { 1d, 2d });
+			Assert.True(game.run_until(() => is_spin_complete, 30f));
+			Assert.Equal(1d, Statistics.get_num_spent(PlayerResourceType.TokenFortuneWheel));
+			Assert.Empty(game.Errors);
+		}
+
+		[Fact]
+		public void wheel_jackpots_wait_for_the_presets_and_the_cooldown()
+		{
+			using GameHarness game = RewardPlay.start_unlocked();
+			FortuneWheelManager.fetch_rewards();
+			Assert.Null(FortuneWheelManager.fetch_reward_won());
+
+			RewardPlay.set_amount(PlayerResourceType.TokenFortuneWheel, 300);
+			int jackpots = 0;
+			for (int i = 0; i < 300; i++)
+			{
+				int cooldown = FortuneWheelManager.JackpotCooldown;
+				RewardPlayerResource reward = FortuneWheelManager.fetch_reward_won();
+				if (FortuneWheelManager.is_jackpot(reward))
+				{
+					jackpots++;
+					Assert.True(i >= RewardManager.PRESET_REWARDS.Length && cooldown <= 0);
+					Assert.Equal(10, FortuneWheelManager.JackpotCooldown);
+				}
+				else
+				{
+					Assert.Equal(cooldown - 1, FortuneWheelManager.JackpotCooldown);
+				}
+			}
+			Assert.True(jackpots > 0);
+			Assert.Equal(0d, PlayerResourceManager.get_amount(PlayerResourceType.TokenFortuneWheel));
+		}
+
+		[Fact]
+		public void wheel_videos_give_a_token_each_up_to_the_daily_limit()
+		{
+			using GameHarness game = RewardPlay.start_unlocked();
+			RewardPlay.set_amount(PlayerResourceType.TokenFortuneWheel, 0);
+			RewardPlay.show(game, "on_fortune_wheel_click");
+			for (int i = 0; i < ABVariables.FORTUNE_WHEEL_NUM_DAILY_VIDEOS.Value; i++)
+			{
+				Assert.True(FortuneWheelManager.IsIncentAvailable);
+				Assert.True(game.click("on_watch_video_click"), game.ui());
+				game.run(2f);
+				Assert.True(game.click("on_claim_click"), game.ui());
+				game.run(3f);
+				Assert.Equal(i + 1d, PlayerResourceManager.get_amount(PlayerResourceType.TokenFortuneWheel));
+			}
+			Assert.False(FortuneWheelManager.IsIncentAvailable);
+		}
+
+		[Fact]
+		public void an_exchanged_reward_is_of_another_type_and_the_same_tier()
+		{
+			using GameHarness game = RewardPlay.start_unlocked();
+			RewardPlayerResource reward = RewardManager.get_reward(TierType.Silver, PlayerResourceType.CurrencyPremium, RewardSouce.CrateKey);
+			for (int i = 0; i < 50; i++)
+			{
+				RewardPlayerResource exchanged = RewardManager.fetch_exchange_reward(reward, RewardSouce.AdVideo) as RewardPlayerResource;
+				Assert.NotEqual(PlayerResourceType.CurrencyPremium, exchanged.PlayerResourceType);
+				Assert.Equal(TierType.Silver, exchanged.TierType);
+				Assert.Equal(RewardSouce.AdVideo, exchanged.Source);
+			}
+			Assert.Null(RewardManager.fetch_incent_exchange_reward(reward, RewardSouce.AdVideo));
+		}
+	}
+}
