@@ -165,7 +165,7 @@ public class TutorialManager : MonoBehaviourSingleton<TutorialManager>
 #region API
 	public static bool is_ui_busy(bool include_multi_upgrade = true)
 	{
-		if(Main.IsSavingEnabled && Main.IsWaitingForSave) { return true; }
+		if(Main.IsWaitingForSave) { return true; }
 		if(ScreenManager.IsInstantiating) { return true; }
 		if(UIManager.IsWaitingForMap) { return true; }
 		if(PlayerManager.IsPrestigeOccurring) { return true; }
