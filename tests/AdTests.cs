@@ -41,9 +41,10 @@ namespace Tests
 		{
 			using (GameHarness game = GameHarness.start(tutorials_done: true))
 			{
+				// A new player gets the game's own offers in place of ads.
 				visit_shop(game);
 				Assert.Equal(0, num_shown(game, AdSystem.PROVIDER_EXTERNAL));
-				Assert.Equal("Failed", AdManager.LastStatus);
+				Assert.True(game.logged("interstitial ScreenMapShow_Internal shown by InternalInterstitialCurrencyPremiumSale"));
 			}
 
 			using (GameHarness game = start_veteran())

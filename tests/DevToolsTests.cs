@@ -43,6 +43,8 @@ namespace Tests
 			GCPopupList list = open_debug_menu(game);
 			Assert.Contains("Automation...", list.items);
 			Assert.Contains("Unit Tests...", list.items);
+			Assert.Contains("debug DebugMenu", game.ui());
+			Assert.Contains("label Unit Tests...: Unit Tests...", game.ui());
 
 			select(game, "System...", "Info...", "FPS");
 			game.run(3f);
@@ -77,6 +79,20 @@ namespace Tests
 			Assert.True(UnitTestManager.NumTestsFailed >= 1);
 			Assert.InRange(UnitTestManager.PercentCoverage, 0.01, 1.0);
 			Assert.Contains(string.Format("Found: {0} Ran: {0}", UnitTestManager.NumTestsFound), list.items);
+		}
+
+		[Fact]
+		public void the_in_game_tests_of_the_save_the_currencies_and_the_gold_empire_pass()
+		{
+			// Each test starts from a cleared save: the currencies follow it, a save while saving is
+			// off leaves the timers alone, and every kingdom has its gold-empire advisor.
+			using GameHarness game = GameHarness.start();
+			UnitTestManager.TYPES.RemoveAll(x => x != typeof(Main) && x != typeof(PlayerResourceManager) && x != typeof(GoldEmpireManager));
+			UnitTestManager.enter_test_suite();
+			UnitTestManager.run_test_suite();
+			Assert.True(game.run_until(() => !UnitTestManager.IsSuiteRunning, 120f));
+			Assert.True(UnitTestManager.NumTestsRan > 80);
+			Assert.Equal(string.Empty, UnitTestManager.TargetTypeName + UnitTestManager.TargetTestName);
 		}
 
 		[Fact]

@@ -56,7 +56,8 @@ namespace Tests
 			Assert.True(next.run_until(() => PlayerResourceManager.get_amount_daily_tap(PlayerResourceType.CurrencyPremium) == 0d, 10f));
 			Assert.False(PlayerResourceManager.is_at_daily_limit_tap(PlayerResourceType.CurrencyPremium));
 			Assert.True(PlayerResourceManager.TimeDailyCurrencyReset > Main.CurrentTime);
-			Assert.Equal(4, Main.DEFAULT_DATE.AddSeconds(PlayerResourceManager.TimeDailyCurrencyReset).Hour);
+			// To the second: a sum of seconds in a double may fall a hair short of 04:00.
+			Assert.Equal(4, Main.DEFAULT_DATE.AddSeconds(Math.Round(PlayerResourceManager.TimeDailyCurrencyReset)).Hour);
 		}
 
 		[Fact]
@@ -80,6 +81,24 @@ namespace Tests
 			Assert.Equal(0, TapManager.MidasTierCurrent);
 			Assert.True(PopupManager.is_active<PopupNotEnoughCurrency>());
 			Assert.Equal(PopupNotEnoughCurrency.Variant.CurrencyPremium, PopupManager.get<PopupNotEnoughCurrency>().get_active_variant());
+		}
+
+		[Fact]
+		public void the_currency_counters_follow_what_is_earned_and_spent()
+		{
+			using GameHarness game = start();
+			add(SOFT, 123456789d);
+			Assert.True(game.click("on_shop_click"));
+			game.run(1f);
+			Assert.True(game.click("CrateKeyOne/on_purchase_click"));
+			game.run(3f);
+			ScreenManager.show<ScreenRewardCrates>(UIShowSource.ScreenMenuButtonRewardCrates);
+			game.run(1f);
+
+			string ui = game.ui();
+			Assert.Matches(@"m_widget_currency_soft:\s+label m_label: \$123\.46M\n", ui);
+			Assert.Matches(@"m_widget_currency_premium:\s+label m_label: " + amount(PlayerResourceType.CurrencyPremium) + "\n", ui);
+			Assert.Matches(@"m_widget_crate_key:\s+label m_label: 5\n", ui);
 		}
 
 		[Fact]

@@ -33,6 +33,26 @@ namespace Tests
 		}
 
 		[Fact]
+		public void the_festival_toast_shows_its_time_left_and_a_click_on_it_opens_the_festival()
+		{
+			using GameHarness game = start_on(DATE_ACTIVE);
+			game.run(1f);
+			string ui = game.ui();
+			Assert.Contains("toast ToastFestivalTimer", ui);
+			Assert.Contains("label m_label_timer: " + StringDefinitions.build_timer(FestivalManager.SecondsRemaining).Substring(0, 3), ui);
+			Assert.True(game.click("ToastFestivalTimer/on_click"));
+			game.run(1f);
+			Assert.True(ScreenManager.is_active<ScreenFestivalLauncher>(), game.ui());
+
+			// The tournament's toast, on the same side and of the same priority, takes its turn.
+			Assert.True(TournamentManager.IsAvailable);
+			Assert.True(UIManager.Toaster.is_active<ToastTournamentTimer>(), game.ui());
+			Assert.True(game.click("ToastTournamentTimer/on_click"));
+			game.run(1f);
+			Assert.True(PopupManager.is_active<PopupTournamentLogin>(), game.ui());
+		}
+
+		[Fact]
 		public void an_active_festival_shows_its_objectives_and_its_currency_completes_one_whose_reward_is_claimed()
 		{
 			using GameHarness game = start_on(DATE_ACTIVE);
@@ -92,7 +112,8 @@ namespace Tests
 			Assert.True(game.click("on_guest_click"));
 			game.run(1f);
 			UIInput input = game.find<PopupTournamentUserName>().GetComponentInChildren<UIInput>();
-			Assert.StartsWith("Player#", input.value);
+			string suggested = input.value;
+			Assert.StartsWith("Player#", suggested);
 
 			input.value = "Bad Name!";
 			Assert.True(game.click("PopupTournamentUserName/on_confirm_click"));
@@ -102,10 +123,10 @@ namespace Tests
 			Assert.Equal("Player", PlayerManager.UserName);
 
 			PopupManager.get<PopupGenericMessage>().dismiss();
-			input.value = "Sam_99";
+			input.value = suggested;
 			Assert.True(game.click("PopupTournamentUserName/on_confirm_click"));
 			game.run(1f);
-			Assert.Equal("Sam_99", PlayerManager.UserName);
+			Assert.Equal(suggested, PlayerManager.UserName);
 			Assert.True(PopupManager.is_active<PopupTournamentPrestige>());
 			Assert.True(game.click("PopupTournamentPrestige/on_confirm_click"));
 			game.run(1f);
@@ -114,13 +135,16 @@ namespace Tests
 
 			Assert.True(TournamentManager.IsEnrolled);
 			Assert.Equal("BronzeOne", TournamentManager.CurrentLeague.UniqueID);
-			Assert.Contains(TournamentManager.Standings, x => x.Name == "Sam_99");
+			Assert.Contains(TournamentManager.Standings, x => x.Name == suggested);
 			Assert.NotEqual(Percentile.Invalid, TournamentManager.CurrentPercentile);
 
 			PopupManager.dismiss_all();
 			PopupManager.show<PopupTournamentState>(UIShowSource.ToastTournamentTimer);
 			game.run(1f);
-			Assert.Contains("popup PopupTournamentState", game.ui());
+			string ui = game.ui();
+			Assert.Contains("popup PopupTournamentState", ui);
+			Assert.Contains("display m_display_" + TournamentManager.FeatureState.ToString().ToLower(), ui);
+			Assert.Single(new[] { "active", "preview", "scoring", "concluding" }, x => ui.Contains("display m_display_" + x + "\n"));
 			Assert.True(game.click("PopupTournamentState/on_claim_click"));
 			game.run(1f);
 			Assert.Contains("1. Robin Baker", game.ui());

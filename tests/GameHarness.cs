@@ -5,6 +5,7 @@
 //   GameHarness.start(before_start: () => SaveSystem.set_int("Key", 1));  // seed the save before Main.Start
 //   game.run(30f);  game.frames(5);                       // game time (the clock is simulated)
 //   bool ok = game.click("on_shop_click");                 // a tap, as the player's "click NAME" ("Parent/name" too)
+//   game.decline_offer();                                  // closes an offer an internal interstitial showed
 //   string text = game.ui();                               // the player's "ui" text
 //   T view = game.find<T>();                              // an active component of the scene
 //   game.pause(true); game.pause(false);                   // the app sent to the background and back
@@ -145,6 +146,18 @@ namespace Tests
 		public bool logged(string text)
 		{
 			return m_log.Any(x => x.Contains(text));
+		}
+
+		/// <summary>
+		/// Closes the game's own offer (a popup an internal interstitial showed) as the player
+		/// declines it; true when one was open.
+		/// </summary>
+		public bool decline_offer()
+		{
+			PopupBase popup = PopupManager.get_active();
+			if (popup == null || popup.ShowSource != UIShowSource.InternalInterstitial) { return false; }
+			popup.dismiss();
+			return true;
 		}
 
 		#endregion

@@ -34,7 +34,7 @@ namespace Tests
 			UnityEngine.Random.InitState(seed);
 
 			BoostTests.settle(game);
-			Assert.True(game.run_until(() => PopupManager.is_active<PopupLuckyEvent>(), 10f), game.ui());
+			Assert.True(game.run_until(() => !game.decline_offer() && PopupManager.is_active<PopupLuckyEvent>(), 10f), game.ui());
 			Assert.Equal(lucky_event_type, LuckyEventManager.PendingLuckyEventType);
 			return game;
 		}
@@ -49,7 +49,7 @@ namespace Tests
 		{
 			using GameHarness game = GameHarness.start(tutorials_done: true);
 			BoostTests.settle(game);
-			Assert.True(game.run_until(() => PopupManager.is_active<PopupLuckyEvent>(), 310f), game.ui());
+			Assert.True(game.run_until(() => !game.decline_offer() && PopupManager.is_active<PopupLuckyEvent>(), 310f), game.ui());
 			Assert.False(LuckyEventManager.IsTriggeredFromCache);
 			LuckyEvent lucky_event = LuckyEventManager.PendingLuckyEvent;
 			PlayerResourceDelta lump_sum = LuckyEventManager.get_lump_sum(lucky_event);
@@ -75,11 +75,25 @@ namespace Tests
 			Assert.Equal(LuckyEventType.MaturationIncome, LuckyEventManager.CurrentLuckyEventType);
 			Assert.Equal(2d, LuckyEventManager.get_multiplier(LuckyEventType.MaturationIncome));
 			Assert.Equal(1d, LuckyEventManager.get_multiplier(LuckyEventType.TapIncome));
+			Assert.True(game.click("FireworkFoundry/on_for_sale_click"));
+			Assert.Equal(2d * BuildingManager.get_income_per_second_no_timed_bonus(LineageType.Earth), BuildingManager.IncomePerSecond);
 
 			game.run(31f);
 			Assert.NotNull(completed);
 			Assert.Equal(LuckyEventType.Invalid, LuckyEventManager.CurrentLuckyEventType);
 			Assert.InRange(LuckyEventManager.SecondsUntilNextEvent, 590d, 600d);
+		}
+
+		[Fact]
+		public void a_tap_income_event_multiplies_what_a_tap_on_the_house_pays()
+		{
+			using GameHarness game = start_with_event(LuckyEventType.TapIncome);
+			Assert.True(game.click("on_accept_click"));
+			BuildingHouse.TapInfo tap = null;
+			BuildingHouse.on_house_tap_event += x => tap = x;
+			do { Assert.True(game.click("DustValley/on_click")); }
+			while (tap.IsCritical);
+			Assert.Equal(2d * BuildingManager.get_house(KingdomType.DustValley).Income, tap.Amount);
 		}
 
 		[Fact]
@@ -96,7 +110,7 @@ namespace Tests
 			Assert.Equal(premium, amount(PlayerResourceType.CurrencyPremium));
 			Assert.InRange(LuckyEventManager.SecondsUntilNextEvent, 590d, 600d);
 
-			Assert.True(game.run_until(() => PopupManager.is_active<PopupLuckyEvent>(), 610f));
+			Assert.True(game.run_until(() => !game.decline_offer() && PopupManager.is_active<PopupLuckyEvent>(), 610f));
 			game.run(61f);
 			Assert.Equal(2, expired);
 			Assert.False(PopupManager.is_active<PopupLuckyEvent>());
@@ -116,7 +130,7 @@ namespace Tests
 			Assert.Equal(premium + 10d, amount(PlayerResourceType.CurrencyPremium));
 			Assert.InRange(LuckyEventManager.IncentCooldown, 590d, 600d);
 
-			Assert.True(game.run_until(() => PopupManager.is_active<PopupLuckyEvent>(), 610f));
+			Assert.True(game.run_until(() => !game.decline_offer() && PopupManager.is_active<PopupLuckyEvent>(), 610f));
 			Assert.False(LuckyEventManager.IsIncentAvailable);
 			Assert.Equal(LuckyEventDoubling.CurrencyPremium, LuckyEventManager.PendingLuckyEvent.DoublingType);
 		}

@@ -42,7 +42,7 @@ namespace Tests
 
 		private static void close_menu(GameHarness game)
 		{
-			Assert.True(game.click("on_dismiss_click"));
+			Assert.True(game.click("ScreenMenu/on_dismiss_click"));
 			game.run(1f);
 			Assert.False(ScreenManager.is_active<ScreenMenu>());
 		}
@@ -124,16 +124,16 @@ namespace Tests
 			open_menu(game);
 			game.click("on_settings_click");
 			game.run(1f);
-			Assert.Contains("$123M", game.ui());
+			Assert.Contains("$123.46M", game.ui());
 
 			game.click("on_number_format_click");
 			game.frames(2);
-			Assert.DoesNotContain("$123M", game.ui());
+			Assert.DoesNotContain("$123.46M", game.ui());
 			Assert.Contains("$1.23457e8", game.ui());
 
 			game.click("on_number_format_click");
 			game.frames(2);
-			Assert.Matches(@"label m_label: \$123(\.\d+)?M", game.ui());
+			Assert.Contains("$123.46M", game.ui());
 		}
 
 		[Fact]

@@ -15,20 +15,23 @@ namespace Tests
 			RewardPlay.dismiss_popups(game);
 			List<RewardBase> claimed = new List<RewardBase>();
 			RewardBase.on_reward_claim_event += claimed.Add;
-			ProductRewardCrate crate = ProductManager.ProductsRewardCrate.First(x => x.TierType == TierType.Bronze);
+			ProductRewardCrate crate = ProductManager.ProductsRewardCrate.First(x => x.TierType == TierType.Silver);
 			RewardPlay.set_amount(PlayerResourceType.CrateKey, crate.Price.Amount);
 
 			RewardPlay.show(game, "on_reward_crates_click");
-			Assert.True(game.click("WidgetProductRewardCrateBronze/on_purchase_click"), game.ui());
+			Assert.True(game.click("WidgetProductRewardCrateSilver/on_purchase_click"), game.ui());
 			game.run(3f);
 			Assert.Equal(0d, PlayerResourceManager.get_amount(PlayerResourceType.CrateKey));
 			Assert.Contains("popup PopupReward", game.ui());
+			// One crate opened, whatever the keys it took.
+			Assert.True(crate.Price.Amount > 1d);
+			Assert.Equal(1, Statistics.NumRewardCrates);
 
 			Assert.True(game.click("on_claim_click"));
 			game.run(3f);
 			RewardPlayerResource reward = Assert.IsType<RewardPlayerResource>(Assert.Single(claimed));
 			Assert.Equal(RewardSouce.CrateKey, reward.Source);
-			Assert.Equal(TierType.Bronze, reward.TierType);
+			Assert.Equal(TierType.Silver, reward.TierType);
 			Assert.True(PlayerResourceManager.get_amount(reward.PlayerResourceType) >= reward.PlayerResourceDelta.Amount);
 			Assert.Empty(game.Errors);
 		}

@@ -107,6 +107,8 @@ namespace Tests
 			Assert.True(game.click("PopupReward/on_claim_click"));
 			game.run(3f);
 			Assert.Equal(1, FacebookRewardManager.CurrentFriendTier);
+			PlayerResourceManager.add_amount(PlayerResourceType.CurrencyPremium, 100d, PlayerResourceSource.Debug);
+			double premium = PlayerResourceManager.get_amount(PlayerResourceType.CurrencyPremium);
 
 			PopupManager.dismiss_all();
 			ScreenManager.show<ScreenSettings>(UIShowSource.ScreenMenuButtonSettings);
@@ -134,6 +136,8 @@ namespace Tests
 			Assert.True(game.click("PopupCloudSaveRestore/on_cloud_click"));
 			game.run(1f);
 			Assert.Equal(1, FacebookRewardManager.CurrentFriendTier);
+			Assert.Equal(premium, PlayerResourceManager.get_amount(PlayerResourceType.CurrencyPremium));
+			Assert.Matches(@"m_widget_currency_premium:\s+label m_label: " + premium + "\n", game.ui());
 			Assert.True(game.Errors.Count == 0, errors(game));
 
 			using (game = game.restart(tutorials_done: true))

@@ -134,6 +134,7 @@ namespace Tests
 			game.run(1f);
 			Assert.False(ScreenManager.is_active<ScreenMenu>());
 			Assert.True(ScreenManager.is_active<ScreenMap>());
+			close_popups(game);
 
 			UIManager.navigate_backwards();
 			game.run(1f);
@@ -177,6 +178,44 @@ namespace Tests
 			Assert.True(game.click("m_screen_map/on_watch_video_click"));
 			Assert.Equal(ABVariables.VIDEO_GLOBAL_LIMIT.Value, IncentivizeManager.NumVideosWatched);
 			Assert.DoesNotContain(game.Log.Skip(videos), x => x.Contains("rewarded video"));
+		}
+
+		[Fact]
+		public void each_side_of_the_toaster_shows_its_relevant_toast_of_the_highest_priority()
+		{
+			using GameHarness game = GameHarness.start(tutorials_done: true);
+			Main.debug_set_date(new System.DateTime(2026, 12, 14, 12, 0, 0, System.DateTimeKind.Utc));
+			close_popups(game);
+			Toaster toaster = UIManager.Toaster;
+			Assert.Null(toaster.get_toast_active(Toaster.Side.Left));
+
+			// The next house, once affordable, shows its toast; bought, it is no longer relevant.
+			BuildingHouse house = ToastHouse.NextHouse;
+			PlayerResourceManager.add_amount(house.get_upgrade_info().Cost, PlayerResourceSource.Debug);
+			game.run(0.5f);
+			Assert.Same(toaster.get<ToastHouse>(), toaster.get_toast_active(Toaster.Side.Left));
+			Assert.Contains("toast ToastHouse", game.ui());
+			Assert.True(game.click(house.KingdomType + "/on_for_sale_click"));
+			game.run(0.5f);
+			Assert.True(house.IsPurchased);
+			Assert.Null(toaster.get_toast_active(Toaster.Side.Left));
+
+			// The festival and tournament timers share the bottom: the first shows until the other
+			// is raised above it.
+			Assert.Same(toaster.get<ToastFestivalTimer>(), toaster.get_toast_active(Toaster.Side.Bottom));
+			toaster.get<ToastTournamentTimer>().set_to_ultra_priority();
+			game.run(0.5f);
+			Assert.Same(toaster.get<ToastTournamentTimer>(), toaster.get_toast_active(Toaster.Side.Bottom));
+			Assert.False(toaster.is_active<ToastFestivalTimer>());
+
+			// The toasts hide with the toaster and come back with it.
+			toaster.dismiss();
+			game.run(0.5f);
+			Assert.Null(toaster.get_toast_active(Toaster.Side.Bottom));
+			toaster.show();
+			game.run(0.5f);
+			Assert.True(toaster.is_active<ToastTournamentTimer>());
+			Assert.Empty(game.Errors);
 		}
 	}
 }

@@ -46,13 +46,14 @@ namespace Tests
 
 		/// <summary>
 		/// Runs until T shows (at most the time the tutorial cooldown takes and some); the lucky
-		/// events that come meanwhile are declined.
+		/// events and offers that come meanwhile are declined.
 		/// </summary>
 		private static bool wait_for<T>(GameHarness game) where T : TutorialBase
 		{
 			return game.run_until(() =>
 			{
 				if (PopupManager.is_active<PopupLuckyEvent>()) { PopupManager.get<PopupLuckyEvent>().dismiss(); }
+				game.decline_offer();
 				return TutorialManager.is_active<T>();
 			}, 100f);
 		}
@@ -106,6 +107,34 @@ namespace Tests
 		}
 
 		[Fact]
+		public void the_map_buttons_show_by_their_rules_and_their_tutorials_wait_for_them()
+		{
+			using GameHarness game = start(null, "TutorialStarterPack", "TutorialTapjoy");
+			ScreenMap map = ScreenManager.get<ScreenMap>();
+			Assert.True(map.TransformDailyGift.gameObject.activeSelf);
+			Assert.False(map.TransformStarterPack.gameObject.activeSelf);
+			Assert.False(map.TransformTapjoy.gameObject.activeSelf);
+			// A popup closed over the menu, with the map under it, leaves the tutorials waiting.
+			Assert.True(click(game, "on_menu_click"));
+			PopupManager.show<PopupGenericMessage>("A", "B");
+			game.run(1f);
+			PopupManager.dismiss_all();
+			game.run(20f);
+			Assert.Null(TutorialManager.debug_get_active());
+			Assert.True(click(game, "ScreenMenu/on_dismiss_click"));
+			Assert.True(game.run_until(() => game.decline_offer(), 10f));
+			game.run(1f);
+
+			// At level 5 the starter pack offer opens and the offer wall is offered.
+			SaveSystem.set_int("Statistics::MaxFranchiseTier::Earth", 4);
+			ProductManager.refresh();
+			Assert.True(StarterPack.IsAvailable);
+			Assert.True(wait_for<TutorialStarterPack>(game), why(game));
+			Assert.True(map.TransformStarterPack.gameObject.activeSelf && map.TransformTapjoy.gameObject.activeSelf);
+			Assert.Empty(game.Errors);
+		}
+
+		[Fact]
 		public void the_first_prestige_chain_walks_from_the_menu_to_the_new_run()
 		{
 			using GameHarness game = start(null, "TutorialPrestige0", "TutorialPrestige1");
@@ -116,20 +145,17 @@ namespace Tests
 			Assert.True(click(game, "on_menu_click"));
 			game.run(1f);
 			Assert.True(TutorialManager.is_active<TutorialPrestige01>(), why(game));
-			ScreenMenu menu = ScreenManager.get<ScreenMenu>();
 			Assert.True(click(game, "ScreenMenu/on_prestige_click"));
 			game.run(1f);
 			Assert.True(TutorialManager.is_active<TutorialPrestige02>(), why(game));
-			// A prestige confirmed over the menu leaves the map tombstoned, and the prestige's scroll
-			// to the first kingdom fails on it (UIManager.scroll_to_beginning_coroutine): the menu
-			// under the prestige screen is closed first.
-			menu.dismiss();
-			game.frames(2);
 			Assert.True(click(game, "ScreenPrestige/on_prestige_click"));
 			game.run(0.5f);
 			Assert.True(TutorialManager.is_active<TutorialPrestige03>(), why(game));
 			Assert.True(click(game, "m_button_reset"));
 			Assert.True(TutorialManager.is_complete<TutorialPrestige03>());
+			// The reset closes the menu left under the confirmation and scrolls the map back.
+			Assert.True(game.run_until(() => !UIManager.IsWaitingForMap && UIManager.HUDBottom.IsShowing, 10f), why(game));
+			Assert.False(ScreenManager.is_on_stack<ScreenMenu>());
 			Assert.True(game.run_until(() => PopupManager.is_active<PopupRebuild>(), 10f));
 			Assert.True(TutorialManager.is_active<TutorialPrestige04>(), why(game));
 			Assert.True(click(game, "PopupRebuild/on_decline_click"));

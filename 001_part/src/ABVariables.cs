@@ -4,6 +4,12 @@ public static class ABVariables
 {
 	#region Ads
 
+	/// <summary>
+	/// The internal interstitials that limit themselves (a running offer, a daily or weekly
+	/// cooldown), the default waterfall of every placement; a new house also asks for a rating.
+	/// </summary>
+	private const string INTERNAL_INTERSTITIALS = "InternalInterstitialStarterPack,InternalInterstitialCurrencyPremiumSale,InternalInterstitialAdvisorProductAvailable,InternalInterstitialMidasTap";
+
 	public static readonly ABVariableString BANNER_ADS_POSITION = new ABVariableString("BANNER_ADS_POSITION", "Bottom");
 	public static readonly ABVariableString BANNER_ADS_VARIANT = new ABVariableString("BANNER_ADS_VARIANT", "IAP");
 
@@ -39,21 +45,21 @@ public static class ABVariables
 	public static readonly ABVariableBool INTERSTITIALS_EXTERNAL_AVAILABLE_TOAST_HOUSE = new ABVariableBool("INTERSTITIALS_EXTERNAL_AVAILABLE_TOAST_HOUSE", true);
 	public static readonly ABVariableBool INTERSTITIALS_EXTERNAL_AVAILABLE_TOAST_LUCKY_EVENT = new ABVariableBool("INTERSTITIALS_EXTERNAL_AVAILABLE_TOAST_LUCKY_EVENT", true);
 
-	public static readonly ABVariableString INTERSTITIALS_WATERFALL_ADVISOR_SWAP = new ABVariableString("INTERSTITIALS_WATERFALL_ADVISOR_SWAP", string.Empty);
-	public static readonly ABVariableString INTERSTITIALS_WATERFALL_BUY_HOUSE = new ABVariableString("INTERSTITIALS_WATERFALL_BUY_HOUSE", string.Empty);
-	public static readonly ABVariableString INTERSTITIALS_WATERFALL_GAME_START = new ABVariableString("INTERSTITIALS_WATERFALL_GAME_START", string.Empty);
-	public static readonly ABVariableString INTERSTITIALS_WATERFALL_IDLE = new ABVariableString("INTERSTITIALS_WATERFALL_IDLE", string.Empty);
-	public static readonly ABVariableString INTERSTITIALS_WATERFALL_LUCKY_EVENT_AD_DECLINED = new ABVariableString("INTERSTITIALS_WATERFALL_LUCKY_EVENT_AD_DECLINED", string.Empty);
-	public static readonly ABVariableString INTERSTITIALS_WATERFALL_LUCKY_EVENT_LUMP_SUM = new ABVariableString("INTERSTITIALS_WATERFALL_LUCKY_EVENT_LUMP_SUM", string.Empty);
-	public static readonly ABVariableString INTERSTITIALS_WATERFALL_LUCKY_EVENT_TIMER = new ABVariableString("INTERSTITIALS_WATERFALL_LUCKY_EVENT_TIMER", string.Empty);
-	public static readonly ABVariableString INTERSTITIALS_WATERFALL_POPUP_ADVISOR_GACHA_DISMISS = new ABVariableString("INTERSTITIALS_WATERFALL_POPUP_ADVISOR_GACHA_DISMISS", string.Empty);
-	public static readonly ABVariableString INTERSTITIALS_WATERFALL_POPUP_CONFIRMATION_DISMISS = new ABVariableString("INTERSTITIALS_WATERFALL_POPUP_CONFIRMATION_DISMISS", string.Empty);
-	public static readonly ABVariableString INTERSTITIALS_WATERFALL_POPUP_NOT_ENOUGH_CURRENCY_DISMISS = new ABVariableString("INTERSTITIALS_WATERFALL_POPUP_NOT_ENOUGH_CURRENCY_DISMISS", string.Empty);
-	public static readonly ABVariableString INTERSTITIALS_WATERFALL_POPUP_PROFIT_BOOST_DISMISS = new ABVariableString("INTERSTITIALS_WATERFALL_POPUP_PROFIT_BOOST_DISMISS", string.Empty);
-	public static readonly ABVariableString INTERSTITIALS_WATERFALL_POPUP_REBUILD_DISMISS = new ABVariableString("INTERSTITIALS_WATERFALL_POPUP_REBUILD_DISMISS", string.Empty);
-	public static readonly ABVariableString INTERSTITIALS_WATERFALL_SCREEN_MENU_DISMISS = new ABVariableString("INTERSTITIALS_WATERFALL_SCREEN_MENU_DISMISS", string.Empty);
-	public static readonly ABVariableString INTERSTITIALS_WATERFALL_TOAST_HOUSE = new ABVariableString("INTERSTITIALS_WATERFALL_TOAST_HOUSE", string.Empty);
-	public static readonly ABVariableString INTERSTITIALS_WATERFALL_TOAST_LUCKY_EVENT = new ABVariableString("INTERSTITIALS_WATERFALL_TOAST_LUCKY_EVENT", string.Empty);
+	public static readonly ABVariableString INTERSTITIALS_WATERFALL_ADVISOR_SWAP = new ABVariableString("INTERSTITIALS_WATERFALL_ADVISOR_SWAP", INTERNAL_INTERSTITIALS);
+	public static readonly ABVariableString INTERSTITIALS_WATERFALL_BUY_HOUSE = new ABVariableString("INTERSTITIALS_WATERFALL_BUY_HOUSE", INTERNAL_INTERSTITIALS + ",InternalInterstitialRateUs");
+	public static readonly ABVariableString INTERSTITIALS_WATERFALL_GAME_START = new ABVariableString("INTERSTITIALS_WATERFALL_GAME_START", INTERNAL_INTERSTITIALS);
+	public static readonly ABVariableString INTERSTITIALS_WATERFALL_IDLE = new ABVariableString("INTERSTITIALS_WATERFALL_IDLE", INTERNAL_INTERSTITIALS);
+	public static readonly ABVariableString INTERSTITIALS_WATERFALL_LUCKY_EVENT_AD_DECLINED = new ABVariableString("INTERSTITIALS_WATERFALL_LUCKY_EVENT_AD_DECLINED", INTERNAL_INTERSTITIALS);
+	public static readonly ABVariableString INTERSTITIALS_WATERFALL_LUCKY_EVENT_LUMP_SUM = new ABVariableString("INTERSTITIALS_WATERFALL_LUCKY_EVENT_LUMP_SUM", INTERNAL_INTERSTITIALS);
+	public static readonly ABVariableString INTERSTITIALS_WATERFALL_LUCKY_EVENT_TIMER = new ABVariableString("INTERSTITIALS_WATERFALL_LUCKY_EVENT_TIMER", INTERNAL_INTERSTITIALS);
+	public static readonly ABVariableString INTERSTITIALS_WATERFALL_POPUP_ADVISOR_GACHA_DISMISS = new ABVariableString("INTERSTITIALS_WATERFALL_POPUP_ADVISOR_GACHA_DISMISS", INTERNAL_INTERSTITIALS);
+	public static readonly ABVariableString INTERSTITIALS_WATERFALL_POPUP_CONFIRMATION_DISMISS = new ABVariableString("INTERSTITIALS_WATERFALL_POPUP_CONFIRMATION_DISMISS", INTERNAL_INTERSTITIALS);
+	public static readonly ABVariableString INTERSTITIALS_WATERFALL_POPUP_NOT_ENOUGH_CURRENCY_DISMISS = new ABVariableString("INTERSTITIALS_WATERFALL_POPUP_NOT_ENOUGH_CURRENCY_DISMISS", INTERNAL_INTERSTITIALS);
+	public static readonly ABVariableString INTERSTITIALS_WATERFALL_POPUP_PROFIT_BOOST_DISMISS = new ABVariableString("INTERSTITIALS_WATERFALL_POPUP_PROFIT_BOOST_DISMISS", INTERNAL_INTERSTITIALS);
+	public static readonly ABVariableString INTERSTITIALS_WATERFALL_POPUP_REBUILD_DISMISS = new ABVariableString("INTERSTITIALS_WATERFALL_POPUP_REBUILD_DISMISS", INTERNAL_INTERSTITIALS);
+	public static readonly ABVariableString INTERSTITIALS_WATERFALL_SCREEN_MENU_DISMISS = new ABVariableString("INTERSTITIALS_WATERFALL_SCREEN_MENU_DISMISS", INTERNAL_INTERSTITIALS);
+	public static readonly ABVariableString INTERSTITIALS_WATERFALL_TOAST_HOUSE = new ABVariableString("INTERSTITIALS_WATERFALL_TOAST_HOUSE", INTERNAL_INTERSTITIALS);
+	public static readonly ABVariableString INTERSTITIALS_WATERFALL_TOAST_LUCKY_EVENT = new ABVariableString("INTERSTITIALS_WATERFALL_TOAST_LUCKY_EVENT", INTERNAL_INTERSTITIALS);
 
 	public static readonly ABVariableBool VIDEO_CACHING_ENABLED = new ABVariableBool("VIDEO_CACHING_ENABLED", true);
 	public static readonly ABVariableInt VIDEO_GLOBAL_LIMIT = new ABVariableInt("VIDEO_GLOBAL_LIMIT", 20);
@@ -128,7 +134,7 @@ public static class ABVariables
 
 	#region Festival
 
-	public static readonly ABVariableString FESTIVAL_DATE_ACTIVE = new ABVariableString("FESTIVAL_DATE_ACTIVE", string.Empty);
+	public static readonly ABVariableString FESTIVAL_DATE_ACTIVE = new ABVariableString("FESTIVAL_DATE_ACTIVE", "2026-12-08 04:00:00");
 
 	#endregion
 

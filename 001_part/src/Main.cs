@@ -597,18 +597,11 @@ public class Main : MonoBehaviourSingleton<Main>
 
   /// <summary>
   /// Writes the local save and, when the cloud delay has run out, also posts scores and the cloud
-  /// save. While saving is disabled it only restarts the save timers.
+  /// save. Does nothing while saving is disabled.
   /// </summary>
   private static void save() {
     // This code happens very quickly, but just in case, guard against reentry.
-    if (s_is_saving_locally) {
-      return;
-    }
-
-    // While saving is off the timers still restart, so nothing waits on a save that cannot happen.
-    if (!IsSavingEnabled) {
-      s_save_delay_local = (float)SAVE_INTERVAL;
-      s_save_delay_cloud = ABVariables.CLOUD_SAVE_HEARTBEAT_DURATION.Value;
+    if (s_is_saving_locally || !IsSavingEnabled) {
       return;
     }
 
@@ -1008,6 +1001,13 @@ public class Main : MonoBehaviourSingleton<Main>
     while (true) {
       yield return GameHelper.WAIT_FOR_END_OF_FRAME;
       if (IsPaused) {
+        continue;
+      }
+
+      // While saving is off the timers restart, so nothing waits on a save that cannot happen.
+      if (!IsSavingEnabled) {
+        s_save_delay_local = (float)SAVE_INTERVAL;
+        s_save_delay_cloud = ABVariables.CLOUD_SAVE_HEARTBEAT_DURATION.Value;
         continue;
       }
 

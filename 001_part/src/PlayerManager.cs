@@ -214,6 +214,10 @@ public class PlayerManager : MonoBehaviourSingletonVersioned<PlayerManager>
         return get_potential_currency_prestige(lineage_type) < prestige_amount * ABVariables.MENU_SUGGESTED_PRESTIGE_AMOUNT.Value * coefficient;
     }
 
+    /// <summary>
+    /// Letters, digits and '_' (what the name input lets through), and the '#' of the suggested
+    /// guest name ("Player#1234").
+    /// </summary>
     public static bool is_valid_user_name(string user_name)
     {
         if (string.IsNullOrEmpty(user_name) || user_name.Length > USER_NAME_LENGTH_MAX)
@@ -222,7 +226,7 @@ public class PlayerManager : MonoBehaviourSingletonVersioned<PlayerManager>
         }
         for (int i = 0; i < user_name.Length; ++i)
         {
-            if (!char.IsLetterOrDigit(user_name[i]) && user_name[i] != '_')
+            if (!char.IsLetterOrDigit(user_name[i]) && user_name[i] != '_' && user_name[i] != '#')
             {
                 return false;
             }

@@ -21,6 +21,11 @@ public class PlayerResource
 	[SerializeField] double m_limit_daily_lucky_event = 0d;
 	[SerializeField] double m_limit_daily_tap = 0d;
 
+	string m_key_amount = null;
+	string m_key_amount_since_prestige = null;
+	string m_key_amount_daily_lucky_event = null;
+	string m_key_amount_daily_tap = null;
+
 	public static event Action<PlayerResource, double, PlayerResourceSource> on_crate_key_changed_event;
 	public static event Action<PlayerResource, double, PlayerResourceSource> on_currency_festival_changed_event;
 	public static event Action<PlayerResource, double, PlayerResourceSource> on_currency_gold_empire_changed_event;
@@ -41,10 +46,29 @@ public class PlayerResource
 	public double LimitDailyLuckyEvent { get { return m_limit_daily_lucky_event; } }
 	public double LimitDailyTap { get { return m_limit_daily_tap; } }
 
-	public double Amount { get; private set; }
-	public double AmountSincePrestige { get; private set; }
-	public double AmountDailyLuckyEvent { get; private set; }
-	public double AmountDailyTap { get; private set; }
+	/// <summary>
+	/// The amounts are read from the save and written to it each time, so a loaded state is the
+	/// amounts at once.
+	/// </summary>
+	public double Amount {
+		get { return SaveSystem.get_double(get_save_key(ref m_key_amount, SAVE_KEY_AMOUNT), m_amount_start); }
+		private set { SaveSystem.set_double(get_save_key(ref m_key_amount, SAVE_KEY_AMOUNT), value); }
+	}
+
+	public double AmountSincePrestige {
+		get { return SaveSystem.get_double(get_save_key(ref m_key_amount_since_prestige, SAVE_KEY_AMOUNT_SINCE_PRESTIGE), 0d); }
+		private set { SaveSystem.set_double(get_save_key(ref m_key_amount_since_prestige, SAVE_KEY_AMOUNT_SINCE_PRESTIGE), value); }
+	}
+
+	public double AmountDailyLuckyEvent {
+		get { return SaveSystem.get_double(get_save_key(ref m_key_amount_daily_lucky_event, SAVE_KEY_AMOUNT_DAILY_LUCKY_EVENT), 0d); }
+		private set { SaveSystem.set_double(get_save_key(ref m_key_amount_daily_lucky_event, SAVE_KEY_AMOUNT_DAILY_LUCKY_EVENT), value); }
+	}
+
+	public double AmountDailyTap {
+		get { return SaveSystem.get_double(get_save_key(ref m_key_amount_daily_tap, SAVE_KEY_AMOUNT_DAILY_TAP), 0d); }
+		private set { SaveSystem.set_double(get_save_key(ref m_key_amount_daily_tap, SAVE_KEY_AMOUNT_DAILY_TAP), value); }
+	}
 
 	public bool IsMaxed { get { return Amount >= m_amount_max; } }
 	public bool HasReachedDailyLimitLuckyEvent { get { return m_limit_daily_lucky_event > 0d && AmountDailyLuckyEvent >= m_limit_daily_lucky_event; } }
@@ -56,15 +80,13 @@ public class PlayerResource
 	// Methods
 	//
 
+	/// <summary>
+	/// Nothing to load: the amounts are the save's.
+	/// </summary>
 	public void setup() {
-		refresh();
 	}
 
 	public void refresh() {
-		Amount = SaveSystem.get_double(string.Format(SAVE_KEY_AMOUNT, Name), m_amount_start);
-		AmountSincePrestige = SaveSystem.get_double(string.Format(SAVE_KEY_AMOUNT_SINCE_PRESTIGE, Name), 0d);
-		AmountDailyLuckyEvent = SaveSystem.get_double(string.Format(SAVE_KEY_AMOUNT_DAILY_LUCKY_EVENT, Name), 0d);
-		AmountDailyTap = SaveSystem.get_double(string.Format(SAVE_KEY_AMOUNT_DAILY_TAP, Name), 0d);
 	}
 
 	public bool has_amount(double quantity) {
@@ -83,7 +105,6 @@ public class PlayerResource
 			if (source == PlayerResourceSource.Tap) AmountDailyTap += delta;
 			if (source == PlayerResourceSource.LuckyEvent) AmountDailyLuckyEvent += delta;
 		}
-		save();
 
 		var handler = get_changed_event();
 		if (handler != null) {
@@ -93,24 +114,19 @@ public class PlayerResource
 
 	public void patch_amount(double amount) {
 		Amount = Math.Min(Math.Max(amount, 0d), m_amount_max);
-		save();
 	}
 
 	public void reset_amount_daily() {
 		AmountDailyLuckyEvent = 0d;
 		AmountDailyTap = 0d;
-		save();
 	}
 
 	//
 	// Private
 	//
 
-	void save() {
-		SaveSystem.set_double(string.Format(SAVE_KEY_AMOUNT, Name), Amount);
-		SaveSystem.set_double(string.Format(SAVE_KEY_AMOUNT_SINCE_PRESTIGE, Name), AmountSincePrestige);
-		SaveSystem.set_double(string.Format(SAVE_KEY_AMOUNT_DAILY_LUCKY_EVENT, Name), AmountDailyLuckyEvent);
-		SaveSystem.set_double(string.Format(SAVE_KEY_AMOUNT_DAILY_TAP, Name), AmountDailyTap);
+	string get_save_key(ref string key, string template) {
+		return key ?? (key = string.Format(template, Name));
 	}
 
 	Action<PlayerResource, double, PlayerResourceSource> get_changed_event() {

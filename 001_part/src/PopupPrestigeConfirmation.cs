@@ -73,8 +73,9 @@ public class PopupPrestigeConfirmation : PopupBase
 	}
 
 	/// <summary>
-	/// After a reset the rebuild is offered, and the prestige screen follows it; without a reset the
-	/// prestige screen shows at once.
+	/// After a reset the rebuild is offered (ScreenManager shows the prestige screen under it on the
+	/// first Earth prestige, or in the tournament's lineage); without a reset the prestige screen
+	/// shows at once.
 	/// </summary>
 	private static void on_player_prestige_complete_listener(bool is_reset, PlayerResourceDelta currency_prestige_delta)
 	{

@@ -1207,7 +1207,6 @@ public class ProfitBoostManager : MonoBehaviourSingleton<ProfitBoostManager>
 			ProfitBoostManager.activate_boost(lineage_type, ProfitBoostSource.TokenProfitBoost);
 			Unit.test(ProfitBoostManager.is_expiring(lineage_type) == false);
 
-			ProfitBoostManager.debug_set_seconds_remaining(lineage_type, ProfitBoostManager.PROFIT_BOOST_WARNING_TIME);
 			if (lineage_type == LineageType.Invalid)
 				Unit.test(ProfitBoostManager.is_expiring(lineage_type) == false);
 			else

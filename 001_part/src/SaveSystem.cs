@@ -71,10 +71,18 @@ public static class SaveSystem
 		}
 	}
 
+	/// <summary>
+	/// The cleared state is the game's state from now on, as a loaded one is.
+	/// </summary>
 	public static void clear_all()
 	{
 		Data.Clear();
 		IsDataModified = true;
+
+		if (on_load_game_state_finished_event != null)
+		{
+			on_load_game_state_finished_event();
+		}
 	}
 
 	public static void patch_string(string old_key, string new_key, SavePatchType patch_type)

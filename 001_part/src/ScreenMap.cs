@@ -152,6 +152,38 @@ public class ScreenMap : ScreenScrollable
         return null;
     }
 
+    /// <summary>
+    /// The daily gift button shows once a gift was collected, the starter pack button while the
+    /// offer is open, and the offer wall button from its required level. True when one changed.
+    /// </summary>
+    private bool refresh_buttons()
+    {
+        bool is_changed = toggle_button(m_transform_daily_gift, DailyGiftManager.ConsecutiveDays > 0);
+        is_changed |= toggle_button(m_transform_starter_pack, StarterPack.IsAvailable);
+        is_changed |= toggle_button(m_transform_tapjoy, PlayerManager.Level >= ABVariables.TAPJOY_REQUIRED_LEVEL.Value);
+        return is_changed;
+    }
+
+    private static bool toggle_button(Transform button, bool visible)
+    {
+        if (button.gameObject.activeSelf == visible)
+            return false;
+
+        NGUITools.SetActive(button.gameObject, visible);
+        return true;
+    }
+
+    private IEnumerator buttons_coroutine()
+    {
+        while (IsShowing)
+        {
+            yield return UIManager.WAIT_FOR_TIMER;
+
+            if (refresh_buttons() && on_button_refresh_event != null)
+                on_button_refresh_event();
+        }
+    }
+
     private IEnumerator scroll_coroutine(KingdomType kingdom_type, Action on_complete)
     {
         WidgetMapKingdom kingdom = get_kingdom(kingdom_type);
@@ -170,6 +202,9 @@ public class ScreenMap : ScreenScrollable
     protected override void on_show_start()
     {
         base.on_show_start();
+
+        refresh_buttons();
+        StartCoroutine(buttons_coroutine());
 
         if (m_lineage_type != KingdomManager.ActiveLineage)
         {

@@ -367,6 +367,7 @@ public static class Statistics
 		LuckyEventManager.on_lucky_event_accepted_event += on_lucky_event_accepted_listener;
 		PlayerManager.on_player_level_changed_event += on_player_level_changed_listener;
 		PlayerManager.on_player_prestige_complete_event += on_player_prestige_complete_listener;
+		ProductBase.on_product_purchased_event += on_product_purchased_listener;
 		ProfitBoostManager.on_profit_boost_activated_event += on_profit_boost_activated_listener;
 		QuestBase.on_quest_complete_event += on_quest_complete_listener;
 		QuestManager.on_quests_reward_collected_event += on_quests_reward_collected_listener;
@@ -395,6 +396,7 @@ public static class Statistics
 		LuckyEventManager.on_lucky_event_accepted_event -= on_lucky_event_accepted_listener;
 		PlayerManager.on_player_level_changed_event -= on_player_level_changed_listener;
 		PlayerManager.on_player_prestige_complete_event -= on_player_prestige_complete_listener;
+		ProductBase.on_product_purchased_event -= on_product_purchased_listener;
 		ProfitBoostManager.on_profit_boost_activated_event -= on_profit_boost_activated_listener;
 		QuestBase.on_quest_complete_event -= on_quest_complete_listener;
 		QuestManager.on_quests_reward_collected_event -= on_quests_reward_collected_listener;
@@ -418,11 +420,6 @@ public static class Statistics
 		{
 			add_double(SAVE_KEY_PLAYER_RESOURCE_SPENT[player_resource_type], -delta);
 			add_double(SAVE_KEY_PLAYER_RESOURCE_SPENT_LEVEL[player_resource_type], -delta);
-
-			if (player_resource_type == PlayerResourceType.CrateKey)
-			{
-				add_int(SAVE_KEY_NUM_REWARD_CRATES, (int)Math.Round(-delta));
-			}
 		}
 
 		if (player_resource.Amount > get_max_amount(player_resource_type))
@@ -581,6 +578,14 @@ public static class Statistics
 	{
 		LineageType lineage_type = (currency_prestige_delta != null) ? KingdomManager.get_lineage_type(currency_prestige_delta.PlayerResourceType) : KingdomManager.ActiveLineage;
 		add_int(string.Format(SAVE_KEY_NUM_PRESTIGES, EnumCache.LINEAGE_TYPE[lineage_type]));
+	}
+
+	private static void on_product_purchased_listener(ProductBase product, ProductSource source)
+	{
+		if (product is ProductRewardCrate)
+		{
+			add_int(SAVE_KEY_NUM_REWARD_CRATES);
+		}
 	}
 
 	private static void on_profit_boost_activated_listener(LineageType lineage_type, ProfitBoostSource source)

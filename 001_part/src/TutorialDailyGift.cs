@@ -76,7 +76,7 @@ public class TutorialDailyGift : TutorialScreenMapButton
 	private static void unsubscribe_and_show()
 	{
 		// Check if daily gift button is active
-		if (!ScreenManager.get<ScreenMap>().TransformDailyGift.gameObject.activeSelf)
+		if (ScreenManager.get<ScreenMap>() == null || !ScreenManager.get<ScreenMap>().TransformDailyGift.gameObject.activeSelf)
 		{
 			// Subscriptions stay in place on this early return, so a later refresh, popup dismiss
 			// or tutorial dismiss retries once the button becomes active.

@@ -74,7 +74,7 @@ public class TutorialStarterPack : TutorialScreenMapButton
 	private static void unsubscribe_and_show()
 	{
 		// Check if button is active
-		if (!ScreenManager.get<ScreenMap>().TransformStarterPack.gameObject.activeSelf)
+		if (ScreenManager.get<ScreenMap>() == null || !ScreenManager.get<ScreenMap>().TransformStarterPack.gameObject.activeSelf)
 		{
 			// Stays subscribed while the starter pack button is hidden, so a later refresh can
 			// show it.

@@ -98,7 +98,7 @@ public class TutorialTapjoy : TutorialScreenMapButton
 	private static void unsubscribe_and_show()
 	{
 		// Check if button is active
-		if (!ScreenManager.get<ScreenMap>().TransformTapjoy.gameObject.activeSelf)
+		if (ScreenManager.get<ScreenMap>() == null || !ScreenManager.get<ScreenMap>().TransformTapjoy.gameObject.activeSelf)
 		{
 			// Hidden button leaves subscriptions active for a later retry.
 			return;

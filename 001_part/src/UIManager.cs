@@ -876,9 +876,15 @@ public class UIManager : MonoBehaviourSingleton<UIManager> {
     }
 
     private static IEnumerator scroll_to_beginning_coroutine() {
-        ScreenMap screen = ScreenManager.get<ScreenMap>();
-
         IsWaitingForMap = true;
+
+        // The screens opened over the map are closed first, so the map shows for its scroll.
+        ScreenManager.go_back_to<ScreenMap>();
+        while (!ScreenManager.is_active<ScreenMap>()) {
+            yield return null;
+        }
+
+        ScreenMap screen = ScreenManager.get<ScreenMap>();
 
         // The screen is passed as the input owner, so enable_input later releases the same
         // request.

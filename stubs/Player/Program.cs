@@ -66,9 +66,10 @@ public static class Program
 	#region UI
 
 	/// <summary>
-	/// The showing screens, popups, toasts, tutorials and HUD parts (the game's UIBase objects), each
-	/// with its active labels' texts and its active buttons' names under the objects that hold them;
-	/// a button that is disabled or unavailable is marked so.
+	/// The showing screens, popups, toasts, tutorials and HUD parts (the game's UIBase objects), and
+	/// the debug menu while it shows, each with its active labels' texts and its active buttons'
+	/// names under the objects that hold them; a button that is disabled or unavailable is marked
+	/// so, and an active display that holds nothing (one of a view's states) by its name.
 	/// </summary>
 	public static string ui()
 	{
@@ -77,6 +78,13 @@ public static class Program
 		{
 			text.Append(kind(ui_base)).Append(' ').Append(ui_base.GetType().Name).AppendLine();
 			append_parts(text, ui_base.transform, "  ");
+		}
+
+		DebugMenu debug_menu = UnityEngine.Object.FindObjectOfType<DebugMenu>();
+		StringBuilder debug = new StringBuilder();
+		if (debug_menu != null && append_parts(debug, debug_menu.transform, "  "))
+		{
+			text.AppendLine("debug DebugMenu").Append(debug);
 		}
 		return text.ToString();
 	}
@@ -115,6 +123,11 @@ public static class Program
 			if (append_parts(inner, child, indent + "  "))
 			{
 				text.Append(indent).Append(child.name).AppendLine(":").Append(inner);
+				any = true;
+			}
+			else if (child.childCount == 0 && child.GetComponents(typeof(Component)).Length == 1 && child.name.StartsWith("m_display"))
+			{
+				text.Append(indent).Append("display ").AppendLine(child.name);
 				any = true;
 			}
 		}

@@ -6,6 +6,7 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Text;
+using System.Text.Json;
 
 namespace UnityEngine
 {
@@ -202,19 +203,43 @@ namespace UnityEngine
 			Component component = go.AddComponent(script);
 			if (component == null) { return go; }
 			fill(go, component, 0);
-
-			string file = find_file("Prefabs/" + script.Name);
-			if (file != null && file.EndsWith(".json"))
-			{
-				JsonUtility.FromJsonOverwrite(File.ReadAllText(file), component);
-			}
+			apply_data(component);
 			return go;
 		}
 
 		/// <summary>
+		/// Applies Prefabs/&lt;class&gt;.json, if any, to a placeholder's component or to a part that
+		/// fill made (as a nested prefab's values).
+		/// </summary>
+		private static void apply_data(Component component)
+		{
+			string file = find_file("Prefabs/" + component.GetType().Name);
+			if (file == null || !file.EndsWith(".json")) { return; }
+			using (JsonDocument document = JsonDocument.Parse(File.ReadAllText(file), new JsonDocumentOptions { AllowTrailingCommas = true, CommentHandling = JsonCommentHandling.Skip }))
+			{
+				apply_data(document.RootElement, component);
+			}
+		}
+
+		/// <summary>
+		/// A component's serialized values, and under the name of a field holding one of its parts,
+		/// that part's values, as a prefab overrides those of the parts it nests.
+		/// </summary>
+		private static void apply_data(JsonElement data, Component component)
+		{
+			JsonUtility.FromJsonOverwrite(data.GetRawText(), component);
+			foreach (FieldInfo field in Serialization.unity_fields(component.GetType()))
+			{
+				JsonElement value;
+				Component part = field.GetValue(component) as Component;
+				if (part != null && data.TryGetProperty(field.Name, out value) && value.ValueKind == JsonValueKind.Object) { apply_data(value, part); }
+			}
+		}
+
+		/// <summary>
 		/// Gives each null serialized GameObject or component field a child named after the field
-		/// carrying it, each on_click / on_*_click handler a child UIButton whose onClick names it (so
-		/// that a copy's button calls the copy), and the other
+		/// carrying it (with its class's data), each on_click / on_*_click handler a child UIButton
+		/// whose onClick names it (so that a copy's button calls the copy), and the other
 		/// serialized fields the empty values a prefab has.
 		/// </summary>
 		private static void fill(GameObject go, Component component, int depth)
@@ -243,7 +268,9 @@ namespace UnityEngine
 					Component part = field_type == typeof(Transform) ? child.transform : child.AddComponent(field_type);
 					if (part == null) { continue; }
 					field.SetValue(component, part);
-					if (!(part is Transform)) { fill(child, part, depth + 1); }
+					if (part is Transform) { continue; }
+					fill(child, part, depth + 1);
+					apply_data(part);
 				}
 				else if (typeof(Object).IsAssignableFrom(field_type) && !field_type.IsAbstract)
 				{
