@@ -57,6 +57,8 @@ namespace Tests
 			Assert.Equal(1, advisor.CurrentCountGacha);
 			Assert.Equal(0d, PlayerResourceManager.get_amount(PlayerResourceType.TokenGachaSilver));
 			Assert.Equal(advisor, AdvisorManager.get_active_advisor(LineageType.Earth, 0));
+			// Back on the gacha popup, the token spent, the next spin is priced in premium currency.
+			Assert.EndsWith(" Gems", widget.GetComponentsInChildren<UILabel>().First(x => x.name == "m_label_price").text);
 
 			Assert.True(game.click("on_view_all_click"));
 			game.run(0.5f);
@@ -64,6 +66,24 @@ namespace Tests
 			Assert.Contains("ScreenAdvisorCollection", ui);
 			Assert.Contains("m_label_name: " + advisor.DisplayName, ui);
 			Assert.Contains("m_label_level: Level 1 (Active)", ui);
+		}
+
+		[Fact]
+		public void the_advisor_offer_interstitial_names_the_advisor_the_shop_sells_today()
+		{
+			using GameHarness game = GameHarness.start(tutorials_done: true);
+			InternalInterstitialAdapter.add_placement("ScreenMapShow", new[] { "InternalInterstitialAdvisorProductAvailable" });
+			RewardPlay.dismiss_popups(game);
+			game.run(6f);
+			Assert.True(game.click("on_shop_click"));
+			game.run(1f);
+			Assert.True(game.click("on_dismiss_click"));
+			game.run(2f);
+
+			PopupAdvisorProductAvailable popup = game.find<PopupAdvisorProductAvailable>();
+			Assert.True(popup != null && popup.IsShowing, game.ui());
+			Assert.Same(ProductManager.get_available_products_shop().OfType<ProductShopAdvisor>().First().Advisor, popup.Advisor);
+			Assert.Empty(game.Errors);
 		}
 
 		[Fact]

@@ -214,6 +214,7 @@ namespace Tests
 			Assert.Equal(LineageType.Space, KingdomManager.ActiveLineage);
 			Assert.True(BuildingManager.get_house(KingdomType.Moonwaukee).IsPurchased);
 			Assert.Equal(PlayerResourceType.CurrencySoftB, KingdomManager.ActiveCurrencySoft);
+			Assert.True(UIManager.HUDTop.IsShowing && UIManager.HUDBottom.IsShowing && UIManager.Toaster.IsShowing);
 		}
 
 		[Fact]

@@ -79,6 +79,9 @@ namespace Tests
 			Assert.True(game.click("on_claim_click"));
 			game.run(2f);
 			Assert.Equal(5d, PlayerResourceManager.get_amount(PlayerResourceType.CurrencyFestivalChristmas));
+			PlayerResourceManager.add_amount(PlayerResourceType.CurrencyFestivalChristmas, 2d, PlayerResourceSource.Debug);
+			game.find<ScreenFestivalObjectives>().refresh();
+			Assert.Contains("label m_label_progress: 7/10\n", game.ui());
 
 			Assert.True(game.click("ScreenFestivalObjectives/on_watch_video_click"));
 			game.run(2f);

@@ -174,6 +174,9 @@ namespace Tests
 
 			ScreenManager.show<ScreenAchievements>(UIShowSource.ScreenMenuButtonAchievements);
 			game.run(1f);
+			// The claimable one leads (the auto-player claims the first row); a row with nothing to claim is unavailable.
+			Assert.Equal("PurchasedFranchises", game.find<ScreenAchievements>().GetComponentInChildren<WidgetScrollableAchievement>().name);
+			Assert.Contains("button on_click (unavailable)", game.ui());
 			double premium = amount(PlayerResourceType.CurrencyPremium);
 			Assert.True(game.click("PurchasedFranchises/on_click"));
 			Assert.Equal(premium + 5d, amount(PlayerResourceType.CurrencyPremium));

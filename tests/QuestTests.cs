@@ -116,6 +116,7 @@ namespace Tests
 			{
 				Assert.Equal(types, active_types());
 				Assert.Equal(7d, QuestManager.ActiveQuests[0].Progress);
+				Assert.Equal("Tap houses 100 times", QuestManager.ActiveQuests[0].Description);
 			}
 		}
 

@@ -37,6 +37,24 @@ namespace Tests
 		}
 
 		[Fact]
+		public void a_claimed_gem_reward_flies_to_its_counter_brought_over_the_popup()
+		{
+			using GameHarness game = GameHarness.start(tutorials_done: true, before_start: RewardPlay.hold_daily_gift);
+			RewardPlay.dismiss_popups(game);
+			double premium = PlayerResourceManager.get_amount(PlayerResourceType.CurrencyPremium);
+			RewardPlayerResource reward = RewardManager.get_reward(TierType.Gold, PlayerResourceType.CurrencyPremium, RewardSouce.CrateKey);
+			PopupManager.show<PopupReward>(reward, false, UIShowSource.Untracked);
+			game.run(1f);
+
+			Assert.True(game.click("on_claim_click"));
+			game.run(3f);
+			double amount = premium + reward.PlayerResourceDelta.Amount;
+			Assert.Equal(amount, PlayerResourceManager.get_amount(PlayerResourceType.CurrencyPremium));
+			Assert.Matches(@"m_widget_currency_premium:\s+label m_label: " + amount + "\n", game.ui());
+			Assert.Empty(game.Errors);
+		}
+
+		[Fact]
 		public void a_crate_without_enough_keys_stays_shut()
 		{
 			using GameHarness game = GameHarness.start(tutorials_done: true, before_start: RewardPlay.hold_daily_gift);
@@ -180,6 +198,7 @@ namespace Tests
 				Assert.True(game.click("on_claim_click"), game.ui());
 				game.run(3f);
 				Assert.Equal(i + 1d, PlayerResourceManager.get_amount(PlayerResourceType.TokenFortuneWheel));
+				Assert.Matches(@"m_widget_player_resource_token:\s+label m_label: " + (i + 1) + "\n", game.ui());
 			}
 			Assert.False(FortuneWheelManager.IsIncentAvailable);
 		}

@@ -294,6 +294,9 @@ namespace Tests
 			Assert.True(TutorialManager.is_active<TutorialLineage00>(), game.ui());
 			Assert.True(click(game, "on_fast_travel_click"));
 			Assert.True(TutorialManager.is_active<TutorialLineage01>(), why(game));
+			// Once its delay passes, the tutorial holds the lineage button over the popup.
+			game.run(1f);
+			Assert.Contains("tutorial TutorialLineage01\n  m_interaction:\n    button Space", game.ui());
 			Assert.True(click(game, "Space"));
 			game.run(1f);
 			Assert.Equal(LineageType.Space, KingdomManager.ActiveLineage);
@@ -370,6 +373,22 @@ namespace Tests
 			Assert.True(TutorialManager.is_complete<TutorialPrestige00>());
 			Assert.True(TutorialManager.is_complete<TutorialPrestige12>());
 			Assert.DoesNotContain(game.Log, x => x.StartsWith("Tutorial shown"));
+		}
+
+		[Fact]
+		public void the_new_house_chain_holds_the_house_toast_then_points_at_the_house()
+		{
+			using GameHarness game = start(null, "TutorialHouseNew");
+			add(SOFT, 1e5);
+			Assert.True(wait_for<TutorialHouseNew00>(game), why(game));
+			game.frames(2);
+			Assert.Empty(game.Errors);
+			Assert.True(click(game, "ToastHouse/on_click"));
+			Assert.True(wait_for<TutorialHouseNew01>(game), why(game));
+			Assert.True(click(game, "TutorialHouseNew01/on_socket_click"));
+			Assert.True(BuildingManager.get_house(KingdomType.MotoCity).IsPurchased);
+			Assert.True(TutorialManager.is_complete<TutorialHouseNew01>());
+			Assert.Empty(game.Errors);
 		}
 
 		[Fact]

@@ -6,7 +6,7 @@ using UnityEngine;
 /// <summary>
 /// Shows flyoffs: resource icons that fly from where they were earned to their counter, and texts
 /// that rise from a point. Flyoffs are drawn at a world or a popup depth. While icons fly to a
-/// counter of the HUD, the counter holds its value; it counts up once they land.
+/// counter (the HUD's or the top screen's), it holds its value; it counts up once they land.
 /// </summary>
 public class FlyoffManager : MonoBehaviourSingleton<FlyoffManager> {
 	[SerializeField]
@@ -32,13 +32,18 @@ public class FlyoffManager : MonoBehaviourSingleton<FlyoffManager> {
 	}
 
 	/// <summary>
-	/// The HUD counter of the resource, brought to the foreground and held until the caller
-	/// unpauses it; null when the HUD shows no counter for it.
+	/// The counter of the resource (the HUD's, brought to the foreground, else the top screen's),
+	/// held until the caller unpauses it; null when neither shows a counter for it.
 	/// </summary>
 	public static WidgetPlayerResource prep_popup_resource_flyoffs(PlayerResourceType player_resource_type) {
 		var widget = get_hud_widget(player_resource_type);
 		if (widget != null) {
 			widget.pull_to_foreground();
+		}
+		else {
+			widget = get_screen_widget(player_resource_type);
+		}
+		if (widget != null) {
 			widget.pause();
 		}
 		return widget;
@@ -82,7 +87,7 @@ public class FlyoffManager : MonoBehaviourSingleton<FlyoffManager> {
 		s_num_active.TryGetValue(player_resource_type, out count);
 		s_num_active[player_resource_type] = count + 1;
 
-		var widget = get_hud_widget(player_resource_type);
+		var widget = get_hud_widget(player_resource_type) ?? get_screen_widget(player_resource_type);
 		if (widget != null) {
 			widget.pause();
 		}
@@ -120,6 +125,11 @@ public class FlyoffManager : MonoBehaviourSingleton<FlyoffManager> {
 			}
 		}
 		return null;
+	}
+
+	static WidgetPlayerResource get_screen_widget(PlayerResourceType player_resource_type) {
+		var screen = ScreenManager.get_active();
+		return screen != null ? Array.Find(screen.GetComponentsInChildren<WidgetPlayerResource>(true), x => x.PlayerResourceType == player_resource_type) : null;
 	}
 
 	static IEnumerator land_coroutine(PlayerResourceType player_resource_type, WidgetPlayerResource widget, float duration) {

@@ -30,6 +30,19 @@ public class HUDTop : UIBase
     #endregion
 
     #region events
+    protected override void Awake()
+    {
+        base.Awake();
+
+        // The counters' foreground panel, over the popups, lies beside them in the HUD.
+        foreach (WidgetPlayerResource widget in new WidgetPlayerResource[] { m_widget_currency_soft, m_widget_currency_premium })
+        {
+            UIPanel panel = widget.GetComponentInChildren<UIPanel>(true);
+            if (panel != null)
+                GameHelper.add_child_to_parent(panel.transform, transform);
+        }
+    }
+
     protected override void on_show_start()
     {
         m_widget_currency_soft.change_player_resource_type(KingdomManager.ActiveCurrencySoft);

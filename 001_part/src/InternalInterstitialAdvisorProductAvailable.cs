@@ -39,7 +39,8 @@ public class InternalInterstitialAdvisorProductAvailable : InternalInterstitialP
 	protected override void show_popup()
 	{
 		TimeCanShow = Main.Midnight;
-		PopupManager.show<PopupAdvisorProductAvailable>(UIShowSource.InternalInterstitial);
+		ProductShopAdvisor product = ProductManager.get_available_products_shop().Find(x => x is ProductShopAdvisor) as ProductShopAdvisor;
+		PopupManager.show<PopupAdvisorProductAvailable>(product.Advisor, UIShowSource.InternalInterstitial);
 	}
 
 	#endregion

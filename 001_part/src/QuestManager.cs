@@ -150,6 +150,7 @@ public class QuestManager : MonoBehaviourSingleton<QuestManager>
 
         for (int i = 0; i < s_quests.Length; ++i)
         { s_quests[i].setup(); }
+        localize_strings();
 
         for (int i = 0; i < ACTIVE_QUEST_COUNT; ++i)
         {

@@ -1,8 +1,10 @@
 using System;
+using System.Linq;
 using UnityEngine;
 
 /// <summary>
-/// The achievements page: each achievement with its tier progress, claimed from its row.
+/// The achievements page: each achievement with its tier progress, claimed from its row; those
+/// with a tier to claim lead the list.
 /// </summary>
 public class ScreenAchievements : ScreenScrollable
 {
@@ -21,6 +23,6 @@ public class ScreenAchievements : ScreenScrollable
 
 	protected override ISortable[] fetch_data()
 	{
-		return AchievementManager.Achievements.ToArray();
+		return AchievementManager.Achievements.OrderBy(x => x.IsClaimable ? 0 : 1).ToArray();
 	}
 }

@@ -90,14 +90,7 @@ public class ScreenMap : ScreenScrollable
             KingdomManager.set_active_lineage(lineage_type);
 
         m_lineage_type = lineage_type;
-        refresh_scrollable_base(true);
-        snap_to_kingdom(KingdomManager.get_max_kingdom_unlocked(lineage_type));
-
-        IsLoading = false;
-        if (on_load_map_complete_event != null)
-            on_load_map_complete_event();
-        if (on_button_refresh_event != null)
-            on_button_refresh_event();
+        StartCoroutine(load_map_coroutine(lineage_type));
     }
 
     /// <summary>
@@ -182,6 +175,21 @@ public class ScreenMap : ScreenScrollable
             if (refresh_buttons() && on_button_refresh_event != null)
                 on_button_refresh_event();
         }
+    }
+
+    private IEnumerator load_map_coroutine(LineageType lineage_type)
+    {
+        // The kingdoms load behind the loading display, once it has taken the HUD away.
+        yield return UIManager.WAIT_FOR_UI_REFRESH;
+
+        refresh_scrollable_base(true);
+        snap_to_kingdom(KingdomManager.get_max_kingdom_unlocked(lineage_type));
+
+        IsLoading = false;
+        if (on_load_map_complete_event != null)
+            on_load_map_complete_event();
+        if (on_button_refresh_event != null)
+            on_button_refresh_event();
     }
 
     private IEnumerator scroll_coroutine(KingdomType kingdom_type, Action on_complete)

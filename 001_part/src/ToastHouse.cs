@@ -41,7 +41,9 @@ public class ToastHouse : ToastBase
 		ScreenMap screen = ScreenManager.get<ScreenMap>();
 		if (house != null && screen != null)
 		{
-			screen.scroll_to_socket(house.KingdomType, null);
+			// The toast goes once the map has reached the house, where its tutorial points next.
+			screen.scroll_to_socket(house.KingdomType, () => dismiss());
+			return;
 		}
 		dismiss();
 	}

@@ -19,9 +19,18 @@ public class Toaster : UIBase
     private float[] m_times_show = new float[0];
 
     #region public methods
+    /// <summary>
+    /// The toaster's toast of type T, also while a tutorial holds it elsewhere.
+    /// </summary>
     public T get<T>() where T : ToastBase
     {
-        return GetComponentInChildren<T>(true);
+        for (int i = 0, imax = m_toasts.Length; i < imax; ++i)
+        {
+            if (m_toasts[i] is T)
+                return (T)m_toasts[i];
+        }
+
+        return null;
     }
 
     public bool is_active<T>() where T : ToastBase
@@ -32,11 +41,10 @@ public class Toaster : UIBase
 
     public ToastBase get_toast_active(Side side)
     {
-        ToastBase[] toasts = GetComponentsInChildren<ToastBase>(true);
-        for (int i = 0, imax = toasts.Length; i < imax; ++i)
+        for (int i = 0, imax = m_toasts.Length; i < imax; ++i)
         {
-            if (toasts[i].Side == side && toasts[i].IsShowing)
-                return toasts[i];
+            if (m_toasts[i].Side == side && m_toasts[i].IsShowing)
+                return m_toasts[i];
         }
 
         return null;

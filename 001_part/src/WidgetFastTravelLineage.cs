@@ -28,8 +28,9 @@ public class WidgetFastTravelLineage : MonoBehaviour
 
 	public void on_click()
 	{
-		var popup = GetComponentInParent<PopupFastTravel>();
-		if (popup == null)
+		// A tutorial may hold this widget outside the popup while it points at it.
+		var popup = PopupManager.get<PopupFastTravel>();
+		if (popup == null || !popup.IsShowing)
 		{
 			return;
 		}

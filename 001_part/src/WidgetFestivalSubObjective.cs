@@ -24,7 +24,7 @@ public class WidgetFestivalSubObjective : MonoBehaviour
 		if (sub_objective.IsClaimed)
 			UIHelper.set_loc(m_label_progress, "LABEL_CLAIMED");
 		else
-			UIHelper.set_progress(m_label_progress, Mathf.Min(sub_objective.Progress, 1f) * sub_objective.Goal, sub_objective.Goal);
+			UIHelper.set_progress(m_label_progress, Mathf.Round(Mathf.Min(sub_objective.Progress, 1f) * (float)sub_objective.Goal), sub_objective.Goal);
 	}
 
 	#endregion

@@ -57,6 +57,8 @@ public class WidgetProductAdvisorGachaSpin : WidgetProductBase
 			Product.refresh();
 		}
 		base.on_purchase_click();
+		// The popup stays under the spin screen: the next spin's price shows when it is back.
+		refresh();
 	}
 
 	#endregion

@@ -3,7 +3,8 @@ using UnityEngine;
 
 /// <summary>
 /// One achievement row of ScreenAchievements, named after its achievement: its progress toward
-/// the next tier and its reward; a click claims its completed tier.
+/// the next tier and its reward; a click claims its completed tier, and the row's button is
+/// available only while one is claimable.
 /// </summary>
 public class WidgetScrollableAchievement : WidgetScrollable
 {
@@ -37,5 +38,6 @@ public class WidgetScrollableAchievement : WidgetScrollable
 		UIHelper.set_progress(m_label_progress, Math.Min(achievement.Value, achievement.Target), achievement.Target);
 		UIHelper.set_value(m_label_tier, string.Format("{0}/{1}", achievement.TierClaimed, achievement.NumTiers));
 		UIHelper.set_value(m_label_reward, achievement.IsClaimable ? StringDefinitions.build_string(achievement.Reward) : string.Empty);
+		UIHelper.set_available(GetComponentInChildren<UIButton>(true), achievement.IsClaimable);
 	}
 }

@@ -8,7 +8,7 @@ using UnityEngine;
 
 public static class Program
 {
-	private const string USAGE = "commands: wait SECONDS | frames N | ui | click NAME | quit";
+	private const string USAGE = "commands: wait SECONDS | frames N | ui | click NAME | type NAME TEXT | quit";
 
 	public static int Main(string[] args)
 	{
@@ -41,6 +41,10 @@ public static class Program
 
 				case "click":
 					if (!click(argument)) { Console.Out.WriteLine("no such object: " + argument); }
+					break;
+
+				case "type":
+					if (!type(argument)) { Console.Out.WriteLine("no such input: " + argument); }
 					break;
 
 				case "quit":
@@ -197,6 +201,21 @@ public static class Program
 		UICamera.Notify(target, "OnPress", false);
 		if (UICamera.onPress != null) { UICamera.onPress(target, false); }
 		UICamera.Notify(target, "OnClick", null);
+		return true;
+	}
+
+	/// <summary>
+	/// Types TEXT into the active input NAME ("NAME TEXT"; with no text, clears it) as the device's
+	/// keyboard does: the input takes the text through its validation and raises its onChange.
+	/// </summary>
+	public static bool type(string argument)
+	{
+		string[] parts = argument.Split(' ', 2);
+		GameObject target = find(parts[0]);
+		UIInput input = target != null ? target.GetComponent<UIInput>() : null;
+		if (input == null) { return false; }
+
+		input.value = parts.Length > 1 ? parts[1] : string.Empty;
 		return true;
 	}
 
