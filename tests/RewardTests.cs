@@ -97,8 +97,11 @@ namespace Tests
 		[Fact]
 		public void the_daily_gift_is_collected_once_a_day_and_the_first_pays_five_gems()
 		{
+			// A new player's premium currency, read where no gift shows: the gift may pay as the start ends.
+			double premium;
+			using (GameHarness held = GameHarness.start(tutorials_done: true, before_start: RewardPlay.hold_daily_gift))
+			{ premium = PlayerResourceManager.get_amount(PlayerResourceType.CurrencyPremium); }
 			GameHarness game = GameHarness.start(tutorials_done: true);
-			double premium = PlayerResourceManager.get_amount(PlayerResourceType.CurrencyPremium);
 			RewardPlay.dismiss_popups(game, "PopupDailyGift");
 			Assert.Contains("popup PopupDailyGift", game.ui());
 			Assert.Equal(premium + 5, PlayerResourceManager.get_amount(PlayerResourceType.CurrencyPremium));
