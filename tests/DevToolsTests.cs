@@ -122,7 +122,8 @@ namespace Tests
 			}
 			Assert.True(GameplayAutomation.IsActive, string.Join("\n", game.Errors));
 			Assert.True(touches > 10);
-			Assert.True(Statistics.get_num_taps_house() > 0 || Statistics.get_num_purchases(BuildingType.Franchise) > 0);
+			// It bought a franchise and held its upgrade button.
+			Assert.True(BuildingManager.get_franchise(FranchiseType.FireworkFoundry).Level > 1);
 
 			// Stopped from the same item: the debug menu reopens where it was.
 			select(game, "DebugMenu/on_debug_click", "[92CD00]Automate");

@@ -156,16 +156,20 @@ public static class UIHelper
     }
 
     /// <summary>
-    /// Answers whether a click on button runs action.
+    /// Answers whether a click on button runs action, as its onClick or (through its event trigger)
+    /// as its press.
     /// </summary>
     public static bool has_action(UIButton button, Action action)
     {
         if (button == null || action == null)
             return false;
 
-        for (int i = 0, imax = button.onClick.Count; i < imax; ++i)
+        UIEventTrigger trigger = button.GetComponent<UIEventTrigger>();
+        int num_click = button.onClick.Count;
+
+        for (int i = 0, imax = num_click + (trigger != null ? trigger.onPress.Count : 0); i < imax; ++i)
         {
-            EventDelegate del = button.onClick[i];
+            EventDelegate del = i < num_click ? button.onClick[i] : trigger.onPress[i - num_click];
             if (del.target == (action.Target as MonoBehaviour) && del.methodName == action.Method.Name)
                 return true;
         }

@@ -37,7 +37,13 @@ public class WidgetMapBuildingInfo : MonoBehaviour
 	public void populate(BuildingBase building)
 	{
 		Building = building;
-		UIEventListener.Get(m_button_upgrade.gameObject).onPress = on_upgrade_press;
+		UIEventTrigger trigger = m_button_upgrade.GetComponent<UIEventTrigger>();
+		if (trigger == null)
+		{
+			trigger = m_button_upgrade.gameObject.AddComponent<UIEventTrigger>();
+		}
+		EventDelegate.Set(trigger.onPress, on_press);
+		EventDelegate.Set(trigger.onRelease, on_release);
 		expand(false);
 		refresh_upgrade_info();
 	}
@@ -167,18 +173,6 @@ public class WidgetMapBuildingInfo : MonoBehaviour
 		refresh_upgrade_info();
 		IsMultiUpgradeActive = false;
 		m_coroutine_multi_upgrade = null;
-	}
-
-	private void on_upgrade_press(GameObject go, bool is_pressed)
-	{
-		if (is_pressed)
-		{
-			on_press();
-		}
-		else
-		{
-			on_release();
-		}
 	}
 
 	private void Update()

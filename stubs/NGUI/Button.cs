@@ -1,5 +1,6 @@
 // Stand-in for the NGUI UI library: UIButtonColor, UIButton (with this game's availability additions),
-// UIEventListener and OnClickRepeater. A click is NGUI's OnClick message, sent by UICamera or a caller.
+// UIEventListener, UIEventTrigger and OnClickRepeater. A click is NGUI's OnClick message, sent by UICamera or a
+// caller.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -125,6 +126,19 @@ public class UIEventListener : MonoBehaviour
     {
         if (onPress != null)
             onPress(gameObject, is_pressed);
+    }
+    #endregion
+}
+
+public class UIEventTrigger : MonoBehaviour
+{
+    public List<EventDelegate> onPress = new List<EventDelegate>();
+    public List<EventDelegate> onRelease = new List<EventDelegate>();
+
+    #region messages
+    private void OnPress(bool is_pressed)
+    {
+        EventDelegate.Execute(is_pressed ? onPress : onRelease);
     }
     #endregion
 }

@@ -170,7 +170,8 @@ namespace UnityEngine
 		#region Placeholder Views
 
 		/// <summary>
-		/// The blank placeholder asset for a script class: a GameObject named after it carrying it.
+		/// The blank placeholder asset for a script class: a GameObject named after it carrying it, on
+		/// the UI layer with its parts, as NGUI's prefabs are.
 		/// </summary>
 		public static GameObject placeholder(Type type)
 		{
@@ -198,7 +199,7 @@ namespace UnityEngine
 
 		private static GameObject build_placeholder(string name, Type script)
 		{
-			GameObject go = new GameObject(name, true);
+			GameObject go = new GameObject(name, true) { layer = UI_LAYER };
 			if (script == null) { return go; }
 			Component component = go.AddComponent(script);
 			if (component == null) { return go; }
@@ -238,9 +239,9 @@ namespace UnityEngine
 
 		/// <summary>
 		/// Gives each null serialized GameObject or component field a child named after the field
-		/// carrying it (with its class's data), each on_click / on_*_click handler a child UIButton
-		/// whose onClick names it (so that a copy's button calls the copy), and the other
-		/// serialized fields the empty values a prefab has.
+		/// carrying it (with its class's data; a button placed as a handler's is), each on_click /
+		/// on_*_click handler a child UIButton whose onClick names it (so that a copy's button calls
+		/// the copy), and the other serialized fields the empty values a prefab has.
 		/// </summary>
 		private static void fill(GameObject go, Component component, int depth)
 		{
@@ -269,6 +270,7 @@ namespace UnityEngine
 					if (part == null) { continue; }
 					field.SetValue(component, part);
 					if (part is Transform) { continue; }
+					if (part is UIButton) { place_button(child); }
 					fill(child, part, depth + 1);
 					apply_data(part);
 				}
@@ -297,7 +299,7 @@ namespace UnityEngine
 		}
 
 		/// <summary>
-		/// A handler's button, as a prefab has it: on the UI layer, with a collider, and (see
+		/// A button, as a prefab has it: on the UI layer, with a collider, and (see
 		/// PlaceholderButton) in a spot of its own on the UI camera's screen, so that a touch there
 		/// hits it alone.
 		/// </summary>
@@ -321,13 +323,14 @@ namespace UnityEngine
 
 	/// <summary>
 	/// Each live copy of a placeholder's button takes the next cell of a grid laid over the UI
-	/// camera's screen (its parents stay where they are), so no two buttons share a spot.
+	/// camera's screen (its parents stay where they are), so no two buttons share a spot. The grid
+	/// keeps within y -1 to 1, where NGUI's root puts the UI and the game looks for it.
 	/// </summary>
 	internal sealed class PlaceholderButton : MonoBehaviour
 	{
-		internal const float CELL = 0.05f;
-		private const int COLUMNS = 100;
-		private const int ROWS = 190;
+		internal const float CELL = 0.02f;
+		private const int COLUMNS = 250;
+		private const int ROWS = 100;
 
 		private static int s_next_cell = 0;
 
