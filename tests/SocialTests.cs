@@ -68,7 +68,7 @@ namespace Tests
 			Assert.True(game.click("ScreenFacebookInbox/on_accept_click"));
 			game.run(3f);
 			Assert.Equal(new[] { "req-0002" }, GCFacebookManager.Instance.Requests.Select(x => x.Id));
-			Assert.Contains(GCFacebookManager.Instance.History, x => x.StartsWith("request AgreementCrateKey to 1000000000000002"));
+			Assert.Contains(GCFacebookManager.Instance.History, x => x.StartsWith("request AgreementCrateKey to 1000000000000002") && x.EndsWith(" sent you a Crate Key!"));
 			Assert.Equal(soft + 1, PlayerResourceManager.get_amount(PlayerResourceType.CurrencySoftA));
 
 			Assert.True(game.click("ScreenRewardCrates/on_facebook_request_click"));
