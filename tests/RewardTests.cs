@@ -148,6 +148,8 @@ namespace Tests
 			RewardPlay.set_amount(PlayerResourceType.TokenFortuneWheel, 2);
 			double gacha = PlayerResourceManager.get_amount(PlayerResourceType.TokenGachaBronze);
 			RewardPlay.show(game, "on_fortune_wheel_click");
+			// The token pack on sale is named by the screen, not as premium currency.
+			Assert.DoesNotContain("m_label_amount: 0 Gems", game.ui());
 
 			bool is_spin_complete = false;
 			ScreenFortuneWheel.on_spin_complete_event += () => is_spin_complete = true;

@@ -51,7 +51,10 @@ public class WidgetProductIAP : WidgetProductBase
 		}
 
 		set_price_text();
-		UIHelper.set_value(m_label_amount, PlayerResourceType.CurrencyPremium, Product.get_amount(PlayerResourceType.CurrencyPremium, false, true));
+		// A pack of other resources (the fortune wheel's tokens) is named by its view, not in premium currency.
+		double amount = Product.get_amount(PlayerResourceType.CurrencyPremium, false, true);
+		NGUITools.SetActive(m_label_amount.gameObject, amount > 0d);
+		UIHelper.set_value(m_label_amount, PlayerResourceType.CurrencyPremium, amount);
 	}
 
 	/// <summary>
