@@ -278,10 +278,19 @@ public class UIPopupList : MonoBehaviour
         m_is_executing = false;
     }
 
+    /// <summary>
+    /// A choice closes the list.
+    /// </summary>
+    protected virtual bool CloseOnSelect { get { return true; } }
+
     private void on_item_press(GameObject go, bool is_pressed)
     {
-        if (is_pressed)
-            value = UIEventListener.Get(go).parameter as string;
+        if (!is_pressed)
+            return;
+
+        value = UIEventListener.Get(go).parameter as string;
+        if (CloseOnSelect)
+            Close();
     }
     #endregion
 }
@@ -289,6 +298,11 @@ public class UIPopupList : MonoBehaviour
 public class GCPopupList : UIPopupList
 {
     public GameObject DropDownList { get { return mChild; } }
+
+    /// <summary>
+    /// The debug menu's list stays open after a choice: its owner closes or reopens it.
+    /// </summary>
+    protected override bool CloseOnSelect { get { return false; } }
 
     public float get_background_width()
     {
