@@ -166,7 +166,14 @@ namespace Tests
 			Assert.Equal(keys + 5d, PlayerResourceManager.get_amount(PlayerResourceType.CrateKey));
 			Assert.False(IncentivizeManager.has_points(IncentType.IronSource));
 
-			IncentivizeManager.apply_offer_wall_points(PlayerResourceSource.Tapjoy);
+			// Tapjoy's points are paid, and fly, as premium currency.
+			Assert.True(game.click("PopupRewardVault/on_dismiss_click"));
+			game.run(1f);
+			PopupManager.show<PopupRewardVault>(IncentType.Tapjoy, UIShowSource.Untracked);
+			game.run(1f);
+			Assert.True(game.click("PopupRewardVault/on_collect_click"));
+			Assert.True(FlyoffManager.is_any_active(PlayerResourceType.CurrencyPremium));
+			game.run(2f);
 			Assert.Equal(premium + 7d, PlayerResourceManager.get_amount(PlayerResourceType.CurrencyPremium));
 			Assert.False(IncentivizeManager.has_points(IncentType.Tapjoy));
 		}

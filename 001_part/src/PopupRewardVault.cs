@@ -57,7 +57,7 @@ public class PopupRewardVault : PopupBase {
     /// </summary>
     public void on_collect_click() {
         // Any type other than Tapjoy is treated as ironSource.
-        var resource_type = (m_incent_type == IncentType.Tapjoy) ? PlayerResourceType.CurrencySoftA : PlayerResourceType.CrateKey;
+        var resource_type = (m_incent_type == IncentType.Tapjoy) ? PlayerResourceType.CurrencyPremium : PlayerResourceType.CrateKey;
         var delta_time = FlyoffManager.show_popup_resource_flyoffs(
             this,
             resource_type,
