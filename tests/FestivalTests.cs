@@ -64,6 +64,12 @@ namespace Tests
 			Assert.True(game.click("ScreenFestivalLauncher/on_currency_festival_click"));
 			game.run(1f);
 			Assert.True(PopupManager.is_active<PopupFestivalCrates>(), game.ui());
+			// A crate bought with the festival's currency opens at once.
+			PlayerResourceManager.add_amount(PlayerResourceType.CurrencyFestivalChristmas, 50d, PlayerResourceSource.Debug);
+			Assert.True(game.click("00/on_purchase_click"));
+			game.run(1f);
+			Assert.Equal(0d, PlayerResourceManager.get_amount(PlayerResourceType.CurrencyFestivalChristmas));
+			Assert.Contains("popup PopupReward", game.ui());
 			PopupManager.dismiss_all();
 			game.run(1f);
 			Assert.True(game.click("on_festival_objectives_click"), game.ui());

@@ -114,6 +114,12 @@ public class PopupFestivalCrates : PopupProducts
 
     #endregion
 
+    protected override void Awake()
+    {
+        base.Awake();
+        create_widgets_product<WidgetProductFestivalCrate>(ProductManager.ProductsFestivalCrate.Length);
+    }
+
     #region Internal
 
     protected override void on_timer_changed()
