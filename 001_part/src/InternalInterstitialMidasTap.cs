@@ -1,36 +1,13 @@
-using System;
-
 /// <summary>
 /// Offers the next midas tap tier, at most once a day while a tier is left to buy.
 /// </summary>
-public class InternalInterstitialMidasTap : InternalInterstitialPopupBase
+public class InternalInterstitialMidasTap : InternalInterstitialPopupTimed<InternalInterstitialMidasTap>
 {
-	#region Constants
-
-	private const string SAVE_KEY_TIME_CAN_SHOW = "InternalInterstitialMidasTap::TimeCanShow";
-
-	#endregion
-
-	#region Properties
-
-	public static double SecondsUntilCanShow
-	{
-		get { return Math.Max(0d, TimeCanShow - Main.CurrentTime); }
-	}
-
-	public static double TimeCanShow
-	{
-		get { return SaveSystem.get_double(SAVE_KEY_TIME_CAN_SHOW, 0.0); }
-		private set { SaveSystem.set_double(SAVE_KEY_TIME_CAN_SHOW, value); }
-	}
-
-	#endregion
-
-	#region InternalInterstitialPopupBase
+	#region InternalInterstitialPopupTimed
 
 	protected override bool can_show()
 	{
-		return TapManager.MidasTierCurrent < TapManager.MidasTierMax && SecondsUntilCanShow <= 0d && base.can_show();
+		return TapManager.MidasTierCurrent < TapManager.MidasTierMax && base.can_show();
 	}
 
 	protected override void show_popup()
