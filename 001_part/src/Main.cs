@@ -392,7 +392,10 @@ public class Main : MonoBehaviourSingleton<Main>
   [Conditional("DEBUG"), Conditional("UNITY_EDITOR")]
   public static void debug_add_time(double seconds, bool is_quitting) {
     if (is_quitting) {
-      //Do nothing.
+      debug_add_time_quit(seconds);
+    }
+    else {
+      debug_add_time(seconds);
     }
   }
 
@@ -401,6 +404,7 @@ public class Main : MonoBehaviourSingleton<Main>
     if (seconds <= 0) {
       return;
     }
+    debug_set_date(Date.AddSeconds(seconds));
   }
 
   [Conditional("DEBUG"), Conditional("UNITY_EDITOR")]
@@ -642,7 +646,7 @@ public class Main : MonoBehaviourSingleton<Main>
         // If we are debugging, save the time delta to keep things consistent
         // between debug sessions.
         s_login_date = s_login_date.AddSeconds(s_time_debug_seconds);
-        SaveSystem.set_date(SAVE_KEY_LOG_OUT, Date);
+        SaveSystem.set_date(SAVE_KEY_LOG_OUT, Date.AddSeconds(s_time_debug_seconds));
         return;
       }
     }
