@@ -54,6 +54,23 @@ namespace Tests
 			Assert.Contains("Avg: ", info.text);
 		}
 
+		[Fact]
+		public void a_day_added_from_the_debug_menu_makes_the_daily_gift_due_again()
+		{
+			using GameHarness game = GameHarness.start(tutorials_done: true);
+			RewardPlay.dismiss_popups(game, "PopupDailyGift");
+			Assert.True(game.click("on_collect_click"));
+			RewardPlay.dismiss_popups(game);
+			Assert.True(DailyGiftManager.SecondsUntilGiftReady > 0d);
+
+			open_debug_menu(game);
+			select(game, "Time...", "1 Day");
+			game.run(3f);
+			Assert.Equal(0d, DailyGiftManager.SecondsUntilGiftReady);
+			RewardPlay.dismiss_popups(game, "PopupDailyGift");
+			Assert.Contains("popup PopupDailyGift", game.ui());
+		}
+
 		private class FailingTests
 		{
 			private static bool unit_test_fails() { return false; }

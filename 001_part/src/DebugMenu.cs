@@ -298,7 +298,7 @@ public class DebugMenu : MonoBehaviour
       double daily_free_amount = PlayerResourceManager.get_amount_daily_tap(resource_type);
       double daily_free_limit = resource_type == PlayerResourceType.CurrencyPremium ? ABVariables.CURRENCY_PREMIUM_DAILY_FREE_LIMIT.Value : ABVariables.SOCIAL_CRATE_KEY_DAILY_FREE_LIMIT.Value;
       resource_menu.insert_into_menu(string.Format("Daily Free: {0} / {1}", daily_free_amount, daily_free_limit));
-      resource_menu.insert_into_menu("Reset Daily Limit", () => {  });
+      resource_menu.insert_into_menu("Reset Daily Limit", () => PlayerResourceManager.debug_reset_daily_currency_amounts());
     }
 
     this.open_sub_menu(resource_menu);
@@ -372,8 +372,8 @@ public class DebugMenu : MonoBehaviour
 
     // We allow the rate us function here so that it will work even if the server event fails
     ui_menu.insert_into_menu("Rate Us", () => this.show_popup<PopupRateUs>());
-    ui_menu.insert_into_menu("Complete All Tutorials", () => {  });
-    ui_menu.insert_into_menu("Reset All Tutorials", () => {  });
+    ui_menu.insert_into_menu("Complete All Tutorials", () => TutorialManager.debug_toggle_all_tutorials(true));
+    ui_menu.insert_into_menu("Reset All Tutorials", () => TutorialManager.debug_toggle_all_tutorials(false));
     ui_menu.insert_into_menu("Change Debug Anchor", this.change_anchor);
     ui_menu.insert_into_menu("Hide Widget", this.toggle_visibility);
     this.open_sub_menu(ui_menu);
@@ -393,8 +393,8 @@ public class DebugMenu : MonoBehaviour
   {
     FunctionMenu advisor_menu = new FunctionMenu(this.on_advisors_menu);
     advisor_menu.insert_into_menu("Unlocked: " + AdvisorManager.NumAdvisorsUnlocked);
-    advisor_menu.insert_into_menu("Unlock All", () => {  });
-    advisor_menu.insert_into_menu("Level Up All", () => {  });
+    advisor_menu.insert_into_menu("Unlock All", () => AdvisorManager.debug_unlock_all());
+    advisor_menu.insert_into_menu("Level Up All", () => AdvisorManager.debug_level_up_all());
     advisor_menu.insert_into_menu("Reroll Shop", () => {  });
 
     System.DateTime timer_expiration_time_local2 = Main.DEFAULT_DATE.AddSeconds(InternalInterstitialAdvisorProductAvailable.TimeCanShow).ToLocalTime();
@@ -758,9 +758,9 @@ public class DebugMenu : MonoBehaviour
       ad_menu.insert_into_menu("Last Placement: " + AdManager.LastPlacementName);
       ad_menu.insert_into_menu("Last Status: " + AdManager.LastStatus);
       ad_menu.insert_into_menu("Skip Popup Cooldown", () => {  });
-      ad_menu.insert_into_menu("Skip External Cooldown", () => {  });
-      ad_menu.insert_into_menu("Skip Global Frequency Cap Timer", () => {  });
-      ad_menu.insert_into_menu("Skip External Frequency Cap Timer", () => {  });
+      ad_menu.insert_into_menu("Skip External Cooldown", () => AdManager.debug_skip_external_interstitial_cooldown());
+      ad_menu.insert_into_menu("Skip Global Frequency Cap Timer", () => AdManager.debug_skip_global_frequency_cap_cooldown());
+      ad_menu.insert_into_menu("Skip External Frequency Cap Timer", () => AdManager.debug_skip_external_frequency_cap_cooldown());
       ad_menu.insert_into_menu("Request Interstitial", () => AdManager.request_interstitial(InterstitialPlacement.Debug));
     }
     else
@@ -768,7 +768,7 @@ public class DebugMenu : MonoBehaviour
       ad_menu.insert_into_menu("Interstitials Not Available", () => {  });
     }
 
-    ad_menu.insert_into_menu("Force Show Interstitial", () => {  });
+    ad_menu.insert_into_menu("Force Show Interstitial", () => AdManager.debug_force_show_interstitial());
 
     this.open_sub_menu(ad_menu);
   }
@@ -844,7 +844,7 @@ public class DebugMenu : MonoBehaviour
     for (int i = 0; i < CrossPromo.PackageNameList.Length; i++)
     {
       string package_name = CrossPromo.PackageNameList[i];
-      cross_promo_menu.insert_into_menu(package_name, () => {  });
+      cross_promo_menu.insert_into_menu(package_name, () => CrossPromo.debug_set_package_name(package_name));
     }
 
     this.open_sub_menu(cross_promo_menu);
@@ -895,7 +895,7 @@ public class DebugMenu : MonoBehaviour
         facebook_menu.insert_into_menu(string.Format("Friend Tier: {0}", FacebookRewardManager.CurrentFriendTier));
         facebook_menu.insert_into_menu(string.Format("Num Friends: {0}", FacebookRewardManager.NumFriends));
         facebook_menu.insert_into_menu(string.Format("Num Friends Claimed: {0}", FacebookRewardManager.NumFriendsClaimed));
-        facebook_menu.insert_into_menu("Increment Friend Count", () => {  });
+        facebook_menu.insert_into_menu("Increment Friend Count", () => FacebookRewardManager.debug_increment_friend_count());
       }
 
       facebook_menu.insert_into_menu("Logout", () => GCFacebookManager.Instance.logout());
@@ -905,7 +905,7 @@ public class DebugMenu : MonoBehaviour
       facebook_menu.insert_into_menu("Login", () => GCFacebookManager.Instance.login());
     }
 
-    facebook_menu.insert_into_menu("Delete Saved Data", () => {  });
+    facebook_menu.insert_into_menu("Delete Saved Data", () => FacebookRewardManager.debug_delete_save_data());
 
     this.open_sub_menu(facebook_menu);
   }
@@ -917,8 +917,8 @@ public class DebugMenu : MonoBehaviour
     LineageType lineage = KingdomManager.ActiveLineage;
     if (ProfitBoostManager.get_seconds_remaining(lineage) > 0d)
     {
-      profit_boost_menu.insert_into_menu("End now", () => {  });
-      profit_boost_menu.insert_into_menu("End in 5 seconds", () => {  });
+      profit_boost_menu.insert_into_menu("End now", () => ProfitBoostManager.debug_set_seconds_remaining(lineage, 0d));
+      profit_boost_menu.insert_into_menu("End in 5 seconds", () => ProfitBoostManager.debug_set_seconds_remaining(lineage, 5d));
     }
 
     this.open_sub_menu(profit_boost_menu);
@@ -929,9 +929,9 @@ public class DebugMenu : MonoBehaviour
     FunctionMenu quest_menu = new FunctionMenu(this.on_quests_menu, 1f);
 
     quest_menu.insert_into_menu("Remaining: " + StringDefinitions.build_timer(QuestManager.SecondsUntilQuestsExpire));
-    quest_menu.insert_into_menu("Expire in 5:00", () => {  });
-    quest_menu.insert_into_menu("Expire in 1:00", () => {  });
-    quest_menu.insert_into_menu("Expire now", () => {  });
+    quest_menu.insert_into_menu("Expire in 5:00", () => QuestManager.debug_expire_quests_early(300d));
+    quest_menu.insert_into_menu("Expire in 1:00", () => QuestManager.debug_expire_quests_early(60d));
+    quest_menu.insert_into_menu("Expire now", () => QuestManager.debug_expire_quests_early(0d));
 
     this.open_sub_menu(quest_menu);
   }
@@ -1137,9 +1137,9 @@ public class DebugMenu : MonoBehaviour
     double last_total_reward = IncentivizeManager.get_points(IncentType.Tapjoy);
 
     tapjoy_menu.insert_into_menu("Rewards: " + StringDefinitions.double_to_string(last_total_reward, 2, true));
-    tapjoy_menu.insert_into_menu("+ 1", () => {  });
-    tapjoy_menu.insert_into_menu("+ 10", () => {  });
-    tapjoy_menu.insert_into_menu("Reset", () => {  });
+    tapjoy_menu.insert_into_menu("+ 1", () => IncentivizeManager.add_offer_wall_points(new PlayerResourceDelta(PlayerResourceType.CurrencyPremium, 1d), PlayerResourceSource.Debug));
+    tapjoy_menu.insert_into_menu("+ 10", () => IncentivizeManager.add_offer_wall_points(new PlayerResourceDelta(PlayerResourceType.CurrencyPremium, 10d), PlayerResourceSource.Debug));
+    tapjoy_menu.insert_into_menu("Reset", () => IncentivizeManager.debug_reset_offer_wall_points(0d, PlayerResourceSource.Tapjoy));
 
     this.open_sub_menu(tapjoy_menu);
   }
@@ -1159,17 +1159,17 @@ public class DebugMenu : MonoBehaviour
     FunctionMenu time_menu = new FunctionMenu(this.on_time_menu, 1f);
 
     time_menu.insert_into_menu("Add Time to Game:");
-    time_menu.insert_into_menu("30 Seconds", () => {  });
-    time_menu.insert_into_menu("1 Minute", () => {  });
-    time_menu.insert_into_menu("5 Minutes", () => {  });
-    time_menu.insert_into_menu("15 Minutes", () => {  });
-    time_menu.insert_into_menu("1 Hour", () => {  });
-    time_menu.insert_into_menu("8 Hours", () => {  });
-    time_menu.insert_into_menu("1 Day", () => {  });
-    time_menu.insert_into_menu("5 Days", () => {  });
-    time_menu.insert_into_menu("1 Week", () => {  });
-    time_menu.insert_into_menu("1 Month", () => {  });
-    time_menu.insert_into_menu("6 Months", () => {  });
+    time_menu.insert_into_menu("30 Seconds", () => Main.debug_add_time(30d, this.m_quit_on_add_time));
+    time_menu.insert_into_menu("1 Minute", () => Main.debug_add_time(60d, this.m_quit_on_add_time));
+    time_menu.insert_into_menu("5 Minutes", () => Main.debug_add_time(5d * 60d, this.m_quit_on_add_time));
+    time_menu.insert_into_menu("15 Minutes", () => Main.debug_add_time(15d * 60d, this.m_quit_on_add_time));
+    time_menu.insert_into_menu("1 Hour", () => Main.debug_add_time(Main.SECONDS_IN_HOUR, this.m_quit_on_add_time));
+    time_menu.insert_into_menu("8 Hours", () => Main.debug_add_time(8d * Main.SECONDS_IN_HOUR, this.m_quit_on_add_time));
+    time_menu.insert_into_menu("1 Day", () => Main.debug_add_time(Main.SECONDS_IN_DAY, this.m_quit_on_add_time));
+    time_menu.insert_into_menu("5 Days", () => Main.debug_add_time(5d * Main.SECONDS_IN_DAY, this.m_quit_on_add_time));
+    time_menu.insert_into_menu("1 Week", () => Main.debug_add_time(Main.SECONDS_IN_WEEK, this.m_quit_on_add_time));
+    time_menu.insert_into_menu("1 Month", () => Main.debug_add_time(30d * Main.SECONDS_IN_DAY, this.m_quit_on_add_time));
+    time_menu.insert_into_menu("6 Months", () => Main.debug_add_time(180d * Main.SECONDS_IN_DAY, this.m_quit_on_add_time));
     time_menu.insert_into_menu("Quit on Add: " + (this.m_quit_on_add_time == true ? "[92CD00]TRUE" : "FALSE"), () => this.m_quit_on_add_time = !this.m_quit_on_add_time);
     time_menu.insert_into_menu("Time Scale...", this.on_time_scale_menu);
 
@@ -1199,7 +1199,7 @@ public class DebugMenu : MonoBehaviour
     session_menu.insert_into_menu("Session: " + Main.Session);
     session_menu.insert_into_menu("Add...", () => this.on_session_add_menu());
     session_menu.insert_into_menu("Subtract...", () => this.on_session_subtract_menu());
-    session_menu.insert_into_menu("[BB0000]Clear", () => {  });
+    session_menu.insert_into_menu("[BB0000]Clear", () => Main.debug_set_session(0));
 
     this.open_sub_menu(session_menu);
   }
@@ -1209,10 +1209,10 @@ public class DebugMenu : MonoBehaviour
     FunctionMenu session_add_menu = new FunctionMenu(this.on_session_add_menu);
 
     session_add_menu.insert_into_menu("Session: " + Main.Session);
-    session_add_menu.insert_into_menu("+1", () => {  });
-    session_add_menu.insert_into_menu("+10", () => {  });
-    session_add_menu.insert_into_menu("+100", () => {  });
-    session_add_menu.insert_into_menu("+1,000", () => {  });
+    session_add_menu.insert_into_menu("+1", () => Main.debug_change_session(1));
+    session_add_menu.insert_into_menu("+10", () => Main.debug_change_session(10));
+    session_add_menu.insert_into_menu("+100", () => Main.debug_change_session(100));
+    session_add_menu.insert_into_menu("+1,000", () => Main.debug_change_session(1000));
 
     this.open_sub_menu(session_add_menu);
   }
@@ -1222,10 +1222,10 @@ public class DebugMenu : MonoBehaviour
     FunctionMenu session_subtract_menu = new FunctionMenu(this.on_session_subtract_menu);
 
     session_subtract_menu.insert_into_menu("Session: " + Main.Session);
-    session_subtract_menu.insert_into_menu("-1", () => {  });
-    session_subtract_menu.insert_into_menu("-10", () => {  });
-    session_subtract_menu.insert_into_menu("-100", () => {  });
-    session_subtract_menu.insert_into_menu("-1,000", () => {  });
+    session_subtract_menu.insert_into_menu("-1", () => Main.debug_change_session(-1));
+    session_subtract_menu.insert_into_menu("-10", () => Main.debug_change_session(-10));
+    session_subtract_menu.insert_into_menu("-100", () => Main.debug_change_session(-100));
+    session_subtract_menu.insert_into_menu("-1,000", () => Main.debug_change_session(-1000));
 
     this.open_sub_menu(session_subtract_menu);
   }
@@ -1247,9 +1247,9 @@ public class DebugMenu : MonoBehaviour
     if (CurrencyPremiumSale.SecondsRemaining > 0d)
     {
       sale_menu.insert_into_menu("Remaining: " + StringDefinitions.build_timer(CurrencyPremiumSale.SecondsRemaining));
-      sale_menu.insert_into_menu("End in 5:00", () => {  });
-      sale_menu.insert_into_menu("End in 1:00", () => {  });
-      sale_menu.insert_into_menu("End now", () => {  });
+      sale_menu.insert_into_menu("End in 5:00", () => CurrencyPremiumSale.start(300d));
+      sale_menu.insert_into_menu("End in 1:00", () => CurrencyPremiumSale.start(60d));
+      sale_menu.insert_into_menu("End now", () => CurrencyPremiumSale.start(0d));
 
       System.DateTime timer_expiration_time_local2 = Main.DEFAULT_DATE.AddSeconds(InternalInterstitialStarterPack.TimeCanShow).ToLocalTime();
       sale_menu.insert_into_menu(string.Format("Auto Show: {0} {1}", timer_expiration_time_local2.ToShortDateString(), timer_expiration_time_local2.ToLongTimeString()));
@@ -1260,7 +1260,7 @@ public class DebugMenu : MonoBehaviour
     }
     else
     {
-      sale_menu.insert_into_menu("Start Now", () => {  });
+      sale_menu.insert_into_menu("Start Now", () => CurrencyPremiumSale.start(Main.SECONDS_IN_DAY));
     }
 
     this.open_sub_menu(sale_menu);
@@ -1271,7 +1271,7 @@ public class DebugMenu : MonoBehaviour
     FunctionMenu ui_menu = new FunctionMenu(this.on_midas_tap_menu, 1f);
 
     ui_menu.insert_into_menu("Current Tier: " + TapManager.MidasTierCurrent);
-    ui_menu.insert_into_menu("Reset", () => {  });
+    ui_menu.insert_into_menu("Reset", () => TapManager.debug_set_midas_tier(KingdomManager.ActiveLineage, -1));
 
     if (TapManager.MidasTierCurrent < TapManager.MidasTierMax)
     {
