@@ -103,12 +103,12 @@ public static class ABVariables
 
 	#region Currency
 
-	public static readonly ABVariableInt CURRENCY_PREMIUM_DAILY_FREE_LIMIT = new ABVariableInt("CURRENCY_PREMIUM_DAILY_FREE_LIMIT", 10);
+	public static readonly ABVariableInt CURRENCY_PREMIUM_DAILY_FREE_LIMIT = new ABVariableInt("CURRENCY_PREMIUM_DAILY_FREE_LIMIT", 5);
 	public static readonly ABVariableFloat CURRENCY_PREMIUM_SPAWN_RATE_MULTIPLIER = new ABVariableFloat("CURRENCY_PREMIUM_SPAWN_RATE_MULTIPLIER", 1.0f);
 	public static readonly ABVariableBool CURRENCY_PREMIUM_SUBSCRIPTION_ENABLED = new ABVariableBool("CURRENCY_PREMIUM_SUBSCRIPTION_ENABLED", true);
 	public static readonly ABVariableInt CURRENCY_PREMIUM_SUBSCRIPTION_REQUIRED_LEVEL = new ABVariableInt("CURRENCY_PREMIUM_SUBSCRIPTION_REQUIRED_LEVEL", 5);
 	public static readonly Dictionary<string, ABVariableInt> CURRENCY_PREMIUM_SALE_GIFT_AMOUNTS = new Dictionary<string, ABVariableInt>();
-	public static readonly ABVariableInt SOCIAL_CRATE_KEY_DAILY_FREE_LIMIT = new ABVariableInt("SOCIAL_CRATE_KEY_DAILY_FREE_LIMIT", 5);
+	public static readonly ABVariableInt SOCIAL_CRATE_KEY_DAILY_FREE_LIMIT = new ABVariableInt("SOCIAL_CRATE_KEY_DAILY_FREE_LIMIT", 3);
 
 	#endregion
 
