@@ -30,11 +30,11 @@ public class GameplayAutomation : MonoBehaviourSingleton<GameplayAutomation>
 	}
 
 	public bool Active { get { return IsActive; } }
-	public bool DismissUI { get; set; }
-	public bool BuyUpgrades { get; set; }
+	public bool DismissUI { get; set; } = true;
+	public bool BuyUpgrades { get; set; } = true;
 	public AutomationStrategy Strategy { get; set; }
-	public double PrestigeThreshold { get; set; }
-	public float TapRate { get; set; }
+	public double PrestigeThreshold { get; set; } = 1d;
+	public float TapRate { get; set; } = 5f;
 
 	/// <summary>
 	/// Both attributes together mean calls to start() are compiled in when either DEBUG or
@@ -214,7 +214,7 @@ public class GameplayAutomation : MonoBehaviourSingleton<GameplayAutomation>
 
 		// Pass use_dismiss = false when the caller needs the UI to stay open for more clicks
 		// afterwards.
-		if (ui_base == null || !use_dismiss)
+		if (ui_base == null || !use_dismiss || !Data.DismissUI)
 		  yield break;
 
 		yield return GameHelperTycoon.WAIT_FOR_HALF_SECOND;
@@ -1091,8 +1091,8 @@ public class GameplayAutomation : MonoBehaviourSingleton<GameplayAutomation>
 			WidgetScrollablePerk widget_perk = screen.GetComponentInChildren<WidgetScrollablePerk>(true);
 
 			// A perk is bought if one is affordable in the active lineage. Otherwise prestige is
-			// used only while its notice is active, and if neither applies the screen falls
-			// through to the final dismiss.
+			// used once it is available and not premature by the prestige threshold, and if
+			// neither applies the screen falls through to the final dismiss.
 			if (PerkManager.is_perk_affordable(KingdomManager.ActiveLineage))
 			{
 				yield return start_coroutine(click_button_coroutine(screen, widget_perk.on_click, typeof(WidgetScrollablePerk)));
@@ -1101,7 +1101,7 @@ public class GameplayAutomation : MonoBehaviourSingleton<GameplayAutomation>
 
 			ScreenPrestige screen_prestige = screen as ScreenPrestige;
 
-			if (NoticeManager.is_notice_active(NoticeType.Prestige))
+			if (Data.PrestigeThreshold > 0d && PlayerManager.is_prestige_available(KingdomManager.ActiveLineage) && !PlayerManager.is_prestige_premature(KingdomManager.ActiveLineage, Data.PrestigeThreshold))
 			{
 				yield return start_coroutine(click_button_coroutine(screen, screen_prestige.on_prestige_click));
 				yield break;
@@ -1205,7 +1205,7 @@ public class GameplayAutomation : MonoBehaviourSingleton<GameplayAutomation>
 
 		// When a socket can be upgraded, its building is tapped or opened on screen, or the map
 		// scrolls to it when it is off screen; scrolling here does not use fast travel.
-		WidgetMapSocket widget_socket = screen.get_upgradable_socket(1);
+		WidgetMapSocket widget_socket = Data.BuyUpgrades ? screen.get_upgradable_socket(1) : null;
 
 		if (widget_socket != null && widget_socket.IsOnScreen)
 		{
@@ -1239,7 +1239,7 @@ public class GameplayAutomation : MonoBehaviourSingleton<GameplayAutomation>
 
 		widget_socket = screen.get_socket(BuildingType.House, kingdom_type);
 
-		if (widget_socket != null && widget_socket.IsOnScreen)
+		if (widget_socket != null && widget_socket.IsOnScreen && Data.TapRate > 0f)
 		{
 			// The house is tapped a random 1 to 9 times, since the upper bound is exclusive.
 			s_click_count = UnityEngine.Random.Range(1, 10);
