@@ -99,6 +99,9 @@ namespace Tests
 		{
 			while (PopupManager.is_any_active() && game.click("on_dismiss_click")) { game.run(0.5f); }
 			PlayerResourceManager.remove_all(PlayerResourceType.TokenFortuneWheel, PlayerResourceSource.Debug);
+			// The wheel opens from the second session with an advisor.
+			SaveSystem.set_int("Main::Session", 2);
+			AdvisorManager.get_advisors(LineageType.Earth, true)[0].increment_count(1, AdvisorSource.Debug);
 			Assert.True(game.click("on_menu_click"));
 			game.run(1f);
 			Assert.True(game.click("on_fortune_wheel_click"));

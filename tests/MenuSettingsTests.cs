@@ -137,6 +137,36 @@ namespace Tests
 		}
 
 		[Fact]
+		public void a_locked_feature_of_the_menu_says_why_instead_of_opening_until_it_is_unlocked()
+		{
+			using GameHarness game = start_in_menu();
+			string[] buttons = { "on_fortune_wheel_click", "on_quests_click", "on_gold_empire_click" };
+			string[] texts = { "Keep playing to unlock", "Keep playing to unlock", "Earn 1,000,000,000,000 Dollars to unlock" };
+			for (int i = 0; i < buttons.Length; i++)
+			{
+				Assert.True(game.click(buttons[i]));
+				game.run(1f);
+				Assert.Same(game.find<ScreenMenu>(), ScreenManager.get_active());
+				Assert.Contains("label m_label: " + texts[i], game.ui());
+			}
+			Assert.Equal(0d, PlayerResourceManager.get_amount(PlayerResourceType.CurrencyGoldEmpire));
+
+			SaveSystem.set_int("Main::Session", 2);
+			AdvisorManager.get_advisors(LineageType.Earth, true)[0].increment_count(1, AdvisorSource.Debug);
+			PlayerResourceManager.add_amount(PlayerResourceType.CurrencyGoldEmpire, 1d, PlayerResourceSource.Debug);
+			foreach (string button in buttons)
+			{
+				PopupManager.dismiss_all();
+				ScreenManager.go_back_to<ScreenMap>();
+				game.run(1f);
+				open_menu(game);
+				Assert.True(game.click(button));
+				game.run(1f);
+				Assert.NotSame(game.find<ScreenMenu>(), ScreenManager.get_active());
+			}
+		}
+
+		[Fact]
 		public void quitting_from_the_menu_quits()
 		{
 			using GameHarness game = start_in_menu();

@@ -13,9 +13,13 @@ public class ScreenMenu : ScreenBase {
     [SerializeField]
     private UIButton m_button_debug;
     [SerializeField]
+    private UIButton m_button_fortune_wheel;
+    [SerializeField]
     private UIButton m_button_gold_empire;
     [SerializeField]
     private UIButton m_button_prestige;
+    [SerializeField]
+    private UIButton m_button_quests;
     [SerializeField]
     private GameObject m_display_prestige_lock;
     [SerializeField]
@@ -83,14 +87,23 @@ public class ScreenMenu : ScreenBase {
     }
 
     public void on_fortune_wheel_click() {
+        if (show_if_unavailable(m_button_fortune_wheel, FortuneWheelManager.DescriptionUnavailable)) {
+            return;
+        }
         ScreenManager.show<ScreenFortuneWheel>(UIShowSource.ScreenMenuButtonFortuneWheel);
     }
 
     public void on_gold_empire_click() {
+        if (show_if_unavailable(m_button_gold_empire, GoldEmpireManager.DescriptionUnavailable)) {
+            return;
+        }
         ScreenManager.show<ScreenGoldEmpire>(UIShowSource.ScreenMenuButtonGoldEmpire);
     }
 
     public void on_quests_click() {
+        if (show_if_unavailable(m_button_quests, QuestManager.DescriptionUnavailable)) {
+            return;
+        }
         ScreenManager.show<ScreenQuests>(UIShowSource.ScreenMenuButtonQuests);
     }
 
@@ -140,6 +153,17 @@ public class ScreenMenu : ScreenBase {
     }
 
     public static event System.Action<ScreenBase> on_tapjoy_clicked_event;
+
+    /// <summary>
+    /// A locked feature's button shows why it is locked, beside the button, instead of opening.
+    /// </summary>
+    private bool show_if_unavailable(UIButton button, string description) {
+        if (button.IsAvailable) {
+            return false;
+        }
+        show_widget_unavailable_info(button.transform, description);
+        return true;
+    }
     #endregion
     #region ScreenBase
 
@@ -149,6 +173,9 @@ public class ScreenMenu : ScreenBase {
         // prestige is not available.
         m_button_prestige.IsAvailable = PlayerManager.is_prestige_available(KingdomManager.ActiveLineage) || PlayerResourceManager.get_amount(KingdomManager.ActiveCurrencyPrestige) > 0;
         NGUITools.SetActive(m_display_prestige_lock, !m_button_prestige.IsAvailable);
+        m_button_fortune_wheel.IsAvailable = FortuneWheelManager.IsAvailable;
+        m_button_gold_empire.IsAvailable = GoldEmpireManager.IsAvailable;
+        m_button_quests.IsAvailable = QuestManager.IsAvailable;
         // The debug button exists only in debug builds.
         NGUITools.SetActive(m_button_debug, Debug.isDebugBuild);
         refresh_notices();
