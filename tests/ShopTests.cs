@@ -109,6 +109,28 @@ namespace Tests
 		}
 
 		[Fact]
+		public void the_gem_popup_lists_the_products_on_offer_and_the_starter_pack_in_its_own_widget()
+		{
+			using GameHarness game = start();
+			PopupManager.show<PopupCurrencyPremium>(UIShowSource.Untracked);
+			game.run(1f);
+			string ui = game.ui();
+			Assert.Contains("m_label_display_name: Handful of Gems", ui);
+			Assert.DoesNotContain("m_label_display_name: Starter Pack", ui);
+			Assert.DoesNotContain("m_label_display_name: Festival Pack", ui);
+			PopupManager.dismiss_all();
+			game.run(1f);
+
+			SaveSystem.set_int("Statistics::MaxFranchiseTier::Earth", ABVariables.STARTER_POPUP_CURRENCY_PREMIUM_RPI.Value);
+			ProductManager.refresh();
+			PopupManager.show<PopupCurrencyPremium>(UIShowSource.Untracked);
+			game.run(1f);
+			ui = game.ui();
+			Assert.Single(System.Text.RegularExpressions.Regex.Matches(ui, "m_label_display_name: Starter Pack"));
+			Assert.Contains("m_starter_pack:", ui);
+		}
+
+		[Fact]
 		public void restoring_purchases_finds_nothing_to_restore()
 		{
 			using GameHarness game = start();

@@ -40,7 +40,7 @@ public class PopupCurrencyPremium : PopupProducts
     }
     protected override void fetch_products()
     {
-        m_products = ProductManager.ProductsIAPCurrencyPremium;
+        m_products = ProductManager.get_available_products_iap_currency_premium().FindAll(x => !x.IsStarterPack).ToArray();
     }
     #endregion PopupProducts
 
