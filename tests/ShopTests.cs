@@ -96,6 +96,11 @@ namespace Tests
 			ProductManager.refresh();
 			Assert.True(StarterPack.IsAvailable);
 			Assert.Equal(ProductIAPCurrencyPremium.Variant.StarterPackOnePriceA, StarterPack.ProductVariant);
+			Assert.True(game.click("on_starter_pack_click"));
+			game.run(1f);
+			Assert.True(PopupManager.is_active<PopupStarterPack>());
+			PopupManager.dismiss_all();
+			game.run(1f);
 			open_shop(game);
 			Assert.Contains("CurrencyPremiumStarterPackOnePriceA:", game.ui());
 

@@ -122,6 +122,11 @@ public class ScreenMap : ScreenScrollable
         return true;
     }
 
+    public void on_starter_pack_click()
+    {
+        PopupManager.show<PopupStarterPack>(UIShowSource.ToastStarterPack);
+    }
+
     public override void on_tapjoy_click()
     {
         base.on_tapjoy_click();
