@@ -3,7 +3,6 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Reflection;
-using System.Text;
 using System.Threading;
 using UnityEngine;
 using Xunit;
@@ -160,10 +159,13 @@ namespace Tests
 					HttpListenerContext context;
 					try { context = server.GetContext(); }
 					catch (Exception) { return; }
-					string path = context.Request.Url.AbsolutePath;
-					string text = path.EndsWith("package_names.txt") ? "com.example.othergame\r\ncom.example.thirdgame\n" : path.EndsWith("_market_url_google.txt") ? "market://details?id=com.example.othergame" : "png";
-					byte[] bytes = Encoding.UTF8.GetBytes(text);
-					context.Response.OutputStream.Write(bytes, 0, bytes.Length);
+					string file = Path.Combine(AppContext.BaseDirectory, "CrossPromo", context.Request.Url.AbsolutePath.TrimStart('/'));
+					if (File.Exists(file))
+					{
+						byte[] bytes = File.ReadAllBytes(file);
+						context.Response.OutputStream.Write(bytes, 0, bytes.Length);
+					}
+					else { context.Response.StatusCode = 404; }
 					context.Response.Close();
 				}
 			}) { IsBackground = true };
@@ -178,12 +180,17 @@ namespace Tests
 			Assert.Equal("market://details?id=com.example.othergame", CrossPromo.MarketURL);
 			Assert.Equal(CrossPromo.BASE_URL + "com.example.othergame/com.example.othergame_button_01.png", CrossPromo.ButtonURL);
 
-			string downloaded = null;
+			string downloaded = null, declined = null;
 			CrossPromo.on_cross_promo_download_event += x => downloaded = x;
-			CrossPromo.download();
+			CrossPromo.on_cross_promo_decline_event += x => declined = x;
+			while (PopupManager.is_any_active() && game.click("on_dismiss_click")) { game.run(0.5f); }
+			Assert.True(game.run_until(() => game.find<Toaster>().is_active<ToastCrossPromo>(), 10f));
+			Assert.True(game.click("ToastCrossPromo/on_click"));
 			Assert.Equal("com.example.othergame", downloaded);
 			Assert.True(SaveSystem.get_bool("CrossPromo::Downloadcom.example.othergame"));
 			Assert.True(game.logged("OpenURL: market://details?id=com.example.othergame"));
+			Assert.True(game.click("ToastCrossPromo/on_dismiss_click"));
+			Assert.Equal("com.example.othergame", declined);
 			server.Stop();
 		}
 	}
