@@ -157,6 +157,15 @@ namespace Tests
 			Assert.True(game.click("PopupTournamentState/on_claim_click"));
 			game.run(1f);
 			Assert.Contains("1. Robin Baker", game.ui());
+
+			PopupManager.dismiss_all();
+			Assert.True(game.click("on_facebook_connect_click"));
+			game.run(2f);
+			Assert.True(GCFacebookManager.Instance.IsLoggedIn);
+			double score = TournamentManager.Standings.Find(x => x.Name == suggested).Score;
+			BuildingManager.get_franchise(FranchiseType.FireworkFoundry).upgrade(new BuildingBase.UpgradeInfo(1, null, false, true));
+			game.run(2f);
+			Assert.True(TournamentManager.Standings.Find(x => x.Name == suggested).Score > score);
 			Assert.True(game.Errors.Count == 0, string.Join("\n", game.Log.Where(x => x.StartsWith("Exception") || x.Contains(" at "))));
 		}
 

@@ -51,6 +51,7 @@ public class TournamentManager : MonoBehaviourSingleton<TournamentManager>
 	private const string SAVE_KEY_PERCENTILE = SAVE_KEY_BASE + "Percentile";
 	private const string SAVE_KEY_PERCENTILE_PREVIOUS = SAVE_KEY_BASE + "PercentilePrevious";
 	private const string SAVE_KEY_REWARD_CLAIMED = SAVE_KEY_BASE + "RewardClaimed{0}";
+	private const string SAVE_KEY_USER_ID = SAVE_KEY_BASE + "UserID{0}";
 
 	#region Events
 
@@ -177,9 +178,13 @@ public class TournamentManager : MonoBehaviourSingleton<TournamentManager>
 		get { return EnumCache.LINEAGE_TYPE[s_active_lineage] + s_schedule.UniqueID; }
 	}
 
+	/// <summary>
+	/// The id the player joined the tournament under; before joining, the Facebook id when logged
+	/// in, else the player's own.
+	/// </summary>
 	private static string UserID
 	{
-		get { return GCFacebookManager.Instance.IsLoggedIn ? GCFacebookManager.Instance.CurrentUser.Id : PlayerManager.UserID; }
+		get { return SaveSystem.get_string(get_save_key(SAVE_KEY_USER_ID), GCFacebookManager.Instance.IsLoggedIn ? GCFacebookManager.Instance.CurrentUser.Id : PlayerManager.UserID); }
 	}
 
 	#endregion
@@ -386,6 +391,7 @@ public class TournamentManager : MonoBehaviourSingleton<TournamentManager>
 				on_tournament_assign_league_event();
 		}
 
+		SaveSystem.set_string(get_save_key(SAVE_KEY_USER_ID), UserID);
 		TournamentServer.enroll(TournamentID, UserID, GCFacebookManager.Instance.IsLoggedIn ? GCFacebookManager.Instance.CurrentUser.FullName : PlayerManager.UserName);
 		refresh_standings();
 		PopupTournamentState.IsPending = true;
