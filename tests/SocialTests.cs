@@ -122,7 +122,7 @@ namespace Tests
 			game.quit();
 			File.Delete(Path.Combine(game.DataPath, "TycoonSave.sav"));
 			File.Delete(Path.Combine(game.DataPath, "facebook_session"));
-			game = game.restart(tutorials_done: true);
+			game = game.restart();
 			FestivalTests.clear_popups(game);
 			Assert.False(GCFacebookManager.Instance.IsLoggedIn);
 			Assert.True(game.click("on_facebook_connect_click"));
@@ -140,7 +140,7 @@ namespace Tests
 			Assert.Matches(@"m_widget_currency_premium:\s+label m_label: " + premium + "\n", game.ui());
 			Assert.True(game.Errors.Count == 0, errors(game));
 
-			using (game = game.restart(tutorials_done: true))
+			using (game = game.restart())
 			{
 				Assert.Equal(1, FacebookRewardManager.CurrentFriendTier);
 			}

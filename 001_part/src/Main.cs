@@ -1046,6 +1046,7 @@ public class Main : MonoBehaviourSingleton<Main>
     // Pass through the lack of seed values indication.
     set_time();
 
+    IsSavingEnabled = TutorialManager.is_complete<TutorialFranchise03>();
     save(); // Immediate post to cloud, that way we don't lose any potential progress from a loaded record.
   }
 
