@@ -91,6 +91,7 @@ namespace Tests
 			Assert.True(PopupManager.is_active<PopupGoldEmpirePaletteSelect>(), string.Join("\n", game.Errors));
 			Assert.True(game.click("Gold"));
 			Assert.Equal(PaletteType.Default, franchise().ActivePalette);
+			Assert.Contains("label m_label: Gild this franchise further to unlock this palette", game.ui());
 			PopupManager.dismiss_all();
 
 			gild(game, level - 2);

@@ -141,6 +141,20 @@ public class PopupGoldEmpirePaletteSelect : PopupBase
         m_widget_building.populate(null);
     }
 
+    protected override void add_listeners()
+    {
+        base.add_listeners();
+
+        UIButton.on_unavailable_button_click += on_palette_unavailable_click;
+    }
+
+    protected override void remove_listeners()
+    {
+        base.remove_listeners();
+
+        UIButton.on_unavailable_button_click -= on_palette_unavailable_click;
+    }
+
     #endregion
 
     #region Internal
