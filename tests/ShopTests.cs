@@ -96,6 +96,11 @@ namespace Tests
 			ProductManager.refresh();
 			Assert.True(StarterPack.IsAvailable);
 			Assert.Equal(ProductIAPCurrencyPremium.Variant.StarterPackOnePriceA, StarterPack.ProductVariant);
+			Assert.True(game.click("on_starter_pack_click"));
+			game.run(1f);
+			Assert.True(PopupManager.is_active<PopupStarterPack>());
+			PopupManager.dismiss_all();
+			game.run(1f);
 			open_shop(game);
 			Assert.Contains("CurrencyPremiumStarterPackOnePriceA:", game.ui());
 
@@ -106,6 +111,28 @@ namespace Tests
 			Assert.Equal(keys + 10d, amount(PlayerResourceType.CrateKey));
 			Assert.False(StarterPack.IsAvailable);
 			Assert.DoesNotContain("CurrencyPremiumStarterPackOnePriceA:", game.ui());
+		}
+
+		[Fact]
+		public void the_gem_popup_lists_the_products_on_offer_and_the_starter_pack_in_its_own_widget()
+		{
+			using GameHarness game = start();
+			PopupManager.show<PopupCurrencyPremium>(UIShowSource.Untracked);
+			game.run(1f);
+			string ui = game.ui();
+			Assert.Contains("m_label_display_name: Handful of Gems", ui);
+			Assert.DoesNotContain("m_label_display_name: Starter Pack", ui);
+			Assert.DoesNotContain("m_label_display_name: Festival Pack", ui);
+			PopupManager.dismiss_all();
+			game.run(1f);
+
+			SaveSystem.set_int("Statistics::MaxFranchiseTier::Earth", ABVariables.STARTER_POPUP_CURRENCY_PREMIUM_RPI.Value);
+			ProductManager.refresh();
+			PopupManager.show<PopupCurrencyPremium>(UIShowSource.Untracked);
+			game.run(1f);
+			ui = game.ui();
+			Assert.Single(System.Text.RegularExpressions.Regex.Matches(ui, "m_label_display_name: Starter Pack"));
+			Assert.Contains("m_starter_pack:", ui);
 		}
 
 		[Fact]
