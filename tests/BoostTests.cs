@@ -52,6 +52,15 @@ namespace Tests
 			Assert.True(PopupManager.is_active<PopupProfitBoost>(), game.ui());
 		}
 
+		/// <summary>
+		/// What the popup's purchase button calls. The popup hides that button while it offers its
+		/// video (the A/B default; the variable that turns the video off shows it).
+		/// </summary>
+		private static void purchase()
+		{
+			PopupManager.get<PopupProfitBoost>().on_purchase_click();
+		}
+
 		[Fact]
 		public void profit_boost_doubles_income_until_it_ends()
 		{
@@ -62,7 +71,7 @@ namespace Tests
 			ProfitBoostManager.on_profit_boost_expired_event += x => ++expired;
 
 			open_profit_boost(game);
-			Assert.True(game.click("on_purchase_click"));
+			purchase();
 
 			Assert.Equal(premium - 20d, amount(PlayerResourceType.CurrencyPremium));
 			Assert.InRange(ProfitBoostManager.get_seconds_remaining(EARTH), 14390d, 14400d);
@@ -114,13 +123,13 @@ namespace Tests
 			PlayerResourceManager.add_amount(PlayerResourceType.CurrencyPremium, 100d, PlayerResourceSource.Debug);
 			open_profit_boost(game);
 
-			Assert.True(game.click("on_purchase_click"));
-			Assert.True(game.click("on_purchase_click"));
+			purchase();
+			purchase();
 			Assert.InRange(ProfitBoostManager.get_seconds_remaining(EARTH), 28790d, 28800d);
 			Assert.Equal(1, ProfitBoostManager.get_num_additions_done(EARTH));
 			Assert.Equal(ABVariables.PROFIT_BOOST_MAX_ADDITIONS.Value - 1, ProfitBoostManager.get_num_additions_remaining(EARTH));
 
-			Assert.True(game.click("on_purchase_click"));
+			purchase();
 			Assert.Equal(0, ProfitBoostManager.get_num_purchases_remaining(EARTH));
 			Assert.False(PopupManager.get<PopupProfitBoost>().transform.Find("m_button_purchase").GetComponent<UIButton>().IsAvailable);
 		}
@@ -132,7 +141,7 @@ namespace Tests
 			PlayerResourceManager.remove_all(PlayerResourceType.CurrencyPremium, PlayerResourceSource.Debug);
 			open_profit_boost(game);
 
-			Assert.True(game.click("on_purchase_click"));
+			purchase();
 			game.frames(2);
 			Assert.True(PopupManager.is_active<PopupNotEnoughCurrency>(), game.ui());
 			Assert.Equal(0d, ProfitBoostManager.get_seconds_remaining(EARTH));
@@ -151,7 +160,7 @@ namespace Tests
 			Assert.Equal(TierType.Bronze, ProfitBoostManager.ProfitBoostBonus.TierType);
 			Assert.Equal(ProfitBoostBonus.State.Available, ProfitBoostManager.get_bonus_state(EARTH));
 			open_profit_boost(game);
-			Assert.True(game.click("on_purchase_click"));
+			purchase();
 			Assert.Equal(ProfitBoostBonus.State.Active, ProfitBoostManager.get_bonus_state(EARTH));
 			Assert.Equal(5d * base_income, income(), 6);
 			Assert.Equal(0, ProfitBoostManager.get_num_additions_remaining(EARTH));
@@ -167,7 +176,7 @@ namespace Tests
 		{
 			using GameHarness first = start();
 			open_profit_boost(first);
-			Assert.True(first.click("on_purchase_click"));
+			purchase();
 
 			using GameHarness game = first.restart(tutorials_done: true);
 			Assert.True(game.IsPlayable, string.Join("\n", game.Errors));
@@ -194,12 +203,16 @@ namespace Tests
 			Assert.InRange(GemBoostManager.Instance.SecondsRemaining, 3590d, 3600d);
 			Assert.True(changed);
 
+			// A refill waits until a tenth of the boost has run, then plays its refill.
+			GemBoostManager.Instance.debug_set_seconds_remaining(3000f);
+			game.run(2f);
 			Assert.True(game.click("on_activate_click"));
 			Assert.Equal(premium - 150d, amount(PlayerResourceType.CurrencyPremium));
 			Assert.Equal(3d * base_income, income(), 6);
 
+			game.run(2f);
 			GemBoostManager.Instance.debug_set_seconds_remaining(0f);
-			game.frames(3);
+			game.run(1f);
 			Assert.False(changed);
 			Assert.Equal(base_income, income(), 6);
 

@@ -9,6 +9,7 @@ namespace Tests
 	public class LuckyEventTests
 	{
 		private const string SAVE_KEY_TIME_NEXT_EVENT = "LuckyEventManager::TimeNextEvent";
+		private const string SAVE_KEY_TIME_INCENT_AVAILABLE = "LuckyEventManager::TimeIncentAvailable";
 
 		/// <summary>
 		/// The order of the definitions in Prefabs/LuckyEventManager.json.
@@ -21,11 +22,16 @@ namespace Tests
 
 		/// <summary>
 		/// Starts with an event already due (it fell due while the game was closed) and runs until the
-		/// map is free and the event of this type is offered.
+		/// map is free and the event of this type is offered (for premium currency while the video
+		/// is on its cooldown).
 		/// </summary>
-		private static GameHarness start_with_event(LuckyEventType lucky_event_type)
+		private static GameHarness start_with_event(LuckyEventType lucky_event_type, bool is_incent_cooling_down = false)
 		{
-			GameHarness game = GameHarness.start(tutorials_done: true, before_start: () => SaveSystem.set_double(SAVE_KEY_TIME_NEXT_EVENT, 1d));
+			GameHarness game = GameHarness.start(tutorials_done: true, before_start: () =>
+			{
+				SaveSystem.set_double(SAVE_KEY_TIME_NEXT_EVENT, 1d);
+				if (is_incent_cooling_down) { SaveSystem.set_double(SAVE_KEY_TIME_INCENT_AVAILABLE, 1e12); }
+			});
 			Assert.True(game.IsPlayable, string.Join("\n", game.Errors));
 
 			int seed = 0;
@@ -138,7 +144,7 @@ namespace Tests
 		[Fact]
 		public void premium_currency_doubles_the_event_only_when_paid()
 		{
-			using GameHarness game = start_with_event(LuckyEventType.TokenProfitBoost);
+			using GameHarness game = start_with_event(LuckyEventType.TokenProfitBoost, true);
 			PlayerResourceManager.remove_all(PlayerResourceType.CurrencyPremium, PlayerResourceSource.Debug);
 
 			Assert.True(game.click("on_currency_premium_click"));

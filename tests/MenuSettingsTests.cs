@@ -71,6 +71,20 @@ namespace Tests
 		}
 
 		[Fact]
+		public void a_menu_button_locked_by_the_game_refuses_its_press()
+		{
+			using GameHarness game = start_in_menu();
+			string ui = game.ui();
+			Assert.Contains("button m_button_prestige (unavailable)\n", ui);
+			Assert.DoesNotContain("button on_prestige_click", ui);
+
+			Assert.True(game.click("on_prestige_click"));
+			game.run(1f);
+			Assert.False(ScreenManager.is_active<ScreenPrestige>());
+			Assert.True(ScreenManager.is_active<ScreenMenu>());
+		}
+
+		[Fact]
 		public void the_sale_badge_shows_once_its_cooldown_has_passed_and_then_waits_again()
 		{
 			using GameHarness game = start_in_menu();

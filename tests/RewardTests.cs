@@ -202,10 +202,16 @@ namespace Tests
 				game.run(2f);
 				Assert.True(game.click("on_claim_click"), game.ui());
 				game.run(3f);
-				Assert.Equal(i + 1d, PlayerResourceManager.get_amount(PlayerResourceType.TokenFortuneWheel));
-				Assert.Matches(@"m_widget_player_resource_token:\s+label m_label: " + (i + 1) + "\n", game.ui());
+				Assert.Equal(1d, PlayerResourceManager.get_amount(PlayerResourceType.TokenFortuneWheel));
+				Assert.Matches(@"m_widget_player_resource_token:\s+label m_label: 1\n", game.ui());
+
+				// The token's spin shows in the video's place until it is spent (a token won is dropped).
+				Assert.True(game.click("on_spin_click"));
+				RewardPlay.set_amount(PlayerResourceType.TokenFortuneWheel, 0);
+				game.run(10f);
 			}
 			Assert.False(FortuneWheelManager.IsIncentAvailable);
+			Assert.False(game.click("ScreenFortuneWheel/on_watch_video_click"));
 		}
 
 		[Fact]

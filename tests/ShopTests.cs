@@ -118,7 +118,8 @@ namespace Tests
 			game.run(1f);
 			Assert.True(game.click("on_settings_click"));
 			game.run(1f);
-			Assert.True(game.click("on_restore_click"));
+			// The settings show their restore button on iOS only (this player is an Android device).
+			game.find<ScreenSettings>().on_restore_click();
 			game.run(1f);
 
 			Assert.True(game.logged("IAPHelper: restore found no purchases"));

@@ -18,6 +18,18 @@ namespace Tests
 			return game;
 		}
 
+		/// <summary>
+		/// Opens the invite popup again, as the player comes back to it: it offers the claim for the
+		/// friends who joined when it opens.
+		/// </summary>
+		private static void reopen_invite(GameHarness game)
+		{
+			Assert.True(game.click("PopupFacebookInvite/on_dismiss_click"));
+			game.run(1f);
+			Assert.True(game.click("ScreenRewardCrates/on_facebook_invite_click"));
+			game.run(1f);
+		}
+
 		private static string errors(GameHarness game)
 		{
 			return string.Join("\n", game.Log.Where(x => x.StartsWith("Exception") || x.Contains(" at ")));
@@ -41,6 +53,7 @@ namespace Tests
 			Assert.Equal(13, FacebookRewardManager.NumFriends);
 			Assert.True(FacebookRewardManager.can_claim_friend_reward());
 
+			reopen_invite(game);
 			double tokens = PlayerResourceManager.get_amount(PlayerResourceType.TokenGachaBronze);
 			Assert.True(game.click("PopupFacebookInvite/on_claim_click"));
 			game.run(1f);
@@ -102,6 +115,7 @@ namespace Tests
 			game.run(1f);
 			Assert.True(game.click("ScreenRewardCrates/on_facebook_invite_click"));
 			Assert.True(game.click("PopupFacebookInvite/on_facebook_invite_click"));
+			reopen_invite(game);
 			Assert.True(game.click("PopupFacebookInvite/on_claim_click"));
 			game.run(1f);
 			Assert.True(game.click("PopupReward/on_claim_click"));

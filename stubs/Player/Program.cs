@@ -185,10 +185,11 @@ public static class Program
 	#region Touch
 
 	/// <summary>
-	/// Taps the active object named name ("Parent/name": one under an object named Parent), as a
-	/// touch does: NGUI's OnPress down and up, then OnClick, which a UIButton answers by running its
-	/// onClick. Of several, the one in the topmost showing UI wins (tutorial, popup, screen, toast,
-	/// HUD, then the rest), the shallowest first. False when there is none.
+	/// Taps the active object named name, or the button whose onClick names it ("Parent/name": one
+	/// under an object named Parent, or wired to the script of one), as a touch does: NGUI's
+	/// OnPress down and up, then OnClick, which a UIButton answers by running its onClick. Of
+	/// several, the one in the topmost showing UI wins (tutorial, popup, screen, toast, HUD, then
+	/// the rest), the shallowest first. False when there is none.
 	/// </summary>
 	public static bool click(string name)
 	{
@@ -234,7 +235,7 @@ public static class Program
 		while (queue.Count > 0)
 		{
 			Transform current = queue.Dequeue();
-			if (current.name == leaf && (parent == null || has_ancestor(current, parent))) { found.Add(current.gameObject); }
+			if (current.name == leaf && (parent == null || has_ancestor(current, parent)) || is_wired_to(current, leaf, parent)) { found.Add(current.gameObject); }
 			foreach (Transform child in current)
 			{
 				if (child.gameObject.activeInHierarchy) { queue.Enqueue(child); }
@@ -242,6 +243,17 @@ public static class Program
 		}
 
 		return found.OrderBy(x => { UIBase ui_base = owner(x.transform); return ui_base == null ? 5 : rank(ui_base); }).FirstOrDefault();
+	}
+
+	/// <summary>
+	/// A button whose onClick calls handler on a script that is, or is under, one named parent (or
+	/// the button under it: a tutorial may hold a view's button meanwhile).
+	/// </summary>
+	private static bool is_wired_to(Transform transform, string handler, string parent)
+	{
+		UIButton button = transform.GetComponent<UIButton>();
+		return button != null && button.onClick.Exists(x => x.methodName == handler && x.target != null &&
+			(parent == null || has_ancestor(transform, parent) || x.target.name == parent || has_ancestor(x.target.transform, parent)));
 	}
 
 	private static bool has_ancestor(Transform transform, string name)

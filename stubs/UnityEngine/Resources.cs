@@ -204,7 +204,6 @@ namespace UnityEngine
 			Component component = go.AddComponent(script);
 			if (component == null) { return go; }
 			fill(go, component, 0);
-			apply_data(component);
 			return go;
 		}
 
@@ -239,9 +238,10 @@ namespace UnityEngine
 
 		/// <summary>
 		/// Gives each null serialized GameObject or component field a child named after the field
-		/// carrying it (with its class's data; a button placed as a handler's is), each on_click /
-		/// on_*_click handler a child UIButton whose onClick names it (so that a copy's button calls
-		/// the copy), and the other serialized fields the empty values a prefab has.
+		/// carrying it (with its class's data; a button placed as a handler's is), the other
+		/// serialized fields the empty values a prefab has, then the class's data, and each on_click /
+		/// on_*_click handler the buttons wired to it (see wired_buttons; else a child UIButton named
+		/// after it) with an onClick that names it (so that a copy's button calls the copy).
 		/// </summary>
 		private static void fill(GameObject go, Component component, int depth)
 		{
@@ -250,6 +250,7 @@ namespace UnityEngine
 			if (depth > MAX_FILL_DEPTH)
 			{
 				Serialization.fill_defaults(component, 0);
+				apply_data(component);
 				return;
 			}
 
@@ -272,7 +273,6 @@ namespace UnityEngine
 					if (part is Transform) { continue; }
 					if (part is UIButton) { place_button(child); }
 					fill(child, part, depth + 1);
-					apply_data(part);
 				}
 				else if (typeof(Object).IsAssignableFrom(field_type) && !field_type.IsAbstract)
 				{
@@ -282,6 +282,7 @@ namespace UnityEngine
 				}
 			}
 			Serialization.fill_defaults(component, 0);
+			apply_data(component);
 
 			MonoBehaviour script = component as MonoBehaviour;
 			HashSet<string> handlers = new HashSet<string>();
@@ -291,11 +292,35 @@ namespace UnityEngine
 				if (method.Name != "on_click" && !(method.Name.StartsWith("on_") && method.Name.EndsWith("_click"))) { continue; }
 				if (!handlers.Add(method.Name)) { continue; }
 
-				GameObject child = add_child(go, method.Name);
-				place_button(child);
-				UIButton button = child.AddComponent<UIButton>();
-				button.onClick.Add(new EventDelegate(script, method.Name));
+				List<UIButton> buttons = wired_buttons(component, method.Name);
+				if (buttons.Count == 0)
+				{
+					GameObject child = add_child(go, method.Name);
+					place_button(child);
+					buttons.Add(child.AddComponent<UIButton>());
+				}
+				foreach (UIButton button in buttons)
+				{
+					button.onClick.RemoveAll(x => x.methodName == method.Name);
+					button.onClick.Add(new EventDelegate(script, method.Name));
+				}
 			}
+		}
+
+		/// <summary>
+		/// The serialized UIButton fields that the prefab wires to the handler: m_button_X for
+		/// on_X_click, and those whose data names it in their onClick.
+		/// </summary>
+		private static List<UIButton> wired_buttons(Component component, string handler)
+		{
+			string field_name = "m_button_" + handler.Substring(3, Math.Max(0, handler.Length - 9));
+			List<UIButton> buttons = new List<UIButton>();
+			foreach (FieldInfo field in Serialization.unity_fields(component.GetType()))
+			{
+				UIButton button = field.GetValue(component) as UIButton;
+				if (button != null && (field.Name == field_name || button.onClick.Exists(x => x.methodName == handler))) { buttons.Add(button); }
+			}
+			return buttons;
 		}
 
 		/// <summary>
