@@ -73,6 +73,9 @@ namespace Tests
 			Assert.Equal(3, num_shown(game, AdSystem.PROVIDER_EXTERNAL));
 			Assert.True(AdManager.IsExternalInterstitialCappedOut);
 
+			// Each ad's pause saved the game, so the cloud save falls due first and keeps the game
+			// busy until the local save joins it.
+			Assert.True(game.run_until(() => !Main.IsWaitingForSave, 30f));
 			AdManager.debug_skip_external_frequency_cap_cooldown();
 			AdManager.debug_skip_external_interstitial_cooldown();
 			visit_shop(game);

@@ -103,16 +103,26 @@ namespace Tests
 		}
 
 		[Fact]
-		public void profit_boost_for_a_video_is_counted_as_a_video()
+		public void profit_boost_videos_are_counted_as_videos_and_the_popup_refuses_a_fourth_the_same_day()
 		{
 			using GameHarness game = start();
 			double premium = amount(PlayerResourceType.CurrencyPremium);
 			open_profit_boost(game);
 
+			for (int i = 1; i <= 3; i++)
+			{
+				Assert.True(game.click("on_watch_video_click"));
+				game.run(2f);
+				Assert.InRange(ProfitBoostManager.get_seconds_remaining(EARTH), i * 14400d - 10d, i * 14400d);
+				Assert.Contains($"label m_label_timer: {4 * i - 1:00}:59:5", game.ui());
+				Assert.Equal(i, ProfitBoostManager.get_num_videos_watched(EARTH));
+			}
+			Assert.Contains("button m_button_video (unavailable)", game.ui());
+
 			Assert.True(game.click("on_watch_video_click"));
 			game.run(2f);
-			Assert.InRange(ProfitBoostManager.get_seconds_remaining(EARTH), 14390d, 14400d);
-			Assert.Equal(1, ProfitBoostManager.get_num_videos_watched(EARTH));
+			Assert.Equal(3, ProfitBoostManager.get_num_videos_watched(EARTH));
+			Assert.InRange(ProfitBoostManager.get_seconds_remaining(EARTH), 43190d, 43200d);
 			Assert.Equal(premium, amount(PlayerResourceType.CurrencyPremium));
 		}
 

@@ -111,6 +111,7 @@ public class PopupProfitBoost : PopupBase {
         global::PopupNotificationsReminder.IsPending = true;
         global::ProfitBoostManager.activate_boost(global::KingdomManager.ActiveLineage, ProfitBoostSource.Video);
         m_is_flyoff_delay = 1.25f;
+        refresh();
         return true;
     }
 

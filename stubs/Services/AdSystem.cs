@@ -1,5 +1,6 @@
 // Stand-in for the ad-mediation SDK (interstitials, banners, rewarded videos, offer walls): every ad is
-// ready at once, and showing one completes at once with the events a finished ad raises.
+// ready at once, and showing one completes at once with the events a finished ad raises, the app paused
+// and resumed meanwhile as a device does while another view plays.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -134,6 +135,9 @@ public static class AdSystem
         if (OnInterstitialDisplayedEvent != null)
             OnInterstitialDisplayedEvent(provider, placement_alias);
 
+        if (provider == PROVIDER_EXTERNAL)
+            play_in_background();
+
         if (OnInterstitialDismissedEvent != null)
             OnInterstitialDismissedEvent(provider, placement_alias);
     }
@@ -158,6 +162,16 @@ public static class AdSystem
         return PROVIDER_EXTERNAL;
     }
 
+    /// <summary>
+    /// An ad or offer wall plays in a view of its own: the app goes to the background and comes
+    /// back when it ends.
+    /// </summary>
+    internal static void play_in_background()
+    {
+        Engine.pause(true);
+        Engine.pause(false);
+    }
+
     #endregion
 
     #region Rewarded Videos
@@ -173,12 +187,14 @@ public static class AdSystem
     }
 
     /// <summary>
-    /// The video plays to its end: the reward is granted, then the video is dismissed.
+    /// The video plays to its end (the app in the background meanwhile): the reward is granted,
+    /// then the video is dismissed.
     /// </summary>
     public static void show_incentivized(string placement_alias)
     {
         s_cached_incentivized.Remove(placement_alias);
         Debug.Log("AdSystem: rewarded video " + placement_alias + " watched");
+        play_in_background();
 
         RewardInfo info = new RewardInfo(PROVIDER_EXTERNAL, placement_alias, placement_alias, false, VIDEO_REWARD_AMOUNT, null, null);
         if (OnRewardGrantedEvent != null)
@@ -195,6 +211,7 @@ public static class AdSystem
     public static void show_offer_wall(string placement_alias)
     {
         Debug.Log("AdSystem: offer wall " + placement_alias + " shown");
+        play_in_background();
     }
 
     /// <summary>

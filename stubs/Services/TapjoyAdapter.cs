@@ -1,5 +1,5 @@
-// Stand-in for the Tapjoy offer-wall adapter: showing the wall is recorded in the log; points arrive only
-// through AdSystem.debug_add_offer_wall_points (a test's own call).
+// Stand-in for the Tapjoy offer-wall adapter: showing the wall is recorded in the log (the app paused and
+// resumed meanwhile); points arrive only through AdSystem.debug_add_offer_wall_points (a test's own call).
 using UnityEngine;
 
 public static class TapjoyAdapter
@@ -35,6 +35,7 @@ public static class TapjoyAdapter
     public static void show_offer_wall(string placement_name)
     {
         Debug.Log("TapjoyAdapter: offer wall " + placement_name + " shown (" + RewardMethod + ")");
+        AdSystem.play_in_background();
     }
 
     #endregion
