@@ -162,6 +162,26 @@ namespace Tests
 		}
 
 		[Fact]
+		public void the_wheel_prize_counter_counts_up_when_its_flyoffs_land()
+		{
+			using GameHarness game = RewardPlay.start_unlocked();
+			RewardPlay.set_amount(PlayerResourceType.TokenFortuneWheel, 2);
+			RewardPlay.show(game, "on_fortune_wheel_click");
+			bool is_spin_complete = false;
+			ScreenFortuneWheel.on_spin_complete_event += () => is_spin_complete = true;
+
+			// The first prize flies to this counter, the second (gems) to the HUD's.
+			foreach (PlayerResourceType type in new[] { PlayerResourceType.TokenGachaBronze, PlayerResourceType.CurrencyPremium })
+			{
+				is_spin_complete = false;
+				Assert.True(game.click("on_spin_click"), game.ui());
+				Assert.True(game.run_until(() => is_spin_complete, 30f));
+				game.run(3f);
+				Assert.Matches(@"m_widget_player_resource:\s+label m_label: " + PlayerResourceManager.get_amount(type) + "\n", game.ui());
+			}
+		}
+
+		[Fact]
 		public void wheel_jackpots_wait_for_the_presets_and_the_cooldown()
 		{
 			using GameHarness game = RewardPlay.start_unlocked();

@@ -6,7 +6,8 @@ using UnityEngine;
 /// <summary>
 /// Shows flyoffs: resource icons that fly from where they were earned to their counter, and texts
 /// that rise from a point. Flyoffs are drawn at a world or a popup depth. While icons fly to a
-/// counter (the HUD's or the top screen's), it holds its value; it counts up once they land.
+/// counter (the HUD's or the top screen's), it holds its value; once the last of them land, it and
+/// the top screen's counter of that resource count up, whoever paused them.
 /// </summary>
 public class FlyoffManager : MonoBehaviourSingleton<FlyoffManager> {
 	[SerializeField]
@@ -74,8 +75,8 @@ public class FlyoffManager : MonoBehaviourSingleton<FlyoffManager> {
 	}
 
 	/// <summary>
-	/// Flies the amount's icons to the resource's counter, which holds its value until they land;
-	/// returns when they land.
+	/// Flies the amount's icons to the resource's counter, which holds its value until the last
+	/// icons of the resource land; returns when they land.
 	/// </summary>
 	public static float show_popup_resource_flyoffs(MonoBehaviour source, PlayerResourceType player_resource_type, double amount, float delay = 0f, Transform origin = null) {
 		if (amount <= 0d || source == null) {
@@ -135,8 +136,13 @@ public class FlyoffManager : MonoBehaviourSingleton<FlyoffManager> {
 	static IEnumerator land_coroutine(PlayerResourceType player_resource_type, WidgetPlayerResource widget, float duration) {
 		yield return new WaitForSeconds(duration);
 		s_num_active[player_resource_type] = Math.Max(0, s_num_active[player_resource_type] - 1);
-		if (widget != null) {
-			widget.unpause();
+		if (is_any_active(player_resource_type)) {
+			yield break;
+		}
+		foreach (var counter in new[] { widget, get_screen_widget(player_resource_type) }) {
+			while (counter != null && counter.IsPaused) {
+				counter.unpause();
+			}
 		}
 	}
 }
