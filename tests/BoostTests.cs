@@ -163,6 +163,21 @@ namespace Tests
 		}
 
 		[Fact]
+		public void a_running_profit_boost_keeps_its_multiplier_while_a_bonus_waits_unclaimed()
+		{
+			using GameHarness game = start();
+			Assert.True(game.click("FireworkFoundry/on_for_sale_click"));
+			double base_income = income();
+			open_profit_boost(game);
+			Assert.True(game.click("on_purchase_click"));
+
+			ProfitBoostManager.debug_start_bonus(0d);
+			game.frames(3);
+			Assert.Equal(ProfitBoostBonus.State.Available, ProfitBoostManager.get_bonus_state(EARTH));
+			Assert.Equal(2d * base_income, income(), 6);
+		}
+
+		[Fact]
 		public void profit_boost_runs_on_after_a_restart()
 		{
 			using GameHarness first = start();

@@ -150,7 +150,7 @@ public class BuildingManager : MonoBehaviourSingleton<BuildingManager> {
 	public static double get_timed_coefficient(LineageType lineage_type) {
 		double coefficient = LuckyEventManager.get_multiplier(LuckyEventType.MaturationIncome);
 		if (ProfitBoostManager.get_seconds_remaining(lineage_type) > 0d) {
-			coefficient *= ProfitBoostManager.get_multiplier(lineage_type);
+			coefficient *= ProfitBoostManager.get_income_multiplier(lineage_type);
 		}
 		if (GemBoostManager.Instance != null && GemBoostManager.Instance.SecondsRemaining > 0d) {
 			coefficient *= GemBoostManager.Instance.IncomeCoefficientCurrent;

@@ -335,6 +335,14 @@ public class ProfitBoostManager : MonoBehaviourSingleton<ProfitBoostManager>
 		return (s_income_multiplier_effect[lineage_type].get_bonus(value, time));
 	}
 
+	public static double get_income_multiplier(LineageType lineage_type)
+	{
+		if (lineage_type == LineageType.Invalid)
+			return (1.000f);
+
+		return (s_income_multiplier_effect[lineage_type].Multiplier);
+	}
+
 	public static double get_multiplier(LineageType lineage_type)
 	{
 		ProfitBoostBonus.State state = ProfitBoostManager.get_bonus_state(lineage_type);
