@@ -227,6 +227,26 @@ namespace Tests
 		}
 
 		[Fact]
+		public void a_gem_boost_that_ran_out_while_closed_starts_again_from_the_first_tier()
+		{
+			using GameHarness first = start();
+			PlayerResourceManager.add_amount(PlayerResourceType.CurrencyPremium, 200d, PlayerResourceSource.Debug);
+			GemBoostManager.Instance.activate_boost();
+			GemBoostManager.Instance.activate_boost();
+			Assert.Equal(3d, GemBoostManager.Instance.IncomeCoefficientCurrent);
+
+			using GameHarness game = first.restart(tutorials_done: true, before_start: () =>
+				SaveSystem.set_double("GemBoostManager::IncomeMultiplierEffect::TimeEnd", SaveSystem.get_double("GemBoostManager::IncomeMultiplierEffect::TimeBegin")));
+			settle(game);
+			double premium = amount(PlayerResourceType.CurrencyPremium);
+			Assert.True(game.click("on_gem_boost_click"), game.ui());
+			game.frames(2);
+			Assert.True(game.click("on_activate_click"));
+			Assert.Equal(premium - 50d, amount(PlayerResourceType.CurrencyPremium));
+			Assert.Equal(2d, GemBoostManager.Instance.IncomeCoefficientCurrent);
+		}
+
+		[Fact]
 		public void gem_boost_without_enough_premium_currency_opens_the_premium_offer()
 		{
 			using GameHarness game = start();

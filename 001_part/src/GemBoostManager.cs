@@ -82,8 +82,8 @@ public class GemBoostManager : MonoBehaviourSingleton<GemBoostManager>
 	{
 		get
 		{
-			// The saved tier is ignored once the effect has run out, so an expired boost always
-			// reads as -1 even before on_boost_expiration writes 0.
+			// The saved tier is ignored once the effect has run out, so an expired boost reads as
+			// -1; on_boost_expiration writes -1 too, so that a new effect does not revive the old tier.
 			return SecondsRemaining <= 0 ? -1 : SaveSystem.get_int(SAVE_KEY_TIER, -1);
 		}
 		private set { SaveSystem.set_int(SAVE_KEY_TIER, value); }
@@ -144,6 +144,7 @@ public class GemBoostManager : MonoBehaviourSingleton<GemBoostManager>
 	public void setup()
 	{
 		SessionManager.OnApplicationResumeEvent += on_application_resume_listener;
+		GameHelper.wait_to_call(this, on_boost_expiration, (float)SecondsRemaining);
 
 		foreach (string line in ABVariables.GEM_BOOST_TIERS.Value.Split('\n'))
 		{
