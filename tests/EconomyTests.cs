@@ -236,6 +236,21 @@ namespace Tests
 		}
 
 		[Fact]
+		public void a_return_from_the_background_pays_the_income_of_the_time_away()
+		{
+			using GameHarness game = start();
+			game.click("FireworkFoundry/on_for_sale_click");
+			game.pause(true);
+			SaveSystem.set_double("BuildingManager::TimeIncome", SaveSystem.get_double("BuildingManager::TimeIncome") - 3600);
+			game.pause(false);
+
+			Assert.True(game.run_until(() => PopupManager.is_active<PopupOfflineIncome>(), 30f));
+			double soft = amount(SOFT);
+			Assert.True(game.click("PopupOfflineIncome/on_collect_click"));
+			Assert.True(amount(SOFT) >= soft + 3600d);
+		}
+
+		[Fact]
 		public void a_clock_set_back_counts_as_a_cheat_and_earns_no_offline_income()
 		{
 			using GameHarness first = start();

@@ -74,8 +74,8 @@ public class BuildingManager : MonoBehaviourSingleton<BuildingManager> {
 	//
 
 	/// <summary>
-	/// Hooks the listeners and works out the income earned while the game was closed, which the
-	/// offline income popup hands over.
+	/// Hooks the listeners and works out the income earned while the game was closed or in the
+	/// background, which the offline income popup hands over.
 	/// </summary>
 	public static void setup() {
 		KingdomManager.on_lineage_changed_event -= on_lineage_changed_listener;

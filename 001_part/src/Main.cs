@@ -1066,6 +1066,9 @@ public class Main : MonoBehaviourSingleton<Main>
       update_times();
     }
 
+    BuildingManager.setup();
+    PopupManager.queue_pending_popups();
+
     // After more than 30 real minutes since the session counter was last set, this counts as a new
     // session. Session itself records the new time.
     if (UnityEngine.Time.realtimeSinceStartup - s_time_session_set > 30 * 60) { // 30 minutes
