@@ -55,6 +55,35 @@ namespace Tests
 		}
 
 		[Fact]
+		public void a_reward_swapped_for_a_video_shows_once_and_is_claimed()
+		{
+			// A player of level 3 with eight crates opened is offered the swap.
+			using GameHarness game = GameHarness.start(tutorials_done: true, before_start: () =>
+			{
+				RewardPlay.hold_daily_gift();
+				SaveSystem.set_int("Statistics::NumRewardCrates", 8);
+				SaveSystem.set_int("Statistics::MaxFranchiseTier::Earth", 2);
+			});
+			RewardPlay.dismiss_popups(game);
+			List<RewardBase> claimed = new List<RewardBase>();
+			RewardBase.on_reward_claim_event += claimed.Add;
+			PopupManager.show<PopupReward>(RewardManager.get_reward(TierType.Gold, PlayerResourceType.CurrencyPremium, RewardSouce.CrateKey), false, UIShowSource.Untracked);
+			game.run(1f);
+			Assert.Contains("display m_display_incent_offer", game.ui());
+
+			Assert.True(game.click("on_watch_video_click"));
+			game.run(2f);
+			Assert.DoesNotContain("display m_display_incent_offer", game.ui());
+			Assert.Contains("display m_display_incent_success", game.ui());
+			Assert.True(game.click("on_claim_click"));
+			game.run(3f);
+			RewardPlayerResource reward = Assert.IsType<RewardPlayerResource>(Assert.Single(claimed));
+			Assert.Equal(RewardSouce.AdVideo, reward.Source);
+			Assert.False(PopupManager.is_any_active(true), game.ui());
+			Assert.Empty(game.Errors);
+		}
+
+		[Fact]
 		public void a_crate_without_enough_keys_stays_shut()
 		{
 			using GameHarness game = GameHarness.start(tutorials_done: true, before_start: RewardPlay.hold_daily_gift);

@@ -153,8 +153,9 @@ public class PopupReward : PopupBase {
         if (success) {
             RewardManager.NumRewardsExchanged += 1;
 
-            // The exchanged reward replaces the current one and is queued in Pending for a later
-            // showing.
+            // The popup closes, and the exchanged reward replaces the current one and is queued in
+            // Pending for its showing once the video is over.
+            dismiss();
             m_reward = m_reward_incent;
             m_reward_incent = null;
             m_incent_successful = true;
