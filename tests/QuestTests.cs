@@ -157,6 +157,30 @@ namespace Tests
 		}
 
 		[Fact]
+		public void new_quests_light_the_menu_badge_until_seen_and_keep_their_cooldown_over_a_restart()
+		{
+			GameHarness game = RewardPlay.start_unlocked();
+			game.run(5f);
+			Assert.True(NoticeManager.is_notice_active(NoticeType.Quest));
+			RewardPlay.show(game, "on_quests_click");
+			Assert.True(game.click("ScreenQuests/on_dismiss_click"));
+			game.run(5f);
+			Assert.False(NoticeManager.is_notice_active(NoticeType.Quest));
+
+			// The quests of a refresh are not rolled again by the next refresh, a restart between.
+			RewardPlay.set_amount(PlayerResourceType.TokenQuestRefresh, 2);
+			QuestManager.refresh_quests();
+			QuestType[] refreshed = active_types();
+			game = game.restart(tutorials_done: true, before_start: RewardPlay.hold_daily_gift);
+			using (game)
+			{
+				Assert.All(QuestManager.ActiveQuests, x => Assert.True(x.Cooldown > 0));
+				QuestManager.refresh_quests();
+				Assert.Empty(active_types().Intersect(refreshed));
+			}
+		}
+
+		[Fact]
 		public void quests_stay_locked_until_the_second_session_and_the_first_advisor()
 		{
 			GameHarness game = GameHarness.start(tutorials_done: true, before_start: RewardPlay.hold_daily_gift);

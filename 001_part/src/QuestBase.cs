@@ -22,6 +22,8 @@ public class QuestBase : MonoBehaviour, IWeightedObject
 
 	// VARIABLES.
 	private string m_save_key_progress        = null;
+	private string m_save_key_progress_seen   = null;
+	private string m_save_key_cooldown        = null;
 	private string m_save_key_completion_type = null;
 
 	#region Properties
@@ -35,9 +37,12 @@ public class QuestBase : MonoBehaviour, IWeightedObject
 	public string              Sprite            { get { return m_sprite; } }
 	public string              Description       { get; private set; }
 	public int                 Weight            { get; private set; }
-	public int                 Cooldown          { get; set; }
+	public int                 Cooldown          { get { return SaveSystem.get_int(m_save_key_cooldown, 0); } set { SaveSystem.set_int(m_save_key_cooldown, value); } }
 	public double              Progress          { get { return SaveSystem.get_double(m_save_key_progress, 0); } protected set { SaveSystem.set_double(m_save_key_progress, value); } }
-	public double              ProgressLastSeen  { get; set; }
+	/// <summary>
+	/// Below any progress (-1) while the quest has not been seen since it was activated.
+	/// </summary>
+	public double              ProgressLastSeen  { get { return SaveSystem.get_double(m_save_key_progress_seen, -1); } set { SaveSystem.set_double(m_save_key_progress_seen, value); } }
 	public virtual double      Goal              { get { return m_goal; } }
 	public virtual double      ProgressInitial   { get { return 0; } }
 	#endregion
@@ -46,8 +51,9 @@ public class QuestBase : MonoBehaviour, IWeightedObject
 	public virtual void setup()
 	{
 		m_save_key_progress        = SAVE_KEY_PREFIX + EnumCache.QUEST_TYPE[m_quest_type] + "Progress";
+		m_save_key_progress_seen   = SAVE_KEY_PREFIX + EnumCache.QUEST_TYPE[m_quest_type] + "ProgressLastSeen";
+		m_save_key_cooldown        = SAVE_KEY_PREFIX + EnumCache.QUEST_TYPE[m_quest_type] + "Cooldown";
 		m_save_key_completion_type = SAVE_KEY_PREFIX + EnumCache.QUEST_TYPE[m_quest_type] + "CompletionType";
-		ProgressLastSeen = Progress;
 	}
 
 	/// <summary>
@@ -56,7 +62,7 @@ public class QuestBase : MonoBehaviour, IWeightedObject
 	public virtual void activate()
 	{
 		Progress         = ProgressInitial;
-		ProgressLastSeen = 0;
+		ProgressLastSeen = -1;
 		CompletionType   = PlayerResourceType.Invalid;
 	}
 
