@@ -1,4 +1,5 @@
 using System;
+using System.Text.RegularExpressions;
 using Xunit;
 
 namespace Tests
@@ -215,6 +216,18 @@ namespace Tests
 			Assert.True(BuildingManager.get_house(KingdomType.Moonwaukee).IsPurchased);
 			Assert.Equal(PlayerResourceType.CurrencySoftB, KingdomManager.ActiveCurrencySoft);
 			Assert.True(UIManager.HUDTop.IsShowing && UIManager.HUDBottom.IsShowing && UIManager.Toaster.IsShowing);
+		}
+
+		[Fact]
+		public void a_figure_that_rounds_up_to_the_next_suffix_shows_with_that_suffix()
+		{
+			using GameHarness game = start();
+			foreach (var (value, text) in new[] { (999999999d, "$1B"), (9.9999999999987e17, "$1ab") })
+			{
+				add(SOFT, value - amount(SOFT));
+				game.frames(1);
+				Assert.Matches(@"m_widget_currency_soft:\s+label m_label: " + Regex.Escape(text) + "\n", game.ui());
+			}
 		}
 
 		[Fact]

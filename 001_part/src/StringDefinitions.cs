@@ -193,10 +193,18 @@ public static class StringDefinitions
 		int exponent = magnitude.get_exponent();
 		if (s_number_format == NumberFormat.Scientific)
 		{
+			if (Math.Round(magnitude / Math.Pow(10, exponent), digits) >= 10.0)
+			{
+				++exponent;
+			}
 			return format(value / Math.Pow(10, exponent), digits_min, digits) + "e" + exponent.ToString(CultureInfo.InvariantCulture);
 		}
 
 		int group = exponent / 3;
+		if (Math.Round(magnitude / Math.Pow(10, group * 3), digits) >= 1000.0)
+		{
+			++group;
+		}
 		return format(value / Math.Pow(10, group * 3), digits_min, digits) + get_suffix(group);
 	}
 
