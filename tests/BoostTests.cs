@@ -182,6 +182,21 @@ namespace Tests
 		}
 
 		[Fact]
+		public void a_running_profit_boost_keeps_its_multiplier_while_a_bonus_waits_unclaimed()
+		{
+			using GameHarness game = start();
+			Assert.True(game.click("FireworkFoundry/on_for_sale_click"));
+			double base_income = income();
+			open_profit_boost(game);
+			Assert.True(game.click("on_purchase_click"));
+
+			ProfitBoostManager.debug_start_bonus(0d);
+			game.frames(3);
+			Assert.Equal(ProfitBoostBonus.State.Available, ProfitBoostManager.get_bonus_state(EARTH));
+			Assert.Equal(2d * base_income, income(), 6);
+		}
+
+		[Fact]
 		public void profit_boost_runs_on_after_a_restart()
 		{
 			using GameHarness first = start();
@@ -232,6 +247,26 @@ namespace Tests
 			Assert.Equal(2d, GemBoostManager.Instance.IncomeCoefficientCurrent);
 			Assert.Equal(100d, GemBoostManager.Instance.ActivateCost);
 			Assert.Empty(game.Errors);
+		}
+
+		[Fact]
+		public void a_gem_boost_that_ran_out_while_closed_starts_again_from_the_first_tier()
+		{
+			using GameHarness first = start();
+			PlayerResourceManager.add_amount(PlayerResourceType.CurrencyPremium, 200d, PlayerResourceSource.Debug);
+			GemBoostManager.Instance.activate_boost();
+			GemBoostManager.Instance.activate_boost();
+			Assert.Equal(3d, GemBoostManager.Instance.IncomeCoefficientCurrent);
+
+			using GameHarness game = first.restart(tutorials_done: true, before_start: () =>
+				SaveSystem.set_double("GemBoostManager::IncomeMultiplierEffect::TimeEnd", SaveSystem.get_double("GemBoostManager::IncomeMultiplierEffect::TimeBegin")));
+			settle(game);
+			double premium = amount(PlayerResourceType.CurrencyPremium);
+			Assert.True(game.click("on_gem_boost_click"), game.ui());
+			game.frames(2);
+			Assert.True(game.click("on_activate_click"));
+			Assert.Equal(premium - 50d, amount(PlayerResourceType.CurrencyPremium));
+			Assert.Equal(2d, GemBoostManager.Instance.IncomeCoefficientCurrent);
 		}
 
 		[Fact]

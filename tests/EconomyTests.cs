@@ -1,4 +1,5 @@
 using System;
+using System.Text.RegularExpressions;
 using Xunit;
 
 namespace Tests
@@ -218,6 +219,18 @@ namespace Tests
 		}
 
 		[Fact]
+		public void a_figure_that_rounds_up_to_the_next_suffix_shows_with_that_suffix()
+		{
+			using GameHarness game = start();
+			foreach (var (value, text) in new[] { (999999999d, "$1B"), (9.9999999999987e17, "$1ab") })
+			{
+				add(SOFT, value - amount(SOFT));
+				game.frames(1);
+				Assert.Matches(@"m_widget_currency_soft:\s+label m_label: " + Regex.Escape(text) + "\n", game.ui());
+			}
+		}
+
+		[Fact]
 		public void the_game_saves_on_quit_and_the_next_start_resumes_with_offline_income()
 		{
 			using GameHarness first = start();
@@ -232,6 +245,21 @@ namespace Tests
 			Assert.True(game.run_until(() => PopupManager.is_active<PopupOfflineIncome>(), 30f));
 			Assert.True(game.click("PopupOfflineIncome/on_collect_click"));
 			Assert.False(PopupOfflineIncome.IsPending);
+			Assert.True(amount(SOFT) >= soft + 3600d);
+		}
+
+		[Fact]
+		public void a_return_from_the_background_pays_the_income_of_the_time_away()
+		{
+			using GameHarness game = start();
+			game.click("FireworkFoundry/on_for_sale_click");
+			game.pause(true);
+			SaveSystem.set_double("BuildingManager::TimeIncome", SaveSystem.get_double("BuildingManager::TimeIncome") - 3600);
+			game.pause(false);
+
+			Assert.True(game.run_until(() => PopupManager.is_active<PopupOfflineIncome>(), 30f));
+			double soft = amount(SOFT);
+			Assert.True(game.click("PopupOfflineIncome/on_collect_click"));
 			Assert.True(amount(SOFT) >= soft + 3600d);
 		}
 

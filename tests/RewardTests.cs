@@ -55,6 +55,35 @@ namespace Tests
 		}
 
 		[Fact]
+		public void a_reward_swapped_for_a_video_shows_once_and_is_claimed()
+		{
+			// A player of level 3 with eight crates opened is offered the swap.
+			using GameHarness game = GameHarness.start(tutorials_done: true, before_start: () =>
+			{
+				RewardPlay.hold_daily_gift();
+				SaveSystem.set_int("Statistics::NumRewardCrates", 8);
+				SaveSystem.set_int("Statistics::MaxFranchiseTier::Earth", 2);
+			});
+			RewardPlay.dismiss_popups(game);
+			List<RewardBase> claimed = new List<RewardBase>();
+			RewardBase.on_reward_claim_event += claimed.Add;
+			PopupManager.show<PopupReward>(RewardManager.get_reward(TierType.Gold, PlayerResourceType.CurrencyPremium, RewardSouce.CrateKey), false, UIShowSource.Untracked);
+			game.run(1f);
+			Assert.Contains("display m_display_incent_offer", game.ui());
+
+			Assert.True(game.click("on_watch_video_click"));
+			game.run(2f);
+			Assert.DoesNotContain("display m_display_incent_offer", game.ui());
+			Assert.Contains("display m_display_incent_success", game.ui());
+			Assert.True(game.click("on_claim_click"));
+			game.run(3f);
+			RewardPlayerResource reward = Assert.IsType<RewardPlayerResource>(Assert.Single(claimed));
+			Assert.Equal(RewardSouce.AdVideo, reward.Source);
+			Assert.False(PopupManager.is_any_active(true), game.ui());
+			Assert.Empty(game.Errors);
+		}
+
+		[Fact]
 		public void a_crate_without_enough_keys_stays_shut()
 		{
 			using GameHarness game = GameHarness.start(tutorials_done: true, before_start: RewardPlay.hold_daily_gift);
@@ -159,6 +188,26 @@ namespace Tests
 			Assert.True(game.run_until(() => is_spin_complete, 30f));
 			Assert.Equal(1d, Statistics.get_num_spent(PlayerResourceType.TokenFortuneWheel));
 			Assert.Empty(game.Errors);
+		}
+
+		[Fact]
+		public void the_wheel_prize_counter_counts_up_when_its_flyoffs_land()
+		{
+			using GameHarness game = RewardPlay.start_unlocked();
+			RewardPlay.set_amount(PlayerResourceType.TokenFortuneWheel, 2);
+			RewardPlay.show(game, "on_fortune_wheel_click");
+			bool is_spin_complete = false;
+			ScreenFortuneWheel.on_spin_complete_event += () => is_spin_complete = true;
+
+			// The first prize flies to this counter, the second (gems) to the HUD's.
+			foreach (PlayerResourceType type in new[] { PlayerResourceType.TokenGachaBronze, PlayerResourceType.CurrencyPremium })
+			{
+				is_spin_complete = false;
+				Assert.True(game.click("on_spin_click"), game.ui());
+				Assert.True(game.run_until(() => is_spin_complete, 30f));
+				game.run(3f);
+				Assert.Matches(@"m_widget_player_resource:\s+label m_label: " + PlayerResourceManager.get_amount(type) + "\n", game.ui());
+			}
 		}
 
 		[Fact]

@@ -74,8 +74,8 @@ public class BuildingManager : MonoBehaviourSingleton<BuildingManager> {
 	//
 
 	/// <summary>
-	/// Hooks the listeners and works out the income earned while the game was closed, which the
-	/// offline income popup hands over.
+	/// Hooks the listeners and works out the income earned while the game was closed or in the
+	/// background, which the offline income popup hands over.
 	/// </summary>
 	public static void setup() {
 		KingdomManager.on_lineage_changed_event -= on_lineage_changed_listener;
@@ -150,7 +150,7 @@ public class BuildingManager : MonoBehaviourSingleton<BuildingManager> {
 	public static double get_timed_coefficient(LineageType lineage_type) {
 		double coefficient = LuckyEventManager.get_multiplier(LuckyEventType.MaturationIncome);
 		if (ProfitBoostManager.get_seconds_remaining(lineage_type) > 0d) {
-			coefficient *= ProfitBoostManager.get_multiplier(lineage_type);
+			coefficient *= ProfitBoostManager.get_income_multiplier(lineage_type);
 		}
 		if (GemBoostManager.Instance != null && GemBoostManager.Instance.SecondsRemaining > 0d) {
 			coefficient *= GemBoostManager.Instance.IncomeCoefficientCurrent;
