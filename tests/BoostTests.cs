@@ -188,7 +188,7 @@ namespace Tests
 			Assert.True(game.click("FireworkFoundry/on_for_sale_click"));
 			double base_income = income();
 			open_profit_boost(game);
-			Assert.True(game.click("on_purchase_click"));
+			purchase();
 
 			ProfitBoostManager.debug_start_bonus(0d);
 			game.frames(3);

@@ -87,23 +87,14 @@ public class ScreenMenu : ScreenBase {
     }
 
     public void on_fortune_wheel_click() {
-        if (show_if_unavailable(m_button_fortune_wheel, FortuneWheelManager.DescriptionUnavailable)) {
-            return;
-        }
         ScreenManager.show<ScreenFortuneWheel>(UIShowSource.ScreenMenuButtonFortuneWheel);
     }
 
     public void on_gold_empire_click() {
-        if (show_if_unavailable(m_button_gold_empire, GoldEmpireManager.DescriptionUnavailable)) {
-            return;
-        }
         ScreenManager.show<ScreenGoldEmpire>(UIShowSource.ScreenMenuButtonGoldEmpire);
     }
 
     public void on_quests_click() {
-        if (show_if_unavailable(m_button_quests, QuestManager.DescriptionUnavailable)) {
-            return;
-        }
         ScreenManager.show<ScreenQuests>(UIShowSource.ScreenMenuButtonQuests);
     }
 
@@ -155,14 +146,16 @@ public class ScreenMenu : ScreenBase {
     public static event System.Action<ScreenBase> on_tapjoy_clicked_event;
 
     /// <summary>
-    /// A locked feature's button shows why it is locked, beside the button, instead of opening.
+    /// A press on a locked feature's button shows why it is locked, beside the button.
     /// </summary>
-    private bool show_if_unavailable(UIButton button, string description) {
-        if (button.IsAvailable) {
-            return false;
+    private void on_unavailable_button_listener() {
+        if (UIButton.current == m_button_fortune_wheel) {
+            show_widget_unavailable_info(m_button_fortune_wheel.transform, FortuneWheelManager.DescriptionUnavailable);
+        } else if (UIButton.current == m_button_gold_empire) {
+            show_widget_unavailable_info(m_button_gold_empire.transform, GoldEmpireManager.DescriptionUnavailable);
+        } else if (UIButton.current == m_button_quests) {
+            show_widget_unavailable_info(m_button_quests.transform, QuestManager.DescriptionUnavailable);
         }
-        show_widget_unavailable_info(button.transform, description);
-        return true;
     }
     #endregion
     #region ScreenBase
@@ -184,11 +177,13 @@ public class ScreenMenu : ScreenBase {
     protected override void add_listeners() {
         base.add_listeners();
         NoticeManager.on_notice_active_event += on_notice_active_listener;
+        UIButton.on_unavailable_button_click += on_unavailable_button_listener;
     }
 
     protected override void remove_listeners() {
         base.remove_listeners();
         NoticeManager.on_notice_active_event -= on_notice_active_listener;
+        UIButton.on_unavailable_button_click -= on_unavailable_button_listener;
     }
     #endregion
     #region Notices
