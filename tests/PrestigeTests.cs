@@ -46,6 +46,12 @@ namespace Tests
 			Assert.True(game.click("PopupRebuild/on_decline_click"));
 			game.run(1f);
 			Assert.True(ScreenManager.is_active<ScreenPrestige>());
+
+			// With nothing to claim, the claim button refuses a second prestige.
+			game.run(5f);
+			game.click("on_prestige_click");
+			game.frames(2);
+			Assert.False(PopupManager.is_active<PopupPrestigeConfirmation>() || PopupManager.is_active<PopupPrestigeWarning>());
 		}
 
 		[Fact]
@@ -118,6 +124,7 @@ namespace Tests
 			add(PRESTIGE, 20);
 			add(SOFT, 4.84e14);
 			Assert.Equal(2d, PlayerManager.get_potential_currency_prestige());
+			game.run(1f);
 			game.click("on_prestige_click");
 			Assert.True(PopupManager.is_active<PopupPrestigeWarning>());
 			Assert.True(game.click("PopupPrestigeWarning/on_confirm_click"));
