@@ -70,19 +70,19 @@ namespace Tests
 		public void a_request_is_answered_and_the_daily_request_limit_stops_the_next_one()
 		{
 			using GameHarness game = start_connected();
-			double soft = PlayerResourceManager.get_amount(PlayerResourceType.CurrencySoftA);
+			double soft = PlayerResourceManager.get_amount(PlayerResourceType.CurrencySoftA), keys = PlayerResourceManager.get_amount(PlayerResourceType.CrateKey);
 			ScreenManager.show<ScreenRewardCrates>(UIShowSource.ScreenMenuButtonRewardCrates);
 			game.run(1f);
 
 			Assert.True(game.click("on_facebook_inbox_click"));
 			game.run(1f);
-			Assert.True(game.click("req-0001/on_select_click"));
-			Assert.True(game.click("req-0003/on_select_click"));
+			foreach (string request in new[] { "req-0001", "req-0002", "req-0003" }) { Assert.True(game.click(request + "/on_select_click")); }
 			Assert.True(game.click("ScreenFacebookInbox/on_accept_click"));
 			game.run(3f);
-			Assert.Equal(new[] { "req-0002" }, GCFacebookManager.Instance.Requests.Select(x => x.Id));
+			Assert.Empty(GCFacebookManager.Instance.Requests);
 			Assert.Contains(GCFacebookManager.Instance.History, x => x.StartsWith("request AgreementCrateKey to 1000000000000002") && x.EndsWith(" sent you a Crate Key!"));
 			Assert.Equal(soft + 1, PlayerResourceManager.get_amount(PlayerResourceType.CurrencySoftA));
+			Assert.Equal(keys + 1, PlayerResourceManager.get_amount(PlayerResourceType.CrateKey));
 
 			Assert.True(game.click("ScreenRewardCrates/on_facebook_request_click"));
 			game.run(1f);

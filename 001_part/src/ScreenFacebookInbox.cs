@@ -4,7 +4,7 @@ using UnityEngine;
 
 /// <summary>
 /// Lists incoming friend requests. Accepting an ordinary request sends an "Agreement" request back
-/// to its sender, and accepting an agreement pays out soft currency.
+/// to its sender, and accepting an agreement pays out one of the resource it names.
 /// </summary>
 public class ScreenFacebookInbox : ScreenFacebookScrollable {
     #region Constants
@@ -20,7 +20,7 @@ public class ScreenFacebookInbox : ScreenFacebookScrollable {
     public void on_accept_click() {
         Dictionary<PlayerResourceType, List<string>> dict_resource_type_friend_ids = new Dictionary<PlayerResourceType, List<string>>(m_scrollable_base.Data.Length);
         List<GCFacebookRequest> list_requests = new List<GCFacebookRequest>(m_scrollable_base.Data.Length);
-        int soft_currency_count = 0;
+        Dictionary<PlayerResourceType, int> dict_resource_type_agreements = new Dictionary<PlayerResourceType, int>();
         for (int i = 0; i < m_scrollable_base.Data.Length; i++) {
             WidgetScrollableFacebook.WidgetData data = m_scrollable_base.Data[i] as WidgetScrollableFacebook.WidgetData;
             if (!data.IsSelected) {
@@ -32,11 +32,9 @@ public class ScreenFacebookInbox : ScreenFacebookScrollable {
             // Anything else is a friend asking for help, which gets answered below.
             if (data.Request.RequestType.Contains(AGREEMENT)) {
                 player_resource_type = PlayerResourceManager.get_player_resource_type(data.Request.RequestType.Replace(AGREEMENT, string.Empty));
-                if (player_resource_type == PlayerResourceType.CurrencySoftA) {
-                    // Only soft-currency agreements are rewarded here. Agreements for any other
-                    // resource are deleted without a payout.
-                    ++soft_currency_count;
-                }
+                int count = 0;
+                dict_resource_type_agreements.TryGetValue(player_resource_type, out count);
+                dict_resource_type_agreements[player_resource_type] = count + 1;
             } else {
                 player_resource_type = PlayerResourceManager.get_player_resource_type(data.Request.RequestType);
                 List<string> list_friend_ids = null;
@@ -63,12 +61,12 @@ public class ScreenFacebookInbox : ScreenFacebookScrollable {
             on_facebook_requests_accepted_event(list_requests.Count);
         }
         float flyoff_duration = 0f;
-        if (soft_currency_count > 0) {
-            // Input stays off while the currency flyoffs play, and the dismiss is delayed by their
-            // duration. With no reward the delay is 0 and the screen closes straight away.
+        foreach (KeyValuePair<PlayerResourceType, int> pair in dict_resource_type_agreements) {
+            // Input stays off while the flyoffs play, and the dismiss is delayed by the longest.
+            // With no reward the delay is 0 and the screen closes straight away.
             disable_input(this);
-            PlayerResourceManager.add_amount(PlayerResourceType.CurrencySoftA, soft_currency_count, PlayerResourceSource.Facebook);
-            flyoff_duration = FlyoffManager.show_popup_resource_flyoffs(this, PlayerResourceType.CurrencySoftA, soft_currency_count, 0f, m_button_accept.transform);
+            PlayerResourceManager.add_amount(pair.Key, pair.Value, PlayerResourceSource.Facebook);
+            flyoff_duration = Mathf.Max(flyoff_duration, FlyoffManager.show_popup_resource_flyoffs(this, pair.Key, pair.Value, 0f, m_button_accept.transform));
         }
         GameHelper.wait_to_call(this, dismiss, flyoff_duration);
     }
