@@ -172,10 +172,12 @@ namespace Tests
 			Assert.Equal(keys + 5d, PlayerResourceManager.get_amount(PlayerResourceType.CrateKey));
 			Assert.False(IncentivizeManager.has_points(IncentType.IronSource));
 
-			// Tapjoy's points are paid, and fly, as premium currency.
+			// The menu's Tapjoy button opens the vault for its points, paid and flown as premium currency.
 			Assert.True(game.click("PopupRewardVault/on_dismiss_click"));
 			game.run(1f);
-			PopupManager.show<PopupRewardVault>(IncentType.Tapjoy, UIShowSource.Untracked);
+			Assert.True(game.click("on_menu_click"));
+			game.run(1f);
+			Assert.True(game.click("ScreenMenu/on_tapjoy_click"));
 			game.run(1f);
 			Assert.True(game.click("PopupRewardVault/on_collect_click"));
 			Assert.True(FlyoffManager.is_any_active(PlayerResourceType.CurrencyPremium));

@@ -129,9 +129,11 @@ public class ScreenMenu : ScreenBase {
     }
 
     public override void on_tapjoy_click() {
-        // The pending popup is shown only if the A/B flag is on and the player has not turned it
-        // off. Otherwise the player goes straight to the offer wall.
-        if (!PopupTapjoyPending.IsSuppressed && ABVariables.TAPJOY_POPUP_PENDING.Value) {
+        // Banked points open the vault to collect them. Else the pending popup is shown only if the
+        // A/B flag is on and the player has not turned it off; otherwise the offer wall opens.
+        if (IncentivizeManager.has_points(IncentType.Tapjoy)) {
+            PopupManager.show<PopupRewardVault>(IncentType.Tapjoy, UIShowSource.ScreenMenuButtonTapjoy);
+        } else if (!PopupTapjoyPending.IsSuppressed && ABVariables.TAPJOY_POPUP_PENDING.Value) {
             PopupManager.show<PopupTapjoyPending>(UIShowSource.ScreenMenuButtonTapjoy);
         } else {
             PopupManager.incent_redirect(this, IncentType.Tapjoy);
