@@ -60,10 +60,17 @@ public class ScreenMap : ScreenScrollable
     }
 
     /// <summary>
-    /// Scrolls to the kingdom, then calls on_complete.
+    /// Scrolls to the kingdom, then calls on_complete; a hidden map snaps to it.
     /// </summary>
     public void scroll_to_socket(KingdomType kingdom_type, Action on_complete)
     {
+        if (!gameObject.activeInHierarchy)
+        {
+            snap_to_kingdom(kingdom_type);
+            if (on_complete != null)
+                on_complete();
+            return;
+        }
         StartCoroutine(scroll_coroutine(kingdom_type, on_complete));
     }
 
