@@ -90,6 +90,11 @@ public class ProductManager : MonoBehaviourSingleton<ProductManager>
 		get { return Data.m_products_iap_currency_premium; }
 	}
 
+	public static ProductIAPSubscription[] ProductsIAPSubscription
+	{
+		get { return Data.m_products_iap_subscription; }
+	}
+
 	public static ProductRewardCrate[] ProductsRewardCrate
 	{
 		get { return Data.m_products_reward_crate; }
