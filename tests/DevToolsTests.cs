@@ -36,7 +36,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void the_debug_menu_opens_from_the_menu_and_its_fps_info_counts_frames()
+		public void the_debug_menu_opens_from_the_menu_counts_frames_and_keeps_a_tutorial_reset()
 		{
 			using GameHarness game = MenuSettingsTests.start_playing();
 			GCPopupList list = open_debug_menu(game);
@@ -51,6 +51,12 @@ namespace Tests
 			Assert.True(info.gameObject.activeInHierarchy);
 			Assert.Contains("Fps: ", info.text);
 			Assert.Contains("Avg: ", info.text);
+
+			// A tutorial reset is saved: the next start leads the player through the first session again.
+			select(game, "...Go Back", "...Go Back", "UI...", "Reset All Tutorials");
+			using GameHarness again = game.restart();
+			Assert.False(TutorialManager.is_complete<TutorialHouseTap00>());
+			Assert.False(Main.IsSavingEnabled);
 		}
 
 		[Fact]

@@ -273,7 +273,7 @@ public class DebugMenu : MonoBehaviour
     resource_menu.insert_into_menu("Prestige w/o Reset ...", () => { this.on_resource_sub_menu(PlayerResourceType.TokenPrestige); });
     resource_menu.insert_into_menu("Profit Boost Refill ...", () => { this.on_resource_sub_menu(PlayerResourceType.TokenProfitBoost); });
     resource_menu.insert_into_menu("Quest Completion ...", () => { this.on_resource_sub_menu(PlayerResourceType.TokenQuest); });
-    resource_menu.insert_into_menu("Reset All", () => {  });
+    resource_menu.insert_into_menu("Reset All", () => PlayerResourceManager.debug_reset_all());
 
     this.open_sub_menu(resource_menu);
   }
@@ -725,6 +725,7 @@ public class DebugMenu : MonoBehaviour
 
   private void increment_taps(int count, bool is_critical)
   {
+    QuestManager.debug_increment_taps(count, is_critical);
   }
 
   private void on_info_menu()

@@ -385,6 +385,7 @@ public class PlayerResourceManager : MonoBehaviourSingleton<PlayerResourceManage
 	[System.Diagnostics.Conditional("UNITY_EDITOR")]
 	public static void debug_reset_all() {
 		foreach (var entry in s_resource_map) {
+			patch_amount(entry.Key, entry.Value.AmountStart, true);
 		}
 	}
 

@@ -360,7 +360,7 @@ public class TutorialManager : MonoBehaviourSingleton<TutorialManager>
 			if(!string.IsNullOrEmpty(prefix) && !tutorial_name.StartsWith(prefix)) { continue; }
 			SaveSystem.set_bool(get_save_key(tutorials[i]), value);
 		}
-		Main.IsSavingEnabled = is_complete<TutorialFranchise03>();
+		if(value) { Main.IsSavingEnabled = is_complete<TutorialFranchise03>(); }
 
 		// Reset map socket visibility
 		ScreenMap screen_map = ScreenManager.get<ScreenMap>();
