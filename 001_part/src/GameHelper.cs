@@ -595,9 +595,9 @@ public static class GameHelper
 		{
 			if (Main.IsPaused == false)
 			{
-				// Counts down by fixedDeltaTime per rendered frame, so the real wait depends on
-				// frame rate rather than additional_delay seconds.
-				remaining_delay -= Time.fixedDeltaTime;
+				// Counts down by deltaTime per rendered frame, so the real wait matches
+				// additional_delay seconds of unpaused time.
+				remaining_delay -= Time.deltaTime;
 			}
 
 			yield return null;
@@ -645,7 +645,7 @@ public static class GameHelper
 	public static IEnumerator lerp_position_coroutine(Transform target, Vector3 start_position, Vector3 end_position, float duration, bool move_while_world_paused = false)
 	{
 		// t is evaluated before advancing, so the final frame sets a position short of
-		// end_position; the exact end position is never applied.
+		// end_position; the exact end position is applied after the loop.
 		if (target == null || duration <= 0) { yield break; }
 
 		float time = 0.0f;
@@ -661,6 +661,9 @@ public static class GameHelper
 			}
 			yield return null;
 		}
+
+		if (target == null || target.gameObject.activeInHierarchy == false) { yield break; }
+		target.localPosition = end_position;
 	}
 
 
