@@ -161,7 +161,7 @@ public static partial class GameHelperTycoon
         {
             if (!Main.IsPaused)
             {
-                remaining_delay -= Time.fixedDeltaTime;
+                remaining_delay -= Time.deltaTime;
             }
 
             yield return null;
@@ -677,7 +677,7 @@ public static partial class GameHelperTycoon
         if (((IList<ABVariableString>)abv_array).is_index_valid(index))
         {
             double value = 0.0;
-            if (double.TryParse(abv_array[index].Value, out value))
+            if (double.TryParse(abv_array[index].Value, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out value))
             {
                 return value;
             }

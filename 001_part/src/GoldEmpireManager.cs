@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 
 /// <summary>
@@ -71,7 +72,7 @@ public class GoldEmpireManager : MonoBehaviourSingleton<GoldEmpireManager>
         get
         {
             if (s_currency_soft_requirement < 0d
-                && double.TryParse(ABVariables.GOLD_EMPIRE_PRODUCT_SOFT_PRICE_BASE[0].Value, out double cost)
+                && double.TryParse(ABVariables.GOLD_EMPIRE_PRODUCT_SOFT_PRICE_BASE[0].Value, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out double cost)
                 && Data.m_unlock_currency_soft_divisor > 0d)
                 s_currency_soft_requirement = cost / Data.m_unlock_currency_soft_divisor;
 
@@ -265,7 +266,7 @@ public class GoldEmpireManager : MonoBehaviourSingleton<GoldEmpireManager>
         Unit.test(Data.m_unlock_currency_soft_divisor > 0d);
 
         Unit.test(CurrencySoftRequirement ==
-            double.Parse(ABVariables.GOLD_EMPIRE_PRODUCT_SOFT_PRICE_BASE[0].Value) / Data.m_unlock_currency_soft_divisor);
+            double.Parse(ABVariables.GOLD_EMPIRE_PRODUCT_SOFT_PRICE_BASE[0].Value, CultureInfo.InvariantCulture) / Data.m_unlock_currency_soft_divisor);
 
         return true;
     }
