@@ -124,7 +124,8 @@ public static partial class GameHelperTycoon
             logger.Error("maybe this could work but for now use (replace scene in build menu)");
         }
 
-        string sp = path.Replace(find, replace);
+        int name_start = path.LastIndexOf('/') + 1;
+        string sp = path.Substring(0, name_start) + path.Substring(name_start).Replace(find, replace);
         if (is_scene)
         {
             int local_identifier = UnityEditor.Unsupported.GetLocalIdentifierInFile(obj.GetInstanceID());
