@@ -106,7 +106,8 @@ public class GemBoostManager : MonoBehaviourSingleton<GemBoostManager>
 	/// </summary>
 	public void activate_boost()
 	{
-		if (!m_tiers.is_index_valid(TierNext)) { return; }
+		int tier_next = TierNext;
+		if (!m_tiers.is_index_valid(tier_next)) { return; }
 
 		bool is_activated =	PlayerResourceManager.remove_amount(PlayerResourceType.CurrencyPremium, m_tiers[TierNext].Cost, PlayerResourceSource.GemBoost);
 		if (!is_activated) { return; }
@@ -115,7 +116,7 @@ public class GemBoostManager : MonoBehaviourSingleton<GemBoostManager>
 		// Restarts the effect for the full configured duration rather than adding to any time
 		// left.
 		m_income_multiplier_effect.set_time(ABVariables.GEM_BOOST_DURATION.Value);
-		if (TierCurrent < TierMax) { TierCurrent++; }
+		TierCurrent = tier_next;
 
 		// Cancels the pending expiry callback so only one timer, matching the new duration, is
 		// running.
