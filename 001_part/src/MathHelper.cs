@@ -248,7 +248,7 @@ public static class MathHelper
 	}
 	
 	public static double floor_to_multiple(double value, int multiple) {
-		double ceiling = Math.Ceiling(value);
+		double ceiling = Math.Floor(value);
 		if (multiple == 0) {
 			return ceiling;
 		}
