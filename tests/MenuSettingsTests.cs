@@ -90,8 +90,14 @@ namespace Tests
 			using GameHarness game = start_in_menu();
 			Assert.Null(badge(game, "m_notice_shop"));
 
+			// Screens shown before the cooldown runs out do not put it off.
 			close_menu(game);
-			NoticeManager.LastSaleNoticeDate = DateTime.UtcNow.AddSeconds(-ABVariables.MENU_SALE_COOLDOWN.Value - 60d);
+			DateTime due = DateTime.UtcNow.AddSeconds(2d);
+			NoticeManager.LastSaleNoticeDate = due.AddSeconds(-ABVariables.MENU_SALE_COOLDOWN.Value);
+			open_menu(game);
+			Assert.Null(badge(game, "m_notice_shop"));
+			close_menu(game);
+			System.Threading.Thread.Sleep(due - DateTime.UtcNow + TimeSpan.FromMilliseconds(100));
 			open_menu(game);
 			Assert.Equal("1", badge(game, "m_notice_shop"));
 

@@ -330,10 +330,12 @@ public class NoticeManager : MonoBehaviourSingleton<NoticeManager> {
 	private static void update_sale_notice() {
 		bool is_active = false;
 		if(ABVariables.MENU_SALE_ENABLED.Value) {
-			// Each check also stamps the current time. The badge therefore stays on only when the
-			// cooldown has elapsed since the previous check, not since the badge was last shown.
+			// The current time is stamped only when the badge is shown, so the cooldown runs from
+			// when the badge was last shown.
 			is_active = SecondsSinceLastSaleNotice >= ABVariables.MENU_SALE_COOLDOWN.Value;
-			LastSaleNoticeDate = DateTime.UtcNow;
+			if(is_active) {
+				LastSaleNoticeDate = DateTime.UtcNow;
+			}
 		}
 		set_notice_active(NoticeType.Shop, is_active);
 	}
