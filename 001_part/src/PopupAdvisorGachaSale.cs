@@ -43,7 +43,7 @@ public class PopupAdvisorGachaSale : PopupBase {
 		base.on_show_start();
 		double percent_off = AdvisorGachaSale.get_max_percent_off();
 		// Rounded up to a whole percent. For example, 0.333 becomes 34.
-		UIHelper.set_loc(m_label_percent_off, "LABEL_PERCENT_OFF", Math.Ceiling(percent_off * 100d).ToString("N0"));
+		UIHelper.set_loc(m_label_percent_off, "LABEL_PERCENT_OFF", Math.Ceiling(Math.Round(percent_off * 100d, 6)).ToString("N0"));
 		start_timer();
 	}
 	#endregion
