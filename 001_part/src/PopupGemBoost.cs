@@ -67,7 +67,10 @@ public class PopupGemBoost : PopupBase {
 
     protected override void purchase() {
         GemBoostManager.Instance.activate_boost();
-        m_refilling_coroutine = StartCoroutine(refill_coroutine());
+        Coroutine refilling = StartCoroutine(refill_coroutine());
+        if (m_refill_duration > float.Epsilon && GemBoostManager.Instance.SecondsRemaining > 0) {
+            m_refilling_coroutine = refilling;
+        }
     }
     #endregion
 
