@@ -95,7 +95,7 @@ public class PopupGoldEmpirePaletteSelect : PopupBase
         // The button's index is cast straight to a palette, so button order must match the enum
         // values; a button not in the array gives -1.
         var palette_type = (PaletteType)System.Array.IndexOf(m_buttons_palette, UIButton.current);
-        if (palette_type == PaletteType.Invalid)
+        if (palette_type == PaletteType.Invalid || m_franchise == null)
             return;
 
         m_franchise.ActivePalette = palette_type;
