@@ -48,7 +48,7 @@ public class PopupQuitGame : PopupBase {
             global::AdManager.show_interstitial_and_quit(on_quit_cancelled);
         }
         else {
-            on_quit_cancelled();
+            quit();
         }
     }
 
