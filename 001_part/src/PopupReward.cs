@@ -218,7 +218,7 @@ public class PopupReward : PopupBase {
 
         m_incent_successful = false;
 
-        if (m_widget_festival_crate != null) {
+        if (m_widget_festival_crate != null && m_widget_festival_crate != m_widget_reward_crate) {
             m_widget_festival_crate.return_to_pool(false);
         }
 
@@ -320,7 +320,7 @@ public class PopupReward : PopupBase {
                     m_widget_reward_crate;
             }
 
-            NGUITools.SetActive(m_widget_reward_crate, false);
+            NGUITools.SetActive(m_widget_reward_crate, m_widget_festival_crate == m_widget_reward_crate);
             m_widget_festival_crate.populate(m_reward.TierType);
         }
     }
