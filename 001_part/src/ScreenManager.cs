@@ -489,6 +489,8 @@ public class ScreenManager : MonoBehaviourSingleton<ScreenManager>
 
     private static IEnumerator request_coroutine<T>(bool is_preload) where T : ScreenBase
     {
+        // Yields once so the caller stores the handle before the final line clears it.
+        yield return null;
         if (is_preload)
         {
             yield return MonoBehaviourSingleton<ScreenManager>.start_coroutine(GameHelperTycoon.start_activity_indicator_coroutine());
