@@ -39,8 +39,8 @@ public class SocialManager: MonoBehaviourSingleton<SocialManager>
 	
 	public int NumFriendsRequired
 	{
-		// Throws when the current tier has no matching requirement, for example when the
-		// requirements list is shorter than the rewards list.
+		// Throws when the current tier has no matching requirement, for example when no
+		// requirement parsed.
 		get{ return m_friend_requirements[CurrentFriendTier]; }
 	}
 	
@@ -192,7 +192,7 @@ public class SocialManager: MonoBehaviourSingleton<SocialManager>
 		
 		// After the last tier, the rewards are rebuilt from the current config and the tiers start
 		// again at zero.
-		if (CurrentFriendTier >= m_friend_rewards.Count)
+		if (CurrentFriendTier >= m_friend_rewards.Count || CurrentFriendTier >= m_friend_requirements.Count)
 		{
 			build_friend_rewards();
 			CurrentFriendTier = 0;
