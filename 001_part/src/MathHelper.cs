@@ -244,25 +244,25 @@ public static class MathHelper
 			return ceiling;
 		}
 		
-		return ((Math.Floor((double)ceiling / multiple) + 1) * multiple);
+		return ((Math.Floor(ceiling / multiple) + 1) * multiple);
 	}
 	
 	public static double floor_to_multiple(double value, int multiple) {
-		double ceiling = Math.Floor(value);
+		double floor = Math.Floor(value);
 		if (multiple == 0) {
-			return ceiling;
+			return floor;
 		}
 		
 		multiple = Mathf.Abs(multiple);
-		if (ceiling == multiple) {
-			return ceiling;
+		if (floor == multiple) {
+			return floor;
 		}
 		
-		if (ceiling % multiple == 0) {
-			return ceiling;
+		if (floor % multiple == 0) {
+			return floor;
 		}
 		
-		return (Math.Floor((double)ceiling / multiple) * multiple);
+		return (Math.Floor(floor / multiple) * multiple);
 	}
 	
 	public static DateTime floor_to_time(DateTime date, int hour, int minutes = 0, int seconds = 0) {
