@@ -9,7 +9,7 @@ using Xunit;
 
 namespace Tests
 {
-	// Issue 16: the debug menu, the in-game unit-test suite, the auto-player, analytics and cross-promotion.
+	// The debug menu, the in-game unit-test suite, the auto-player, analytics and cross-promotion.
 	public class DevToolsTests
 	{
 		private static GCPopupList open_debug_menu(GameHarness game)

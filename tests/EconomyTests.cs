@@ -5,7 +5,7 @@ using Xunit;
 namespace Tests
 {
 	/// <summary>
-	/// Tapping, buildings and kingdoms, currencies, time, saving and resuming (issue 5).
+	/// Tapping, buildings and kingdoms, currencies, time, saving and resuming.
 	/// </summary>
 	public class EconomyTests
 	{

@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Tests
 {
-	// Issue 14: notices (menu badges), notifications, menu and settings.
+	// Notices (menu badges), notifications, menu and settings.
 	public class MenuSettingsTests
 	{
 		/// <summary>

@@ -4,7 +4,7 @@ using Xunit;
 namespace Tests
 {
 	/// <summary>
-	/// Prestige, perks, the statistics and achievements pages, and VIP (issue 6).
+	/// Prestige, perks, the statistics and achievements pages, and VIP.
 	/// </summary>
 	public class PrestigeTests
 	{

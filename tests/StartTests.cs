@@ -6,7 +6,7 @@ using Xunit;
 namespace Tests
 {
 	/// <summary>
-	/// The start, the resume, and the UI framework the jobs run through (issue 4).
+	/// The start, the resume, and the UI framework the jobs run through.
 	/// </summary>
 	public class StartTests
 	{

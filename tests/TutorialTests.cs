@@ -6,7 +6,7 @@ namespace Tests
 {
 	/// <summary>
 	/// The tutorial chains: each registers, shows over its target when the game is free, is
-	/// dismissed by what it asks for, and is saved as done (issue 15).
+	/// dismissed by what it asks for, and is saved as done.
 	/// </summary>
 	public class TutorialTests
 	{
