@@ -148,7 +148,7 @@ namespace UnityEngine
 				if (Directory.Exists(beside)) { return s_folder = beside; }
 				for (DirectoryInfo dir = new DirectoryInfo(Environment.CurrentDirectory); dir != null; dir = dir.Parent)
 				{
-					string candidate = Path.Combine(dir.FullName, "001_part", "Resources");
+					string candidate = Path.Combine(dir.FullName, "Game", "Resources");
 					if (Directory.Exists(candidate)) { return s_folder = candidate; }
 				}
 				return beside;
