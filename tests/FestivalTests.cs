@@ -229,7 +229,9 @@ namespace Tests
 			Assert.Contains("button m_button_watch_videos (unavailable)", game.ui());
 			Assert.Null(FestivalManager.incent_video_successful(true));
 
-			Main.debug_set_date(DATE_ACTIVE.AddDays(1));
+			// Each video took the app to the background, and its return set the game's date to this
+			// machine's: the next day counts from there.
+			Main.debug_set_date(Main.Date.AddDays(1));
 			game.run(2f);
 			Assert.True(FestivalManager.IsIncentAvailable);
 		}
