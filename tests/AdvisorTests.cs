@@ -66,6 +66,23 @@ namespace Tests
 			Assert.Contains("ScreenAdvisorCollection", ui);
 			Assert.Contains("m_label_name: " + advisor.DisplayName, ui);
 			Assert.Contains("m_label_level: Level 1 (Active)", ui);
+
+			// With every Gold-tier candidate but three at its top level, the reel is built from those three.
+			foreach (AdvisorBase x in AdvisorManager.get_advisors(LineageType.Earth, true).Where(x => x.IsGacha && x.Rarity >= AdvisorRarity.ThreeStar).Skip(3))
+			{
+				x.increment_count(99, AdvisorSource.Debug);
+			}
+			PlayerResourceManager.add_amount(PlayerResourceType.TokenGachaGold, 1, PlayerResourceSource.Debug);
+			PopupManager.dismiss_all();
+			ScreenManager.go_back_to<ScreenMap>();
+			game.run(1f);
+			Assert.True(game.click("on_menu_click"));
+			game.run(1f);
+			Assert.True(game.click("ScreenMenu/on_advisors_click"));
+			game.run(1f);
+			game.find<PopupAdvisorGacha>().GetComponentsInChildren<WidgetProductAdvisorGachaSpin>().First(x => x.Product.TierType == TierType.Gold).on_purchase_click();
+			reveal(game);
+			Assert.Empty(game.Errors);
 		}
 
 		[Fact]
@@ -273,6 +290,10 @@ namespace Tests
 			Assert.Equal(0.04d + 0.02d * 3, AdvisorManager.get_passive_income_bonus(LineageType.Earth), 6);
 			Assert.Equal(2d * 1.1d, AdvisorManager.get_total_value(PerkType.Income, LineageType.Earth), 6);
 			Assert.Equal(0d, AdvisorManager.get_passive_income_bonus(LineageType.Invalid));
+
+			// The total over every lineage counts the last lineage's slots too.
+			AdvisorManager.activate_advisor(LineageType.Jungle, 0, unlock("Advisor_Jungle_KingKoa"));
+			Assert.Equal(0.1d, AdvisorManager.get_total_value(PerkType.PrestigePotency, LineageType.Invalid), 6);
 		}
 
 		[Fact]

@@ -212,11 +212,11 @@ namespace Tests
 				Main.NotificationsOn = true;
 				DateTime now = DateTime.Now;
 				game.quit();
-				NotificationsManager.Notification primary = NotificationsManager.Instance.Scheduled.Single(x => x.Id == (int)NotificationType.PlayerLapsed01);
-				NotificationsManager.Notification secondary = NotificationsManager.Instance.Scheduled.Single(x => x.Id == (int)NotificationType.PlayerLapsed00);
+				NotificationsManager.Notification primary = NotificationsManager.Instance.Scheduled.Single(x => x.Id == (int)NotificationType.PlayerLapsed00);
+				NotificationsManager.Notification secondary = NotificationsManager.Instance.Scheduled.Single(x => x.Id == (int)NotificationType.PlayerLapsed01);
 				Assert.InRange((primary.FireTime - now).TotalDays, 0.99, 1.01);
 				Assert.InRange((secondary.FireTime - now).TotalDays, 2.99, 3.01);
-				Assert.Equal(Localization.Get("NOTIFICATION_PLAYERLAPSED01"), primary.Message);
+				Assert.Equal(Localization.Get("NOTIFICATION_PLAYERLAPSED00"), primary.Message);
 				// No coupon is held: its reminders are not scheduled.
 				Assert.Equal(2, NotificationsManager.Instance.Scheduled.Count);
 			}

@@ -64,6 +64,11 @@ namespace Tests
 			Assert.False(FacebookRewardManager.can_claim_friend_reward());
 			Assert.Contains("label m_label_progress: 1/2", game.ui());
 			Assert.True(game.Errors.Count == 0, errors(game));
+
+			// The ninth tier has no requirement of its own: it asks for as many friends as the last one.
+			SaveSystem.set_int("Social::InviteTier", 8);
+			FacebookRewardManager.NumFriendsClaimed = 13;
+			Assert.False(FacebookRewardManager.can_claim_friend_reward());
 		}
 
 		[Fact]

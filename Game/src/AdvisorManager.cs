@@ -1012,7 +1012,7 @@ public class AdvisorManager : MonoBehaviourSingleton<AdvisorManager>
 		// Invalid, Earth, Space, Jungle and lineage Earth (value 1), the loop covers index 2. That
 		// only matches Earth if the enum values are one less than their list positions. With
 		// Invalid, every entry after index 0 is summed.
-		int    start_lineage  = (lineage_type != LineageType.Invalid) ? (int)lineage_type+1:0;
+		int    start_lineage  = (lineage_type != LineageType.Invalid) ? (int)lineage_type+1:1;
 		int    end_offset     = (lineage_type != LineageType.Invalid) ?                  1:(EnumList.LINEAGE_TYPE.Length-1);
 		int    lineage_count  = start_lineage + end_offset;
 		for(int i=start_lineage;i<lineage_count;++i)

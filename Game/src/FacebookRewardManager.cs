@@ -149,7 +149,7 @@ public static class FacebookRewardManager
 			// Friends needed beyond NumFriendsClaimed to earn the next reward. It is counted per
 			// tier, not as a running total: with a tier-2 requirement of 4, claimed 3 and friends
 			// 7, can_claim_friend_reward is true.
-			return FRIEND_REQUIREMENTS.value_or_default(CurrentFriendTier);
+			return FRIEND_REQUIREMENTS.value_or_default(CurrentFriendTier, FRIEND_REQUIREMENTS.last());
 		}
 	}
 
@@ -1027,7 +1027,7 @@ public static class FacebookRewardManager
 
 	/// <summary>
 	/// Reward per tier. The ninth entry has no matching requirement, so NumFriendsRequired falls
-	/// back to value_or_default there.
+	/// back to the last requirement there.
 	/// </summary>
 	private static readonly RewardPlayerResource[] FRIEND_REWARDS = new RewardPlayerResource[]
 	{

@@ -17,7 +17,7 @@ public class GameNotificationPlayerLapsingPrimary : GameNotificationBase
 
 	public override NotificationType NotificationType
 	{
-		get { return NotificationType.PlayerLapsed01; }
+		get { return NotificationType.PlayerLapsed00; }
 	}
 
 	public override bool Schedulable { get { return true; } }

@@ -17,7 +17,7 @@ public class GameNotificationPlayerLapsingSecondary : GameNotificationBase
 
 	public override NotificationType NotificationType
 	{
-		get { return NotificationType.PlayerLapsed00; }
+		get { return NotificationType.PlayerLapsed01; }
 	}
 
 	public override bool Schedulable { get { return true; } }

@@ -158,13 +158,13 @@ public class ScreenAdvisorGachaSpin : ScreenScrollable
         int index = 0;
         for (int i = 0; i < m_gacha_advisors.Length; ++i)
         { 
-            // Past the final slot, offset -1 makes each slot compare against the one before it;
-            // earlier slots compare against FINAL_INDEX - i steps ahead.
-            if (i == FINAL_INDEX) { offset = -1; continue; }
-
             // index counts passes over the candidate list, so with 8 candidates it becomes 1 at
             // slot 0, 2 at slot 8 and so on.
             if ((i % rarity_counts.Length) == 0) { index++; }
+
+            // Past the final slot, offset -1 makes each slot compare against the one before it;
+            // earlier slots compare against FINAL_INDEX - i steps ahead.
+            if (i == FINAL_INDEX) { offset = -1; continue; }
 
             // Alternate between looping in either direction
             AdvisorBase selected_advisor = m_gacha_advisors[i + offset];
